@@ -235,7 +235,7 @@ public class AdvertisingExtention : MonoBehaviour, INonSkippableVideoAdListener 
                 SlotMachine4.instance.DisplayCreditLvlUp();
                 break;
             case 5:
-                SlotMachine6.instance.DisplayCreditLvlUp();
+                SlotMachine2.instance.DisplayCreditLvlUp();
                 break;
             case 8:
                 SlotMachineFruit.instance.DisplayCreditLvlUp();

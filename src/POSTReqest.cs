@@ -157,10 +157,10 @@ public class POSTReqest : MonoBehaviour
 	}
 
 	public void sendGetReq(string data){
-		string url="http://203.0.113.10:8000/user/";
+		string url=GLOBAL.url_srv;
 
 		Debug.Log ("data = "+url+data);
-		StartCoroutine(WaitForGet(url+data));
+		StartCoroutine(WaitForGet(data));
 	}
 	private IEnumerator WaitForGet(string data){ //Pobranie danych od serwera
 		WWW www = new WWW (GLOBAL.url_srv+data);

@@ -27,7 +27,7 @@ public class SettingsPopup : MonoBehaviour
     }
     IEnumerator WaitForGet(string data)
     { //Pobranie danych od serwera
-        string url = "http://203.0.113.10:8000/user/";
+        string url = GLOBAL.url_srv;
         WWW www = new WWW(url + data);
         yield return www;
 

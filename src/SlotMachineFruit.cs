@@ -807,7 +807,7 @@ public class SlotMachineFruit : MonoBehaviour
 	{
 		IsGameSceneactive = false;
 		GLOBAL.machineSpinsStopped = false;
-		GameObject[] mainDoubleButtonsWithCollider = MenuControllerFruit.Instance.mainDoubleButtonsWithCollider;
+		List<GameObject> mainDoubleButtonsWithCollider = MenuControllerFruit.Instance.mainDoubleButtonsWithCollider;
 		foreach (GameObject gameObject in mainDoubleButtonsWithCollider)
 		{
 			gameObject.GetComponent<Collider>().enabled = false;
@@ -834,7 +834,7 @@ public class SlotMachineFruit : MonoBehaviour
 			txtFreeSpin.text = string.Empty;
 		}
 		IsGameSceneactive = true;
-		GameObject[] mainDoubleButtonsWithCollider = MenuControllerFruit.Instance.mainDoubleButtonsWithCollider;
+		List<GameObject> mainDoubleButtonsWithCollider = MenuControllerFruit.Instance.mainDoubleButtonsWithCollider;
 		foreach (GameObject gameObject in mainDoubleButtonsWithCollider)
 		{
 			gameObject.GetComponent<Collider>().enabled = true;

@@ -256,6 +256,7 @@ public class ThemeManager : MonoBehaviour
             Debug.Log("OnEnable total credit = " + GLOBAL.totalCredit);
         }
         StartCoroutine(WaitForLogin(req.SerGetReq(req.UserLogin())));
+        StartCoroutine(WaitForShop(req.SerGetReq(req.UserShops())));
         Debug.Log("OnEnable");
         GLOBAL.selectedTheme = 0;
         GLOBAL.coinsBefore = GLOBAL.totalCredit;

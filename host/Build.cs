@@ -1,0 +1,88 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+
+namespace Host
+{
+	// Helpers that make a scene's objects in code, as a scene file would hold them.
+	public static class Build
+	{
+		public static GameObject Obj(string name, Transform parent = null, bool active = true, float x = 0, float y = 0)
+		{
+			var go = new GameObject(name);
+			go.transform.SetParent(parent);
+			go.transform.localPosition = new Vector3(x, y, 0);
+			go.SetActive(active);
+			return go;
+		}
+
+		public static T Add<T>(string name, Transform parent = null, bool active = true) where T : Component
+		{
+			return Obj(name, parent, active).AddComponent<T>();
+		}
+
+		public static tk2dTextMesh Text(string name, Transform parent, string text = "")
+		{
+			tk2dTextMesh t = Add<tk2dTextMesh>(name, parent);
+			t.text = text;
+			return t;
+		}
+
+		public static SpriteRenderer Sprite(GameObject go, string sprite)
+		{
+			SpriteRenderer r = go.AddComponent<SpriteRenderer>();
+			r.sprite = new Sprite(sprite);
+			return r;
+		}
+
+		public static BoxCollider Collider(GameObject go, float w = 1, float h = 1)
+		{
+			BoxCollider c = go.AddComponent<BoxCollider>();
+			c.size = new Vector3(w, h, 1);
+			return c;
+		}
+
+		public static GameObject Button(string name, Transform parent, bool active = true)
+		{
+			GameObject b = Obj(name, parent, active);
+			Collider(b);
+			tk2dUIUpDownButton ud = b.AddComponent<tk2dUIUpDownButton>();
+			ud.upStateGO = Obj("up", b.transform);
+			ud.downStateGO = Obj("down", b.transform, false);
+			return b;
+		}
+
+		public static T[] Many<T>(string name, Transform parent, int count, Func<int, T> make = null) where T : class
+		{
+			return Enumerable.Range(0, count).Select(i => make != null ? make(i) : (T)(object)Obj(name + (i + 1), parent)).ToArray();
+		}
+
+		// The generic pass: each empty public field of a script that holds an object or a component
+		// gets a new child object named after the field, holding that component.
+		public static void Fill()
+		{
+			var done = new HashSet<MonoBehaviour>();
+			while (true)
+			{
+				List<MonoBehaviour> scripts = Engine.Live.SelectMany(g => g.GetComponents<MonoBehaviour>()).Where(m => !done.Contains(m)).ToList();
+				if (scripts.Count == 0) return;
+				foreach (MonoBehaviour m in scripts)
+				{
+					done.Add(m);
+					foreach (FieldInfo f in m.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
+					{
+						if (f.GetValue(m) is UnityEngine.Object o && o) continue;
+						if (f.FieldType == typeof(GameObject))
+							f.SetValue(m, Obj(f.Name, m.transform));
+						else if (f.FieldType == typeof(Transform))
+							f.SetValue(m, Obj(f.Name, m.transform).transform);
+						else if (typeof(Component).IsAssignableFrom(f.FieldType) && !f.FieldType.IsAbstract)
+							f.SetValue(m, Obj(f.Name, m.transform).AddComponent(f.FieldType));
+					}
+				}
+			}
+		}
+	}
+}

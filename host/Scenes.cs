@@ -1,0 +1,128 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using static Host.Build;
+
+namespace Host
+{
+	// One setup per scene name that the scripts load, made in code as a scene file would be.
+	public static partial class Scenes
+	{
+		public static void Register()
+		{
+			Add("MainMenu", MainMenu);
+		}
+
+		static void Add(string name, Action setup)
+		{
+			Engine.RegisterScene(name, () =>
+			{
+				setup();
+				Fill();
+			});
+		}
+
+		// What every scene holds: the camera, the sound, the popups kept across scenes and the shop.
+		static void Common()
+		{
+			GameObject camera = Obj("UICamera");
+			camera.tag = "MainCamera";
+			camera.AddComponent<Camera>();
+			camera.transform.position = new Vector3(0, 0, -10);
+
+			SoundManager sound = Add<SoundManager>("SoundManager");
+			sound.bonusSceneBG = Many<AudioSource>("bonusSceneBG", sound.transform, 2, i => Add<AudioSource>("bonusSceneBG" + i, sound.transform));
+			sound.popupSound = Many<AudioSource>("popupSound", sound.transform, 4, i => Add<AudioSource>("popupSound" + i, sound.transform));
+			sound.winSound = Many<AudioSource>("winSound", sound.transform, 4, i => Add<AudioSource>("winSound" + i, sound.transform));
+			sound.rolling = Many<AudioSource>("rolling", sound.transform, 3, i => Add<AudioSource>("rolling" + i, sound.transform));
+			sound.RollingArr = Many<GameObject>("RollingGroup", sound.transform, 3, i =>
+			{
+				GameObject group = Obj("RollingGroup" + i, sound.transform);
+				for (int j = 0; j < 3; j++) Add<AudioSource>("roll" + j, group.transform);
+				return group;
+			});
+
+			NoConnect noConnect = Add<NoConnect>("NoConnect");
+			noConnect.panel = Obj("panel", noConnect.transform);
+			noConnect.messageText = Text("messageText", noConnect.panel.transform);
+
+			PurchasePopUp purchase = Add<PurchasePopUp>("PurchasePopUp");
+			purchase.PurchasePopUpObject = Obj("PurchasePopUpObject", purchase.transform);
+			Text("message", purchase.PurchasePopUpObject.transform);
+
+			GameObject shop = Obj("Shop");
+			shop.AddComponent<InAppManager>();
+			shop.AddComponent<CreateShops>();
+		}
+
+		static void Tournament()
+		{
+			TournamentDisplay tournament = Add<TournamentDisplay>("Tournament");
+			tournament.texts = Many<tk2dTextMesh>("place", tournament.transform, 12, i => Text("place" + (i / 3 + 1) + "_" + (i % 3 + 1), tournament.transform));
+		}
+
+		static void MainMenu()
+		{
+			Common();
+			Tournament();
+
+			GameObject lobby = Obj("Lobby");
+			ThemeManager theme = lobby.AddComponent<ThemeManager>();
+			theme.Themes = Many<GameObject>("theme", lobby.transform, 6, i =>
+			{
+				GameObject card = Obj("theme" + (i + 1), lobby.transform, true, i * 10 - 10 + (i / 3) * 8.72f, 0);
+				Sprite(card, "theme" + (i + 1));
+				Collider(card, 8, 8);
+				return card;
+			});
+			theme.LockTheme = Many<GameObject>("lock", lobby.transform, 6, i => Obj("lock", theme.Themes[i].transform));
+			theme.bButton = Obj("bButton", lobby.transform);
+			Collider(theme.bButton).enabled = false;
+			theme.txtBonusTimerMsg = Text("txtBonusTimerMsg", theme.bButton.transform);
+			theme.displayCoins = Text("displayCoins", lobby.transform);
+			theme.displayLvl = Text("displayLvl", lobby.transform);
+			theme.ProgressBg = Obj("ProgressBg", lobby.transform);
+			theme.bNextTheme = Obj("bNextTheme", lobby.transform);
+			theme.bPrevTheme = Obj("bPrevTheme", lobby.transform, false);
+			theme.PurchasePopUp = Obj("PurchasePopUp", lobby.transform, false);
+			Text("message", theme.PurchasePopUp.transform);
+			theme.PurchaseSucses = Obj("PurchaseSucses", lobby.transform, false);
+			Text("message", theme.PurchaseSucses.transform);
+			theme.PromoShopSalePopup = Obj("PromoShopSalePopup", lobby.transform, false);
+			theme.FirstLoginDailyBonusPurchase = Obj("FirstLoginDailyBonusPurchase", lobby.transform, false);
+			Add<TMPro.TextMeshPro>("timer", theme.FirstLoginDailyBonusPurchase.transform).gameObject.AddComponent<DailyBonusTimer>();
+			theme.LobbyVideoADButton = Obj("LobbyVideoADButton", lobby.transform, false);
+			theme.BonusManagerObjectPopup = Obj("BonusManagerObjectPopup", lobby.transform, false);
+
+			theme.settingsPanel = Obj("settingsPanel", lobby.transform, false);
+			SettingsPopup settings = theme.settingsPanel.AddComponent<SettingsPopup>();
+			settings.FacebookLogged = Obj("FacebookLogged", settings.transform);
+			settings.FBName = Text("FBName", settings.FacebookLogged.transform);
+
+			theme.LoaderWithProgress = Obj("LoaderWithProgress", lobby.transform, false);
+			LoaderWithProgressBar loader = theme.LoaderWithProgress.AddComponent<LoaderWithProgressBar>();
+			loader.loadGroup = Obj("loadGroup", loader.transform);
+			loader.loadGroup.AddComponent<_2dxFX_EnergyBar>();
+
+			BonusManager bonus = Add<BonusManager>("BonusManager");
+			bonus.popupObject = theme.BonusManagerObjectPopup;
+
+			AdvertisingExtention ads = Add<AdvertisingExtention>("VideoADController");
+			ads.popUp = Obj("popUp", ads.transform);
+			ads.videoADText = Add<TMPro.TextMeshPro>("videoADText", ads.popUp.transform).gameObject;
+			ads.btn = Obj("btn", ads.popUp.transform);
+			Collider(ads.btn);
+			ads.btnADText = Add<TMPro.TextMeshPro>("btnADText", ads.btn.transform).gameObject;
+			ads.rewardPopup = Obj("rewardPopup", ads.transform);
+			Add<TMPro.TextMeshPro>("coins", ads.rewardPopup.transform);
+
+			Add<BuyOrShowAdController>("BuyOrShowAd");
+			GameObject menu = Obj("MenuManager");
+			menu.AddComponent<MenuManager>();
+			menu.AddComponent<IAPComboUI>();
+
+			UILayoutManager layout = Add<UILayoutManager>("UILayout");
+			layout._UICamera = Camera.main;
+		}
+	}
+}

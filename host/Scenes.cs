@@ -11,6 +11,13 @@ namespace Host
 		public static void Register()
 		{
 			Add("MainMenu", MainMenu);
+			Add("machineDiamond", MachineDiamond);
+			Add("machineAmerican", MachineAmerican);
+			Add("machineHot7", MachineHot7);
+			Add("machineWoF", MachineWoF);
+			Add("machine2x3x4x", Machine2x3x4x);
+			Add("MachineFruit", MachineFruit);
+			Add("machine7", Machine7);
 		}
 
 		static void Add(string name, Action setup)
@@ -53,6 +60,26 @@ namespace Host
 			GameObject shop = Obj("Shop");
 			shop.AddComponent<InAppManager>();
 			shop.AddComponent<CreateShops>();
+		}
+
+		// What every machine scene holds beside Common: the tournament and its timer, the line
+		// sprites and the win effects.
+		static void MachineCommon()
+		{
+			Common();
+			Tournament();
+			TournametTimeCounter timer = Add<TournametTimeCounter>("TournamentTimer");
+			timer.timerText = Text("timerText", timer.transform);
+
+			LineManager lines = Add<LineManager>("Lines");
+			lines.lines = Many<GameObject>("line", lines.transform, 9, i => Obj("line" + (i + 1), lines.transform, false));
+
+			WinAnimation win = Add<WinAnimation>("WinAnimation");
+			win.midWinEffect = Obj("midWinEffect", win.transform, false);
+			win.maxWinEffect = Obj("maxWinEffect", win.transform, false);
+			win.thirdReelWinEffect = Obj("thirdReelWinEffect", win.transform, false);
+			win.bigWinPopup = Obj("bigWinPopup", win.transform, false);
+			win.bigWinText = Text("bigWinText", win.bigWinPopup.transform);
 		}
 
 		static void Tournament()

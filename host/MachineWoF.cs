@@ -1,0 +1,13 @@
+using UnityEngine;
+using static Host.Build;
+
+namespace Host
+{
+	public static partial class Scenes
+	{
+		static void MachineWoF()
+		{
+			MachineCommon();
+		}
+	}
+}

@@ -59,8 +59,42 @@ namespace Host
 			return Enumerable.Range(0, count).Select(i => make != null ? make(i) : (T)(object)Obj(name + (i + 1), parent)).ToArray();
 		}
 
+		// A machine's symbol prefabs: sprite, blur effect and reel-object script, named prefix0, prefix1...
+		public static Transform[] Symbols<T>(string prefix, int count, bool blurred) where T : Component
+		{
+			return Enumerable.Range(0, count).Select(i =>
+			{
+				GameObject symbol = Engine.Prefab(new GameObject(prefix + i));
+				Sprite(symbol, prefix + i);
+				symbol.AddComponent<_2dxFX_Blur>().enabled = blurred;
+				symbol.AddComponent<T>();
+				return symbol.transform;
+			}).ToArray();
+		}
+
+		// The three reels, four units apart, each with its reel script.
+		public static Transform[] Reels<T>(Transform parent, Action<T> setup) where T : Component
+		{
+			return Enumerable.Range(0, 3).Select(i =>
+			{
+				T reel = Add<T>("reel" + (i + 1), parent);
+				reel.transform.localPosition = new Vector3(i * 4 - 4, 0, 0);
+				setup(reel);
+				return reel.transform;
+			}).ToArray();
+		}
+
+		public static GameObject Spotlight(Transform parent)
+		{
+			GameObject spot = Obj("spotlight", parent);
+			spot.AddComponent<Animator>();
+			spot.AddComponent<SpotLightsControllerScene>();
+			return spot;
+		}
+
 		// The generic pass: each empty public field of a script that holds an object or a component
-		// gets a new child object named after the field, holding that component.
+		// gets a new child object named after the field, holding that component; an empty array,
+		// list or string field gets an empty one, as the engine gives.
 		public static void Fill()
 		{
 			var done = new HashSet<MonoBehaviour>();
@@ -73,8 +107,15 @@ namespace Host
 					done.Add(m);
 					foreach (FieldInfo f in m.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
 					{
-						if (f.GetValue(m) is UnityEngine.Object o && o) continue;
-						if (f.FieldType == typeof(GameObject))
+						object value = f.GetValue(m);
+						if (value is UnityEngine.Object o && o) continue;
+						if (value == null && f.FieldType.IsArray)
+							f.SetValue(m, Array.CreateInstance(f.FieldType.GetElementType(), 0));
+						else if (value == null && f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>))
+							f.SetValue(m, Activator.CreateInstance(f.FieldType));
+						else if (value == null && f.FieldType == typeof(string))
+							f.SetValue(m, "");
+						else if (f.FieldType == typeof(GameObject))
 							f.SetValue(m, Obj(f.Name, m.transform));
 						else if (f.FieldType == typeof(Transform))
 							f.SetValue(m, Obj(f.Name, m.transform).transform);

@@ -72,7 +72,13 @@ namespace Host
 			timer.timerText = Text("timerText", timer.transform);
 
 			LineManager lines = Add<LineManager>("Lines");
-			lines.lines = Many<GameObject>("line", lines.transform, 9, i => Obj("line" + (i + 1), lines.transform, false));
+			lines.lines = Many<GameObject>("line", lines.transform, 9, i =>
+			{
+				GameObject line = Obj("line" + (i + 1), lines.transform, false);
+				Sprite(line, "line" + (i + 1));
+				line.AddComponent<BlinkLineEffect>();
+				return line;
+			});
 
 			WinAnimation win = Add<WinAnimation>("WinAnimation");
 			win.midWinEffect = Obj("midWinEffect", win.transform, false);
@@ -80,6 +86,7 @@ namespace Host
 			win.thirdReelWinEffect = Obj("thirdReelWinEffect", win.transform, false);
 			win.bigWinPopup = Obj("bigWinPopup", win.transform, false);
 			win.bigWinText = Text("bigWinText", win.bigWinPopup.transform);
+			MachineEffects();
 		}
 
 		static void Tournament()
@@ -150,6 +157,7 @@ namespace Host
 
 			UILayoutManager layout = Add<UILayoutManager>("UILayout");
 			layout._UICamera = Camera.main;
+			LobbyEffects();
 		}
 	}
 }

@@ -27,7 +27,8 @@ namespace Tests
 				server = GameServer.Program.Listen(new GameServer.Game(coins, level, new System.Random(7), ads, machineAds, shop), port);
 			GLOBAL.url_srv = "http://127.0.0.1:" + port + "/user/";
 			GLOBAL.url_tournament = "http://127.0.0.1:" + port + "/tournament/";
-			Environment.SetEnvironmentVariable("SLOTS_WWW_MAP", "*/AssetBundles/=http://127.0.0.1:" + port + "/AssetBundles/");
+			string bundles = "=http://127.0.0.1:" + port + "/AssetBundles/";
+			Environment.SetEnvironmentVariable("SLOTS_WWW_MAP", "*/AssetBundles/" + bundles + ";ftp://127.0.0.1/" + bundles);
 			Environment.SetEnvironmentVariable("SLOTS_PREFS", Prefs);
 			PlayerPrefs.Reload();
 			Billing.Store.AnswerPaid = false;

@@ -478,9 +478,7 @@ public class SlotMachine4 : MonoBehaviour {
         }else if(GLOBAL.isFreeSpinRunning && (GLOBAL.selectedTheme == 1 || GLOBAL.selectedTheme == 4)) {//if freespin was running, stop it
             GLOBAL.isFreeSpinRunning = false;
 
-            // After free spins end, auto-spin resumes only when the free spins paid something and
-            // auto-spin mode is 1.
-            if(GLOBAL.chipsInFreeSpin != 0 && GLOBAL.autoSpin == 1) {
+            if(GLOBAL.autoSpin == 1) {
                 StartCoroutine(WaitForAutoSpin());
             }
         } else {

@@ -23,6 +23,7 @@ namespace Tests
 			probe.Start();
 			int port = ((IPEndPoint)probe.LocalEndpoint).Port;
 			probe.Stop();
+			typeof(GLOBAL).TypeInitializer.Invoke(null, null);
 			if (serverUp)
 				server = GameServer.Program.Listen(new GameServer.Game(coins, level, new System.Random(7), ads, machineAds, shop), port);
 			GLOBAL.url_srv = "http://127.0.0.1:" + port + "/user/";

@@ -109,6 +109,9 @@ namespace Host
 			if (text != null) sb.Append(" \"").Append(text.Replace("\n", "\\n")).Append('"');
 			else if (t.GetComponent<SpriteRenderer>() != null && t.GetComponent<SpriteRenderer>().sprite != null)
 				sb.Append(" [").Append(t.GetComponent<SpriteRenderer>().sprite.name).Append(']');
+			if (t.localScale.x != 1) sb.Append(" scale ").Append(t.localScale.x.ToString("0.##", CultureInfo.InvariantCulture));
+			if (t.GetComponent<_2dxFX_EnergyBar>() != null) sb.Append(" bar ").Append(t.GetComponent<_2dxFX_EnergyBar>().BarProgress.ToString("0.##", CultureInfo.InvariantCulture));
+			if (t.GetComponent<AudioSource>() != null && t.GetComponent<AudioSource>().isPlaying) sb.Append(" playing");
 			sb.Append('\n');
 			foreach (Transform child in t) Tree(sb, child, depth + 1);
 		}

@@ -79,22 +79,22 @@ public class CreateShops : MonoBehaviour
 
 
         //Use for discount sale sale price
-        PriceText1.text = "$" + Convert.ToDouble(GLOBAL.item_shop[arrItem_shop[0]][0] * 0.01);
-        PriceText2.text = "$" + Convert.ToDouble(GLOBAL.item_shop[arrItem_shop[1]][0] * 0.01);
-        PriceText3.text = "$" + Convert.ToDouble(GLOBAL.item_shop[arrItem_shop[2]][0] * 0.01);
-        PriceText4.text = "$" + Convert.ToDouble(GLOBAL.item_shop[arrItem_shop[3]][0] * 0.01);
-        PriceText5.text = "$" + Convert.ToDouble(GLOBAL.item_shop[arrItem_shop[4]][0] * 0.01);
+        PriceText1.text = "$" + Convert.ToDouble(GLOBAL.item_shop[arrItem_shop[0]][0] / 100.0);
+        PriceText2.text = "$" + Convert.ToDouble(GLOBAL.item_shop[arrItem_shop[1]][0] / 100.0);
+        PriceText3.text = "$" + Convert.ToDouble(GLOBAL.item_shop[arrItem_shop[2]][0] / 100.0);
+        PriceText4.text = "$" + Convert.ToDouble(GLOBAL.item_shop[arrItem_shop[3]][0] / 100.0);
+        PriceText5.text = "$" + Convert.ToDouble(GLOBAL.item_shop[arrItem_shop[4]][0] / 100.0);
 
         // Shop mode 2 is the price discount and shows the old price struck through, as in "SALE:
         // <s>$4.99</s>".
         if(GLOBAL.numberShop == 2)
         {
             //Use for discount sale old price
-            PrevPriceText1.text = "SALE: " + "<s>" + ("$" + (Convert.ToDouble(GLOBAL.item_shop[arrItem_shop[0]][1])* 0.01)) + "</s>";
-            PrevPriceText2.text = "SALE: " + "<s>" + ("$" + (Convert.ToDouble(GLOBAL.item_shop[arrItem_shop[1]][1])* 0.01)) + "</s>";
-            PrevPriceText3.text = "SALE: " + "<s>" + ("$" + (Convert.ToDouble(GLOBAL.item_shop[arrItem_shop[2]][1])* 0.01)) + "</s>";
-            PrevPriceText4.text = "SALE: " + "<s>" + ("$" + (Convert.ToDouble(GLOBAL.item_shop[arrItem_shop[3]][1])* 0.01)) + "</s>";
-            PrevPriceText5.text = "SALE: " + "<s>" + ("$" + (Convert.ToDouble(GLOBAL.item_shop[arrItem_shop[4]][1])* 0.01)) + "</s>";
+            PrevPriceText1.text = "SALE: " + "<s>" + ("$" + (Convert.ToDouble(GLOBAL.item_shop[arrItem_shop[0]][1])/ 100.0)) + "</s>";
+            PrevPriceText2.text = "SALE: " + "<s>" + ("$" + (Convert.ToDouble(GLOBAL.item_shop[arrItem_shop[1]][1])/ 100.0)) + "</s>";
+            PrevPriceText3.text = "SALE: " + "<s>" + ("$" + (Convert.ToDouble(GLOBAL.item_shop[arrItem_shop[2]][1])/ 100.0)) + "</s>";
+            PrevPriceText4.text = "SALE: " + "<s>" + ("$" + (Convert.ToDouble(GLOBAL.item_shop[arrItem_shop[3]][1])/ 100.0)) + "</s>";
+            PrevPriceText5.text = "SALE: " + "<s>" + ("$" + (Convert.ToDouble(GLOBAL.item_shop[arrItem_shop[4]][1])/ 100.0)) + "</s>";
 
             DiscShopInfo.text = GLOBAL.infoStringShop;
         }

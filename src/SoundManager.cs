@@ -79,6 +79,9 @@ public class SoundManager : MonoBehaviour {
 	}
 
 	public void PlayMainSceneSound () {
+		if (Application.loadedLevelName == "MainMenu") {
+			PlayThemeSelectionSceneSound ();
+		}
 	}
 
 	public void PlayThemeSelectionSceneSound () {

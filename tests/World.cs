@@ -1,7 +1,10 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using Host;
 using UnityEngine;
 using Xunit;
@@ -16,6 +19,11 @@ namespace Tests
 	{
 		readonly HttpListener server;
 		public readonly string Prefs = Path.Combine(Path.GetTempPath(), "slots-" + Guid.NewGuid() + ".prefs");
+		readonly int port;
+		static readonly FieldInfo[] globals = typeof(GLOBAL).GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic);
+		static readonly object[] fresh = globals.Select(f => Copy(f.GetValue(null))).ToArray();
+
+		static object Copy(object v) { return v is Array ? ((Array)v).Clone() : v is Dictionary<string, int[]> ? new Dictionary<string, int[]>((Dictionary<string, int[]>)v) : v; }
 
 		public World(int coins = 100000, int level = 1, int ads = 3, int machineAds = 0, int shop = 1, bool serverUp = true, string scene = "MainMenu")
 		{
@@ -25,12 +33,22 @@ namespace Tests
 			probe.Stop();
 			if (serverUp)
 				server = GameServer.Program.Listen(new GameServer.Game(coins, level, new System.Random(7), ads, machineAds, shop), port);
-			GLOBAL.url_srv = "http://127.0.0.1:" + port + "/user/";
-			GLOBAL.url_tournament = "http://127.0.0.1:" + port + "/tournament/";
+			this.port = port;
 			Environment.SetEnvironmentVariable("SLOTS_WWW_MAP", "*/AssetBundles/=http://127.0.0.1:" + port + "/AssetBundles/");
 			Environment.SetEnvironmentVariable("SLOTS_PREFS", Prefs);
-			PlayerPrefs.Reload();
 			Billing.Store.AnswerPaid = false;
+			Restart(scene);
+		}
+
+		// The program ends and starts again, GLOBAL as a new process has it, on the same PlayerPrefs
+		// file and server.
+		public void Restart(string scene = "MainMenu")
+		{
+			for (int i = 0; i < globals.Length; i++)
+				globals[i].SetValue(null, Copy(fresh[i]));
+			GLOBAL.url_srv = "http://127.0.0.1:" + port + "/user/";
+			GLOBAL.url_tournament = "http://127.0.0.1:" + port + "/tournament/";
+			PlayerPrefs.Reload();
 			Engine.Reset();
 			Scenes.Register();
 			Engine.LoadScene(scene);

@@ -30,7 +30,7 @@ namespace AppodealAds.Unity.Api
 
 		public static void initialize(string appKey, int adTypes) { cache(adTypes); }
 		public static void cache(int adTypes) { if (!NoFill) loaded |= adTypes; }
-		public static bool isLoaded(int adTypes) { return (loaded & adTypes) == adTypes; }
+		public static bool isLoaded(int adTypes) { return !NoFill && (loaded & adTypes) == adTypes; }
 		public static void setAutoCache(int adTypes, bool autoCache) { }
 		public static void setLogging(bool logging) { }
 		public static void disableLocationPermissionCheck() { }

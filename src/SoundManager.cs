@@ -79,6 +79,7 @@ public class SoundManager : MonoBehaviour {
 	}
 
 	public void PlayMainSceneSound () {
+		PlayThemeSelectionSceneSound ();
 	}
 
 	public void PlayThemeSelectionSceneSound () {

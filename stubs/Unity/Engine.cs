@@ -31,8 +31,6 @@ namespace UnityEngine
 
 		public static void RegisterScene(string name, Action build) { scenes[name] = build; }
 
-		public static bool HasScene(string name) { return scenes.ContainsKey(name); }
-
 		public static IEnumerable<GameObject> Live { get { return objects.Where(g => g).ToList(); } }
 
 		public static IEnumerable<GameObject> Roots { get { return Live.Where(g => g.transform.parent == null && !g.isPrefab); } }

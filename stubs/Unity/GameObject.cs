@@ -95,7 +95,6 @@ namespace UnityEngine
 		Transform parentValue;
 		public Vector3 localPosition;
 		public Vector3 localScale = Vector3.one;
-		public Quaternion rotation = Quaternion.identity;
 
 		public Transform parent
 		{

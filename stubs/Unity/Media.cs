@@ -43,7 +43,6 @@ namespace UnityEngine
 	{
 		internal readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
 		public void SetBool(string name, bool value) { parameters[name] = value; }
-		public bool GetBool(string name) { return parameters.TryGetValue(name, out object v) && (bool)v; }
 	}
 
 	public class Animation : Behaviour

@@ -60,9 +60,6 @@ namespace Facebook.Unity
 {
 	public interface ILoginResult
 	{
-		string Error { get; }
-		bool Cancelled { get; }
-		AccessToken AccessToken { get; }
 	}
 
 	public class AccessToken
@@ -78,9 +75,6 @@ namespace Facebook.Unity
 	{
 		class LoginResult : ILoginResult
 		{
-			public string Error { get { return null; } }
-			public bool Cancelled { get { return false; } }
-			public AccessToken AccessToken { get; set; }
 		}
 
 		public static bool IsLoggedIn { get { return AccessToken.CurrentAccessToken != null; } }
@@ -88,7 +82,7 @@ namespace Facebook.Unity
 		public static void LogInWithReadPermissions(IEnumerable<string> permissions, FacebookDelegate<ILoginResult> callback)
 		{
 			AccessToken.CurrentAccessToken = new AccessToken { UserId = "local-" + SystemInfo.deviceUniqueIdentifier.Substring(0, 8), Permissions = new List<string>(permissions) };
-			if (callback != null) callback(new LoginResult { AccessToken = AccessToken.CurrentAccessToken });
+			if (callback != null) callback(new LoginResult());
 		}
 
 		public static void LogOut() { AccessToken.CurrentAccessToken = null; }

@@ -27,6 +27,7 @@ namespace Tests
 				for (int i = 0; i < 8; i++) w.Run("press MenuController1.OnLineIncrease");
 				w.Run("press MenuController1.OnBetIncrease");
 				Assert.Equal("270", World.Text("bottomBetText"));
+				int spins = 0;
 				do
 				{
 					double before = GLOBAL.totalCredit;
@@ -37,7 +38,8 @@ namespace Tests
 					Assert.Equal(GLOBAL.win_combo, Enumerable.Range(0, 3).SelectMany(r => Reel(r).objectList.Take(3).Select(o => o.GetComponent<ReelObject1>().objectType)));
 					Assert.Equal(before - 270 + GLOBAL.CurrentWin, GLOBAL.totalCredit);
 					Assert.Equal(Coins(GLOBAL.totalCredit), World.Text("txttotalCredits"));
-				} while (GLOBAL.CurrentWin == 0 && GLOBAL.totalCredit > 95000);
+				} while (GLOBAL.CurrentWin == 0 && ++spins < 20);
+				Assert.True(GLOBAL.CurrentWin > 0);
 				Assert.Equal(Coins(GLOBAL.CurrentWin), World.Text("txtTotalWin"));
 				Assert.Equal(Coins(GLOBAL.CurrentWin), World.Text("bigWinText"));
 				w.Run("key Escape");

@@ -181,6 +181,7 @@ public class CardTouchListener : MonoBehaviour
         EndOfBonusGame=true;
         PopupCardGame.SetActive(false);
         SlotMachine3.instance.txttotalCredits.text = string.Format("{0:#,0}", GLOBAL.totalCredit);
+        SlotMachine3.instance.IsGameSceneactive = true;
         GuiManager3.instance.StoreGameMoney();
         if (selectedCard != null)
         {

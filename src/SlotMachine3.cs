@@ -242,9 +242,7 @@ public class SlotMachine3 : MonoBehaviour {
 		}
 		
 		for (int i = 0; i < allReel.Length; i++) {
-			// Calls Reel1.NewReel on each reel before the Reel3 components spin them, so each reel
-			// object needs both components.
-			allReel[i].GetComponent<Reel1>().NewReel();
+			allReel[i].GetComponent<Reel3>().NewReel();
 		}
 		
 		LineManager.instance.DisableAllLines();
@@ -475,6 +473,7 @@ public class SlotMachine3 : MonoBehaviour {
 		if (GLOBAL.selectedTheme == 3 || GLOBAL.selectedTheme == 6) {
 			PickTheCard.SetActive(true);
 			bgBlack.SetActive(false);
+			IsGameSceneactive = false;
 		}
 	}
 

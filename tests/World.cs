@@ -25,6 +25,7 @@ namespace Tests
 			probe.Stop();
 			if (serverUp)
 				server = GameServer.Program.Listen(new GameServer.Game(coins, level, new System.Random(7), ads, machineAds, shop), port);
+			typeof(GLOBAL).TypeInitializer.Invoke(null, null);
 			GLOBAL.url_srv = "http://127.0.0.1:" + port + "/user/";
 			GLOBAL.url_tournament = "http://127.0.0.1:" + port + "/tournament/";
 			Environment.SetEnvironmentVariable("SLOTS_WWW_MAP", "*/AssetBundles/=http://127.0.0.1:" + port + "/AssetBundles/");

@@ -1,7 +1,10 @@
 using System;
+using System.Collections;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using Host;
 using UnityEngine;
 using Xunit;
@@ -15,6 +18,12 @@ namespace Tests
 	public sealed class World : IDisposable
 	{
 		readonly HttpListener server;
+		// GLOBAL's statics as the process starts, given back to each new World.
+		static readonly FieldInfo[] Globals = typeof(GLOBAL).GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).Where(f => !f.IsLiteral && !f.IsInitOnly).ToArray();
+		static readonly object[] Fresh = Globals.Select(f => Copy(f.GetValue(null))).ToArray();
+
+		static object Copy(object v) { return v is Array a ? a.Clone() : v is IDictionary ? Activator.CreateInstance(v.GetType()) : v; }
+
 		public readonly string Prefs = Path.Combine(Path.GetTempPath(), "slots-" + Guid.NewGuid() + ".prefs");
 
 		public World(int coins = 100000, int level = 1, int ads = 3, int machineAds = 0, int shop = 1, bool serverUp = true, string scene = "MainMenu")
@@ -25,7 +34,8 @@ namespace Tests
 			probe.Stop();
 			if (serverUp)
 				server = GameServer.Program.Listen(new GameServer.Game(coins, level, new System.Random(7), ads, machineAds, shop), port);
-			typeof(GLOBAL).TypeInitializer.Invoke(null, null);
+			for (int i = 0; i < Globals.Length; i++)
+				Globals[i].SetValue(null, Copy(Fresh[i]));
 			GLOBAL.url_srv = "http://127.0.0.1:" + port + "/user/";
 			GLOBAL.url_tournament = "http://127.0.0.1:" + port + "/tournament/";
 			Environment.SetEnvironmentVariable("SLOTS_WWW_MAP", "*/AssetBundles/=http://127.0.0.1:" + port + "/AssetBundles/");

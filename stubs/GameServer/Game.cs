@@ -219,7 +219,7 @@ namespace GameServer
             u.coins += win - stake;
             u.xp += stake;
             int lvlup = 0;
-            while (u.xp >= 10000 * u.level)
+            while (u.xp >= 10000L * u.level)
             {
                 u.xp -= 10000 * u.level;
                 u.level++;

@@ -1,5 +1,5 @@
 using System;
-using System.Collections;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -18,13 +18,12 @@ namespace Tests
 	public sealed class World : IDisposable
 	{
 		readonly HttpListener server;
-		// GLOBAL's statics as the process starts, given back to each new World.
-		static readonly FieldInfo[] Globals = typeof(GLOBAL).GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).Where(f => !f.IsLiteral && !f.IsInitOnly).ToArray();
-		static readonly object[] Fresh = Globals.Select(f => Copy(f.GetValue(null))).ToArray();
-
-		static object Copy(object v) { return v is Array a ? a.Clone() : v is IDictionary ? Activator.CreateInstance(v.GetType()) : v; }
-
 		public readonly string Prefs = Path.Combine(Path.GetTempPath(), "slots-" + Guid.NewGuid() + ".prefs");
+		readonly int port;
+		static readonly FieldInfo[] globals = typeof(GLOBAL).GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic);
+		static readonly object[] fresh = globals.Select(f => Copy(f.GetValue(null))).ToArray();
+
+		static object Copy(object v) { return v is Array ? ((Array)v).Clone() : v is Dictionary<string, int[]> ? new Dictionary<string, int[]>((Dictionary<string, int[]>)v) : v; }
 
 		public World(int coins = 100000, int level = 1, int ads = 3, int machineAds = 0, int shop = 1, bool serverUp = true, string scene = "MainMenu")
 		{
@@ -34,14 +33,23 @@ namespace Tests
 			probe.Stop();
 			if (serverUp)
 				server = GameServer.Program.Listen(new GameServer.Game(coins, level, new System.Random(7), ads, machineAds, shop), port);
-			for (int i = 0; i < Globals.Length; i++)
-				Globals[i].SetValue(null, Copy(Fresh[i]));
+			this.port = port;
+			string bundles = "=http://127.0.0.1:" + port + "/AssetBundles/";
+			Environment.SetEnvironmentVariable("SLOTS_WWW_MAP", "*/AssetBundles/" + bundles + ";ftp://127.0.0.1/" + bundles);
+			Environment.SetEnvironmentVariable("SLOTS_PREFS", Prefs);
+			Billing.Store.AnswerPaid = false;
+			Restart(scene);
+		}
+
+		// The program ends and starts again, GLOBAL as a new process has it, on the same PlayerPrefs
+		// file and server.
+		public void Restart(string scene = "MainMenu")
+		{
+			for (int i = 0; i < globals.Length; i++)
+				globals[i].SetValue(null, Copy(fresh[i]));
 			GLOBAL.url_srv = "http://127.0.0.1:" + port + "/user/";
 			GLOBAL.url_tournament = "http://127.0.0.1:" + port + "/tournament/";
-			Environment.SetEnvironmentVariable("SLOTS_WWW_MAP", "*/AssetBundles/=http://127.0.0.1:" + port + "/AssetBundles/");
-			Environment.SetEnvironmentVariable("SLOTS_PREFS", Prefs);
 			PlayerPrefs.Reload();
-			Billing.Store.AnswerPaid = false;
 			Engine.Reset();
 			Scenes.Register();
 			Engine.LoadScene(scene);

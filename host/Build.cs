@@ -59,6 +59,13 @@ namespace Host
 			return Enumerable.Range(0, count).Select(i => make != null ? make(i) : (T)(object)Obj(name + (i + 1), parent)).ToArray();
 		}
 
+		// Links a script's field by its name, where the script has that field, as a scene file does.
+		public static void Set(MonoBehaviour script, string field, object value)
+		{
+			FieldInfo f = script.GetType().GetField(field);
+			if (f != null) f.SetValue(script, value);
+		}
+
 		// A machine's symbol prefabs: sprite, blur effect and reel-object script, named prefix0, prefix1...
 		public static Transform[] Symbols<T>(string prefix, int count, bool blurred) where T : Component
 		{

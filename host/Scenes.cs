@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using static Host.Build;
@@ -87,6 +88,38 @@ namespace Host
 			win.bigWinPopup = Obj("bigWinPopup", win.transform, false);
 			win.bigWinText = Text("bigWinText", win.bigWinPopup.transform);
 			MachineEffects();
+		}
+
+		// What every machine's scripts name alike: the spin and auto buttons, the win popup, the
+		// level-up text, the machine's popups, hidden panels and spotlight, and its instructions.
+		static TSlot Machine<TMenu, TGui, TProgress, TSlot, TInstructions>(Transform[] reels)
+			where TMenu : MonoBehaviour where TGui : MonoBehaviour where TProgress : MonoBehaviour where TSlot : MonoBehaviour where TInstructions : MonoBehaviour
+		{
+			TMenu menu = Add<TMenu>("Menu");
+			Set(menu, "mainDoubleButtonsWithCollider", new List<GameObject> { Button("spinButton", menu.transform), Button("autoButton", menu.transform) });
+			Set(menu, "StopBtn", Obj("StopBtn", menu.transform, false));
+
+			TGui gui = Add<TGui>("Gui");
+			GameObject winPopUp = Obj("winPopUp", gui.transform, false);
+			Text("txtMessage", winPopUp.transform);
+			Set(gui, "winPopUp", winPopUp);
+
+			TProgress progress = Add<TProgress>("ProgressBar");
+			Set(progress, "ProgressText", Add<TMPro.TextMeshPro>("ProgressText", progress.transform).gameObject);
+			Set(progress, "transperentBg", Obj("transperentBg", progress.transform, false));
+
+			TSlot slot = Add<TSlot>("Machine");
+			Transform machine = slot.transform;
+			Set(slot, "allReel", reels);
+			Set(slot, "popups", Many<Transform>("popup", machine, 7, i => Obj("popup" + i, machine, false).transform));
+			Set(slot, "coinParticles", new[] { Add<ParticleSystem>("coinParticles", machine) });
+			Set(slot, "doSpotlightAnimation", Spotlight(machine));
+			foreach (string panel in new[] { "freeSpinsGroup", "bgBlack", "wheelOfFortune", "PickTheCard", "instructionPanel" })
+				Set(slot, panel, Obj(panel, machine, false));
+			Set(slot, "txtFreeSpin", Text("txtFreeSpin", machine.Find("freeSpinsGroup")));
+			TInstructions instructions = machine.Find("instructionPanel").gameObject.AddComponent<TInstructions>();
+			Set(instructions, "instScreens", Many<GameObject>("page", instructions.transform, 3, i => Obj("page" + (i + 1), instructions.transform, false)));
+			return slot;
 		}
 
 		static void Tournament()

@@ -23,11 +23,9 @@ namespace Host
 			return Obj(name, parent, active).AddComponent<T>();
 		}
 
-		public static tk2dTextMesh Text(string name, Transform parent, string text = "")
+		public static tk2dTextMesh Text(string name, Transform parent)
 		{
-			tk2dTextMesh t = Add<tk2dTextMesh>(name, parent);
-			t.text = text;
-			return t;
+			return Add<tk2dTextMesh>(name, parent);
 		}
 
 		public static SpriteRenderer Sprite(GameObject go, string sprite)
@@ -44,9 +42,9 @@ namespace Host
 			return c;
 		}
 
-		public static GameObject Button(string name, Transform parent, bool active = true)
+		public static GameObject Button(string name, Transform parent)
 		{
-			GameObject b = Obj(name, parent, active);
+			GameObject b = Obj(name, parent);
 			Collider(b);
 			tk2dUIUpDownButton ud = b.AddComponent<tk2dUIUpDownButton>();
 			ud.upStateGO = Obj("up", b.transform);
@@ -54,9 +52,9 @@ namespace Host
 			return b;
 		}
 
-		public static T[] Many<T>(string name, Transform parent, int count, Func<int, T> make = null) where T : class
+		public static T[] Many<T>(int count, Func<int, T> make)
 		{
-			return Enumerable.Range(0, count).Select(i => make != null ? make(i) : (T)(object)Obj(name + (i + 1), parent)).ToArray();
+			return Enumerable.Range(0, count).Select(make).ToArray();
 		}
 
 		// Links a script's field by its name, where the script has that field, as a scene file does.

@@ -17,7 +17,7 @@ namespace Host
 				r.reelObjects_withBlur = blurred;
 			});
 			SlotMachine5 slot = Machine<MenuController5, GuiManager5, ProgressBar5, SlotMachine5, InstructionManager5>(reels);
-			slot.windEffectSprites = Many<GameObject>("wind", slot.transform, 2, i => Add<_2dxFX_Liquid>("wind" + (i + 1), slot.transform).gameObject);
+			slot.windEffectSprites = Many<GameObject>(2, i => Add<_2dxFX_Liquid>("wind" + (i + 1), slot.transform).gameObject);
 		}
 	}
 }

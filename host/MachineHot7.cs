@@ -16,7 +16,7 @@ namespace Host
 			CardTouchListener pick = slot.PickTheCard.AddComponent<CardTouchListener>();
 			pick.CardSprite = new Sprite("cardBack");
 			pick.allCards = Enumerable.Range(1, 11).Select(i => new Sprite("card" + i)).ToArray();
-			pick.Cards = Many<GameObject>("back", pick.transform, 11, i =>
+			pick.Cards = Many<GameObject>(11, i =>
 			{
 				GameObject card = Obj("back" + (i + 1), pick.transform, true, i * 1.5f - 7.5f, 3);
 				card.tag = "Card";

@@ -39,11 +39,11 @@ namespace Host
 			camera.transform.position = new Vector3(0, 0, -10);
 
 			SoundManager sound = Add<SoundManager>("SoundManager");
-			sound.bonusSceneBG = Many<AudioSource>("bonusSceneBG", sound.transform, 2, i => Add<AudioSource>("bonusSceneBG" + i, sound.transform));
-			sound.popupSound = Many<AudioSource>("popupSound", sound.transform, 4, i => Add<AudioSource>("popupSound" + i, sound.transform));
-			sound.winSound = Many<AudioSource>("winSound", sound.transform, 4, i => Add<AudioSource>("winSound" + i, sound.transform));
-			sound.rolling = Many<AudioSource>("rolling", sound.transform, 3, i => Add<AudioSource>("rolling" + i, sound.transform));
-			sound.RollingArr = Many<GameObject>("RollingGroup", sound.transform, 3, i =>
+			sound.bonusSceneBG = Many<AudioSource>(2, i => Add<AudioSource>("bonusSceneBG" + i, sound.transform));
+			sound.popupSound = Many<AudioSource>(4, i => Add<AudioSource>("popupSound" + i, sound.transform));
+			sound.winSound = Many<AudioSource>(4, i => Add<AudioSource>("winSound" + i, sound.transform));
+			sound.rolling = Many<AudioSource>(3, i => Add<AudioSource>("rolling" + i, sound.transform));
+			sound.RollingArr = Many<GameObject>(3, i =>
 			{
 				GameObject group = Obj("RollingGroup" + i, sound.transform);
 				for (int j = 0; j < 3; j++) Add<AudioSource>("roll" + j, group.transform);
@@ -73,7 +73,7 @@ namespace Host
 			timer.timerText = Text("timerText", timer.transform);
 
 			LineManager lines = Add<LineManager>("Lines");
-			lines.lines = Many<GameObject>("line", lines.transform, 9, i =>
+			lines.lines = Many<GameObject>(9, i =>
 			{
 				GameObject line = Obj("line" + (i + 1), lines.transform, false);
 				Sprite(line, "line" + (i + 1));
@@ -111,21 +111,21 @@ namespace Host
 			TSlot slot = Add<TSlot>("Machine");
 			Transform machine = slot.transform;
 			Set(slot, "allReel", reels);
-			Set(slot, "popups", Many<Transform>("popup", machine, 7, i => Obj("popup" + i, machine, false).transform));
+			Set(slot, "popups", Many<Transform>(7, i => Obj("popup" + i, machine, false).transform));
 			Set(slot, "coinParticles", new[] { Add<ParticleSystem>("coinParticles", machine) });
 			Set(slot, "doSpotlightAnimation", Spotlight(machine));
 			foreach (string panel in new[] { "freeSpinsGroup", "bgBlack", "wheelOfFortune", "PickTheCard", "instructionPanel" })
 				Set(slot, panel, Obj(panel, machine, false));
 			Set(slot, "txtFreeSpin", Text("txtFreeSpin", machine.Find("freeSpinsGroup")));
 			TInstructions instructions = machine.Find("instructionPanel").gameObject.AddComponent<TInstructions>();
-			Set(instructions, "instScreens", Many<GameObject>("page", instructions.transform, 3, i => Obj("page" + (i + 1), instructions.transform, false)));
+			Set(instructions, "instScreens", Many<GameObject>(3, i => Obj("page" + (i + 1), instructions.transform, false)));
 			return slot;
 		}
 
 		static void Tournament()
 		{
 			TournamentDisplay tournament = Add<TournamentDisplay>("Tournament");
-			tournament.texts = Many<tk2dTextMesh>("place", tournament.transform, 12, i => Text("place" + (i / 3 + 1) + "_" + (i % 3 + 1), tournament.transform));
+			tournament.texts = Many<tk2dTextMesh>(12, i => Text("place" + (i / 3 + 1) + "_" + (i % 3 + 1), tournament.transform));
 		}
 
 		static void MainMenu()
@@ -135,14 +135,14 @@ namespace Host
 
 			GameObject lobby = Obj("Lobby");
 			ThemeManager theme = lobby.AddComponent<ThemeManager>();
-			theme.Themes = Many<GameObject>("theme", lobby.transform, 6, i =>
+			theme.Themes = Many<GameObject>(6, i =>
 			{
 				GameObject card = Obj("theme" + (i + 1), lobby.transform, true, i * 10 - 10 + (i / 3) * 8.72f, 0);
 				Sprite(card, "theme" + (i + 1));
 				Collider(card, 8, 8);
 				return card;
 			});
-			theme.LockTheme = Many<GameObject>("lock", lobby.transform, 6, i => Obj("lock", theme.Themes[i].transform));
+			theme.LockTheme = Many<GameObject>(6, i => Obj("lock", theme.Themes[i].transform));
 			theme.bButton = Obj("bButton", lobby.transform);
 			Collider(theme.bButton).enabled = false;
 			theme.txtBonusTimerMsg = Text("txtBonusTimerMsg", theme.bButton.transform);

@@ -107,8 +107,9 @@ namespace Host
 			string text = t.GetComponent<tk2dTextMesh>() != null ? t.GetComponent<tk2dTextMesh>().text
 				: t.GetComponent<TMPro.TextMeshPro>() != null ? t.GetComponent<TMPro.TextMeshPro>().text : null;
 			if (text != null) sb.Append(" \"").Append(text.Replace("\n", "\\n")).Append('"');
-			else if (t.GetComponent<SpriteRenderer>() != null && t.GetComponent<SpriteRenderer>().sprite != null)
-				sb.Append(" [").Append(t.GetComponent<SpriteRenderer>().sprite.name).Append(']');
+			SpriteRenderer sprite = t.GetComponent<SpriteRenderer>();
+			if (text == null && sprite != null && sprite.sprite != null && sprite.enabled) sb.Append(" [").Append(sprite.sprite.name).Append(']');
+			if (sprite != null && sprite.enabled && sprite.color.a < 1) sb.Append(" alpha ").Append(sprite.color.a.ToString("0.##", CultureInfo.InvariantCulture));
 			if (t.localScale.x != 1) sb.Append(" scale ").Append(t.localScale.x.ToString("0.##", CultureInfo.InvariantCulture));
 			if (t.GetComponent<_2dxFX_EnergyBar>() != null) sb.Append(" bar ").Append(t.GetComponent<_2dxFX_EnergyBar>().BarProgress.ToString("0.##", CultureInfo.InvariantCulture));
 			if (t.GetComponent<AudioSource>() != null && t.GetComponent<AudioSource>().isPlaying) sb.Append(" playing");

@@ -75,8 +75,8 @@ namespace Host
 			LineManager lines = Add<LineManager>("Lines");
 			lines.lines = Many<GameObject>(9, i =>
 			{
-				GameObject line = Obj("line" + (i + 1), lines.transform, false);
-				Sprite(line, "line" + (i + 1));
+				GameObject line = Obj("line" + (i + 1), lines.transform);
+				Sprite(line, "line" + (i + 1)).enabled = false;
 				line.AddComponent<BlinkLineEffect>();
 				return line;
 			});

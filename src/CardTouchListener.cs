@@ -123,7 +123,7 @@ public class CardTouchListener : MonoBehaviour
         yield return new WaitForSeconds(time);
         TextPopupCardGame.text = string.Format(
                  "\n\n\nCONGRATULATIONS\n\nYou Won\n\n {0:#,0}  x  {1:#,0}  =  {2:#,0}\n\nchips on Bonus game!\n\n\n "
-                 , winValue, GLOBAL.selectedbet, bonusMoney);
+                 , winValue, GLOBAL.selectedbet * GLOBAL.selectedLine, bonusMoney);
 
         SoundManager.instance.PlayWheelOfFortuneWinSound();
         PopupCardGame.SetActive(true);

@@ -14,7 +14,7 @@ public class LineManager : MonoBehaviour {
 
 	public void DisplayLines(int count){
 		for(int i=0; i<lines.Length; i++){
-			lines[i].SetActive(i < count);
+			lines[i].GetComponent<SpriteRenderer>().enabled = i < count;
 		}
 	}
 

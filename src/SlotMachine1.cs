@@ -529,9 +529,7 @@ public class SlotMachine1 : MonoBehaviour
         else if (GLOBAL.isFreeSpinRunning && (GLOBAL.selectedTheme == 1 || GLOBAL.selectedTheme == 4))
         {
             GLOBAL.isFreeSpinRunning = false;
-            // After free spins end, auto-spin resumes only if they won something and auto-spin was
-            // on.
-            if (GLOBAL.chipsInFreeSpin != 0 && GLOBAL.autoSpin == 1)
+            if (GLOBAL.autoSpin == 1)
             {
                 StartCoroutine(WaitForAutoSpin());
             }

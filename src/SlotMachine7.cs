@@ -547,8 +547,7 @@ public class SlotMachine7 : MonoBehaviour
     public void CheckForNextSpin()
     {
         Debug.Log("AutoSpin = " + GLOBAL.autoSpin + "; GLOBAL.freeSpin = " + GLOBAL.freeSpin + "; GLOBAL.isFreeSpinRunning = " + GLOBAL.isFreeSpinRunning);
-        // Free spins take priority over auto-spin. When they run out, auto-spin resumes only if
-        // the free spins won something.
+        // Free spins take priority over auto-spin.
         if (GLOBAL.freeSpin > 0)
         {
             StartCoroutine("WaitForFreeSpin");
@@ -556,7 +555,7 @@ public class SlotMachine7 : MonoBehaviour
         else if (GLOBAL.isFreeSpinRunning)
         {
             GLOBAL.isFreeSpinRunning = false;
-            if ((GLOBAL.chipsInFreeSpin != 0) && (GLOBAL.autoSpin == 1))
+            if (GLOBAL.autoSpin == 1)
             {
                 Debug.Log("AutoSpin after Win!!!!!!");
                 StartCoroutine(WaitForAutoSpin());

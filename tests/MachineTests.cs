@@ -45,9 +45,6 @@ namespace Tests
 
 		public static readonly TheoryData<string> All = new TheoryData<string>(Machines.Keys);
 
-		// Machine 7 opens at level 250,000, which no test plays through.
-		public static readonly TheoryData<string> LevelingUp = new TheoryData<string>(Machines.Keys.Where(k => k != "7"));
-
 		static string Coins(double n) { return string.Format("{0:#,0}", n); }
 
 		static World Open(Machine m, int coins = 100000, int level = 0)
@@ -109,6 +106,16 @@ namespace Tests
 				Assert.Equal(Coins(GLOBAL.CurrentWin), World.Text("bigWinText"));
 				int[] rows = LinePattern.LinePatternFruit[GLOBAL.win_l[0]];
 				if (m.Pulse) Assert.All(Enumerable.Range(0, 3), r => Assert.True(m.Symbol(r, rows[r]).transform.localScale.x > 1));
+				// The spin hid the lines; those shown again blink, the others stay hidden.
+				m.Press(w, "MenuController.OnLineDecrease");
+				var alphas = new HashSet<float>();
+				for (int i = 0; i < 10; i++)
+				{
+					w.Run("wait 0.1");
+					alphas.Add(GameObject.Find("line8").GetComponent<SpriteRenderer>().color.a);
+				}
+				Assert.Equal(2, alphas.Count);
+				Assert.False(GameObject.Find("line9").GetComponent<SpriteRenderer>().enabled);
 				EscapeReturnsToTheLobby(w);
 				Assert.Empty(Engine.Errors);
 			}
@@ -157,8 +164,9 @@ namespace Tests
 			}
 		}
 
-		// The server books the bonus, 1,000 coins times the new level, at once; the client adds it at HideText.
-		[Theory, MemberData(nameof(LevelingUp))]
+		// The server books the bonus, 1,000 coins times the new level up to 5, at once; the client
+		// adds it at HideText.
+		[Theory, MemberData(nameof(All))]
 		public void ALevelUpStopsAutoSpinShowsThePopupAndHideTextAddsTheBonus(string machine)
 		{
 			Machine m = Machines[machine];
@@ -169,7 +177,7 @@ namespace Tests
 				w.Run("wait 40");
 				Assert.Equal(0, GLOBAL.autoSpin);
 				Assert.Equal((m.Level + 1).ToString(), World.Text("txtLevelNumber"));
-				int bonus = 1000 * (m.Level + 1);
+				int bonus = 1000 * System.Math.Min(m.Level + 1, 5);
 				Assert.Equal("<size=2> </size>\n" + Coins(bonus), World.Text("ProgressText"));
 				double total = GLOBAL.totalCredit;
 				Assert.Equal(Coins(total), World.Text("txttotalCredits"));
@@ -190,6 +198,7 @@ namespace Tests
 		{
 			using (World w = Open(Machines["Hot7"], level: 10))
 			{
+				w.Run("press MenuController3.OnLineIncrease");
 				for (int i = 0; i < 30 && !World.Showing("PickTheCard"); i++)
 				{
 					w.Run("press SlotMachine3.SpinSlotMachine");
@@ -203,12 +212,12 @@ namespace Tests
 					sum += GLOBAL.win_cards[card];
 					w.Run("tap " + (100 + 108 * card) + " 576");
 					w.Run("wait 1");
-					Assert.Contains("bonusText \"" + (sum * 1000).ToString("#,0") + "\"", World.Show("PickTheCard"));
+					Assert.Contains("bonusText \"" + (sum * 2000).ToString("#,0") + "\"", World.Show("PickTheCard"));
 				}
 				w.Run("tap " + (100 + 108 * card) + " 576");
 				w.Run("wait 3");
-				int bonus = (sum == 0 ? 2 : sum) * 1000;
-				Assert.Contains("=  " + bonus.ToString("#,0"), World.Text("TextPopupCardGame"));
+				int bonus = (sum == 0 ? 2 : sum) * 2000;
+				Assert.Contains("x  2,000  =  " + bonus.ToString("#,0"), World.Text("TextPopupCardGame"));
 				Assert.Equal(before + bonus, GLOBAL.totalCredit);
 				w.Run("key Escape");
 				w.Run("wait 1");
@@ -219,24 +228,31 @@ namespace Tests
 			}
 		}
 
-		// The world's seed grants free spins on the 17th spin, and they pay nothing.
-		[Fact]
-		public void WoFAutoSpinGoesOnAfterFreeSpinsUntilPressedAgain()
+		// The world's seed grants free spins on the 17th spin, and they pay nothing; WoF's run once
+		// its free-spin popup is closed, the others' by themselves.
+		[Theory, InlineData("WoF"), InlineData("Diamond"), InlineData("7")]
+		public void AutoSpinGoesOnAfterFreeSpinsThatPayNothingUntilPressedAgain(string machine)
 		{
-			using (var w = Open(Machines["WoF"]))
+			Machine m = Machines[machine];
+			using (var w = Open(m))
 			{
-				for (int i = 0; i < 8; i++) w.Run("press MenuController4.OnLineIncrease");
-				w.Run("press MenuController4.OnBetIncrease");
-				w.Run("press MenuController4.OnAutoSpin");
-				for (int i = 0; i < 120 && !World.Showing("popup6"); i++) w.Run("wait 1");
-				w.Run("wait 1");
-				Assert.Equal("5 Free Spins", World.Text("txtFreeSpin"));
-				w.Run("press SlotMachine4.continueGameAfterFreeSpin");
+				for (int i = 0; i < 8; i++) m.Press(w, "MenuController.OnLineIncrease");
+				m.Press(w, "MenuController.OnBetIncrease");
+				m.Press(w, "MenuController.OnAutoSpin");
+				for (int i = 0; i < 120 && GLOBAL.freeSpin == 0; i++) w.Run("wait 1");
+				if (machine == "WoF")
+				{
+					for (int i = 0; i < 10 && !World.Showing("popup6"); i++) w.Run("wait 1");
+					w.Run("wait 1");
+					Assert.Equal("5 Free Spins", World.Text("txtFreeSpin"));
+					w.Run("press SlotMachine4.continueGameAfterFreeSpin");
+				}
 				for (int i = 0; i < 60 && (GLOBAL.freeSpin > 0 || GLOBAL.isFreeSpinRunning); i++) w.Run("wait 1");
+				Assert.Equal(0, GLOBAL.chipsInFreeSpin);
 				double afterFreeSpins = GLOBAL.totalCredit;
 				w.Run("wait 6");
 				Assert.NotEqual(afterFreeSpins, GLOBAL.totalCredit);
-				w.Run("press MenuController4.OnAutoSpin");
+				m.Press(w, "MenuController.OnAutoSpin");
 				w.Run("wait 6");
 				double stopped = GLOBAL.totalCredit;
 				w.Run("wait 6");

@@ -12,7 +12,8 @@ namespace GameServer
         class User
         {
             public long facebookId;
-            public int coins, level, xp, freeSpins, bonusStake, purchases, adsSeen, machineAdsSeen;
+            public int coins, level, freeSpins, bonusStake, purchases, adsSeen, machineAdsSeen;
+            public long xp;
             public DateTime lastBonus = DateTime.MinValue, offerStart;
             public int[] cards;
             public bool inRound;
@@ -41,6 +42,10 @@ namespace GameServer
             ("coins_1", 199, 20000), ("coins_2", 499, 60000), ("coins_3", 999, 150000),
             ("coins_4", 1999, 350000), ("coins_5", 4999, 1000000), ("first_purchase", 99, 50000)};
         const int RoundSeconds = 3600;
+        // A level takes 10,000 XP times the level and pays 1,000 coins times the new level, both
+        // growing only up to this level, so a user at any theme card's level levels up within a
+        // few top bets and the balance stays an int.
+        const int TopLevelStep = 5;
 
         readonly Dictionary<string, User> users = new Dictionary<string, User>();
         readonly int newCoins, newLevel, ads, machineAds, shopMode;
@@ -163,7 +168,12 @@ namespace GameServer
 
         static int Percent(User u)
         {
-            return (int)(100L * u.xp / (10000L * u.level));
+            return (int)(100 * u.xp / Needed(u));
+        }
+
+        static long Needed(User u)
+        {
+            return 10000L * Math.Min(u.level, TopLevelStep);
         }
 
         static int[] Bets(int machine)
@@ -219,11 +229,11 @@ namespace GameServer
             u.coins += win - stake;
             u.xp += stake;
             int lvlup = 0;
-            while (u.xp >= 10000L * u.level)
+            while (u.xp >= Needed(u))
             {
-                u.xp -= 10000 * u.level;
+                u.xp -= Needed(u);
                 u.level++;
-                lvlup += 1000 * u.level;
+                lvlup += 1000 * Math.Min(u.level, TopLevelStep);
             }
             u.coins += lvlup;
             return "win_combo=[" + string.Join(", ", combo.Select(s => s >= 9 ? Codes[s - 9] : s)) + "]"

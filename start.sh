@@ -12,5 +12,5 @@ server=$!
 trap 'kill $server 2>/dev/null; rm -f "$log"' EXIT
 for _ in $(seq 100); do grep -q listening "$log" && break; sleep 0.1; done
 export SLOTS_SERVER="http://127.0.0.1:$port"
-export SLOTS_WWW_MAP="${SLOTS_WWW_MAP:-*/AssetBundles/=$SLOTS_SERVER/AssetBundles/;ftp://127.0.0.1/=$SLOTS_SERVER/AssetBundles/}"
+export SLOTS_WWW_MAP="${SLOTS_WWW_MAP:-*/AssetBundles/=$SLOTS_SERVER/AssetBundles/}"
 dotnet host/bin/Debug/net10.0/Host.dll

@@ -4,10 +4,9 @@ using System.Collections;
 public class BlinkLineEffect : MonoBehaviour
 {
     /// <summary>
-    /// Static, so every BlinkLineEffect shares one toggle, and each instance's coroutine flips it
-    /// for all of them.
+    /// This line's own toggle, flipped by its coroutine.
     /// </summary>
-    public static bool isBlink = false;
+    public bool isBlink = false;
 
     // Use this for initialization
     void Start()

@@ -7,8 +7,8 @@ public class CONSTANT
     /// Rows are indexed by theme. Each row has three diamond price tiers.
     /// </summary>
     public static int[][] DIAMOND_PRICES = new int[][]{new int[]{10000,20000,50000},
-                                                          new int[]{20000,50000,750000},
-                                                          new int[]{50000,750000,100000},
+                                                          new int[]{20000,50000,75000},
+                                                          new int[]{50000,75000,100000},
                                                           new int[]{75000,100000,150000}};
 
     public static int[] THEME_PRICES = new int[] { 1, 5, 10, 15, 20, 25, 250000 };

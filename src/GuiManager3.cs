@@ -111,6 +111,7 @@ public class GuiManager3 : MonoBehaviour
 	public void onLine()
 	{
 		Vector3 pos = highScoreListAnchor.position;
+		pos.y -= listClone.Count;
 		
 		// Ten clones, each one unit lower, and each adds 0.232 to the scroll length.
 		for (int iCount=0; iCount < 10; iCount++)

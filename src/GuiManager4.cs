@@ -97,6 +97,7 @@ public class GuiManager4 : MonoBehaviour
 	public void onLine()
 	{
 		Vector3 position = this.highScoreListAnchor.position;
+		position.y -= this.listClone.Count;
 		for (int i = 0; i < 10; i++)
 		{
 			this.listClone.Add((GameObject)UnityEngine.Object.Instantiate(this.lineButton, position, Quaternion.identity));

@@ -116,6 +116,7 @@ public class GuiManager5 : MonoBehaviour
     {
 
         Vector3 origPosition = highScoreListAnchor.position;
+        origPosition.y -= listClone.Count;
         // Each call adds 10 more clones spaced 1 unit downward. It also adds 0.232 per clone (2.32
         // per call) to the scroll length, so repeated calls keep growing both.
         for (int i = 0; i < 10; i++)

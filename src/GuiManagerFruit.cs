@@ -99,6 +99,7 @@ public class GuiManagerFruit : MonoBehaviour
     public void onLine()
     {
         Vector3 pos = highScoreListAnchor.position;
+        pos.y -= listClone.Count;
         for (int i = 0; i < 10; i++)
         {
             listClone.Add((GameObject)Instantiate(lineButton, pos, Quaternion.identity));

@@ -14,7 +14,7 @@ public class LoadAssetBundle : MonoBehaviour
 	{
 		get{ return instance;}
 	}
-	string url="https://assets.lolaslots.example/AssetBundles/";
+	public static string url="https://assets.lolaslots.example/AssetBundles/";
 	
 	void Start ()
 	{
@@ -75,8 +75,8 @@ public class LoadAssetBundle : MonoBehaviour
 			yield return true;
 		}
 		yield return www;
+		LoadScene.SetActive(false);
 		if (string.IsNullOrEmpty(www.error)) {
-			LoadScene.SetActive(false);
 			AssetBundle hugeSlot = www.assetBundle;
 			AssetBundleRequest request = hugeSlot.LoadAssetAsync(assetName, typeof(GameObject));
 			GameObject go = request.asset as GameObject;

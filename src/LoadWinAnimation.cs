@@ -12,7 +12,7 @@ public class LoadWinAnimation : MonoBehaviour {
     }
 
     private static LoadWinAnimation instance;
-    private string url = "ftp://127.0.0.1/"; 
+    private string url = LoadAssetBundle.url;
 
     void Start()
     {

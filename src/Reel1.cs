@@ -274,7 +274,7 @@ public class Reel1 : MonoBehaviour {
 				if(reelPoz_2>=new_reel2.Length){
 					// Reaching the end of reel 2 with the near-win condition speeds up reel 3 and
 					// turns on its blur, while reel 3 still has strip entries left.
-					if(GLOBAL.win_combo[1]>1 && GLOBAL.win_combo[4]>1 && GLOBAL.selectedTheme==1){
+					if(GLOBAL.win_combo.Length>0 && GLOBAL.win_combo[1]>1 && GLOBAL.win_combo[4]>1 && GLOBAL.selectedTheme==1){
 						WinAnimation.instance.PlayThirdReelWinEffect();
 						SoundManager.instance.StopRollingSound();
 						SoundManager.instance.PlayTurboSound();

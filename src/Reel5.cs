@@ -313,7 +313,7 @@ public class Reel5 : MonoBehaviour
                     {
                         // This is the same test used in NewReel. When true, reel 3 is still
                         // partway through its longer sequence while reels 1 and 2 are done.
-                        if (GLOBAL.win_combo[1] > 1 && GLOBAL.win_combo[4] > 1)
+                        if (GLOBAL.win_combo.Length > 0 && GLOBAL.win_combo[1] > 1 && GLOBAL.win_combo[4] > 1)
                         {
                             WinAnimation.instance.PlayThirdReelWinEffect();
                             SoundManager.instance.StopRollingSound();

@@ -41,6 +41,7 @@ public class SettingsPopup : MonoBehaviour
             NoConnect.instance.Show("Server not \navailable");
             Debug.Log("WWW Error: " + www.error);
         }
+        www.Dispose();
     }
     private void LoginCallback(ILoginResult result)
     {

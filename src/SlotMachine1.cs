@@ -190,20 +190,20 @@ public class SlotMachine1 : MonoBehaviour
         int a = (int)((GLOBAL.totalCredit / 100) * 7);
         int i = GLOBAL.bets[0];
         int j = 0;
-        // This keeps the lower bet of the last adjacent pair whose line totals strictly bracket
-        // the target. If the target equals a total exactly, or falls below the first one, the
-        // first bet at index 0 stays selected.
+        // This keeps the lower bet of the last adjacent pair whose line totals bracket the target,
+        // the lower one included. If the target falls below the first one, the first bet at index
+        // 0 stays selected.
         for (int n = 1; n < GLOBAL.bets.Length; n++)
         {
-            if (GLOBAL.bets[n - 1] * GLOBAL.selectedLine < a && a < GLOBAL.bets[n] * GLOBAL.selectedLine)
+            if (GLOBAL.bets[n - 1] * GLOBAL.selectedLine <= a && a < GLOBAL.bets[n] * GLOBAL.selectedLine)
             {
                 i = GLOBAL.bets[n - 1];
                 j = n - 1;
             }
         }
-        // A target above the largest total picks the highest bet, so bets[] has to be sorted
+        // A target at or above the largest total picks the highest bet, so bets[] has to be sorted
         // ascending for this scan to mean anything.
-        if (a > GLOBAL.bets[GLOBAL.bets.Length - 1] * GLOBAL.selectedLine)
+        if (a >= GLOBAL.bets[GLOBAL.bets.Length - 1] * GLOBAL.selectedLine)
         {
             i = GLOBAL.bets[GLOBAL.bets.Length - 1];
             j = GLOBAL.bets.Length - 1;
@@ -744,6 +744,7 @@ public class SlotMachine1 : MonoBehaviour
 
     void StopParticle()
     {
+        coinParticles[0].Stop();
         coinParticles[0].Clear();
     }
 
@@ -777,10 +778,8 @@ public class SlotMachine1 : MonoBehaviour
         yield return new WaitForSeconds(0.05f);
         // scoreToDisplay is increased twice per tick, so the balance text runs one step ahead of
         // the win text. The count reaches the win in about 10 ticks, roughly 0.5 s.
-        txtTotalWin.text = string.Format("{0:#,0}", (scoreToDisplay += GLOBAL.CurrentWin / 20));
-        txttotalCredits.text = string.Format("{0:#,0}", GLOBAL.coinsBefore + (scoreToDisplay += GLOBAL.CurrentWin / 20));
-        // If the win is under 20 and the values are integers, the step is 0 and this would keep
-        // rescheduling itself.
+        txtTotalWin.text = string.Format("{0:#,0}", (scoreToDisplay += Mathf.Max(1, GLOBAL.CurrentWin / 20)));
+        txttotalCredits.text = string.Format("{0:#,0}", GLOBAL.totalCredit - GLOBAL.CurrentWin + (scoreToDisplay += Mathf.Max(1, GLOBAL.CurrentWin / 20)));
         if (scoreToDisplay < GLOBAL.CurrentWin)
         {
             StartCoroutine(IncreaseCredit());
@@ -822,7 +821,7 @@ public class SlotMachine1 : MonoBehaviour
         yield return new WaitForSeconds(0.05f);
         // The count starts from coinsBefore, which DoBeforeSpin captured, and not from the current
         // balance.
-        txttotalCredits.text = string.Format("{0:#,0}", GLOBAL.coinsBefore + (scoreToDisplay += GLOBAL.bonusCoins / 20));
+        txttotalCredits.text = string.Format("{0:#,0}", GLOBAL.coinsBefore + (scoreToDisplay += Mathf.Max(1, GLOBAL.bonusCoins / 20)));
         if (scoreToDisplay < GLOBAL.bonusCoins)
         {
             StartCoroutine(IncreaseCreditLvlUp());
@@ -830,7 +829,7 @@ public class SlotMachine1 : MonoBehaviour
         else
         {
             txttotalCredits.text = string.Format("{0:#,0}", GLOBAL.totalCredit);
-            SoundManager.instance.StopWinSound(2);
+            SoundManager.instance.StopWinSound(3);
         }
     }
 
@@ -969,6 +968,7 @@ public class SlotMachine1 : MonoBehaviour
             Debug.Log("WWW Error: " + www.error);
         }
         first = false;
+        www.Dispose();
     }
 
     bool first;
@@ -1002,6 +1002,7 @@ public class SlotMachine1 : MonoBehaviour
             enableSpinBtn();
         }
         first = false;
+        www.Dispose();
     }
 
     IEnumerator WaitForLogin(string data)
@@ -1024,6 +1025,7 @@ public class SlotMachine1 : MonoBehaviour
                 }
                 Debug.Log("WWW Ok!: " + www.text);
                 req.ParseReq(www.text);
+                SetAverBet();
                 txttotalCredits.text = string.Format("{0:#,0}", GLOBAL.totalCredit);
                 txtLevelNumber.text = string.Empty + GLOBAL.getLevelNumber();
             }
@@ -1051,5 +1053,6 @@ public class SlotMachine1 : MonoBehaviour
             NoConnect.instance.Show("Server not \navailable");
             Debug.Log("WWW Error: " + www.error);
         }
+        www.Dispose();
     }
 }

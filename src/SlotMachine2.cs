@@ -203,23 +203,23 @@ public class SlotMachine2 : MonoBehaviour
         // 1,250 credits gives 12 * 7 = 84, and balances under 100 give 0.
         int credit = (int)((GLOBAL.totalCredit / 100) * 7);
 
-        // Falls back to the lowest bet at index 0 when no bracket matches, including when the
-        // target equals a bracket edge exactly, since both comparisons are strict.
+        // Falls back to the lowest bet at index 0 when no bracket matches.
         int tr = GLOBAL.bets[0];
         int trr = 0;
         for (int i = 1; i < GLOBAL.bets.Length; i++)
         {
             // Picks the lower bet of the pair whose line totals bracket the target. With bets
             // {1,5,10}, 20 lines and target 84, 5*20=100 is above 84, so bet 1 is chosen.
-            if ((GLOBAL.bets[i - 1] * GLOBAL.selectedLine) < credit && credit < (GLOBAL.bets[i]*GLOBAL.selectedLine) )
+            if ((GLOBAL.bets[i - 1] * GLOBAL.selectedLine) <= credit && credit < (GLOBAL.bets[i]*GLOBAL.selectedLine) )
             {
                 tr = GLOBAL.bets[i - 1];
                 trr = i - 1;
             }
         }
 
-        // A target above the largest line total uses the top bet, overriding the bracket search.
-        if (credit > GLOBAL.bets[GLOBAL.bets.Length - 1] * GLOBAL.selectedLine)
+        // A target at or above the largest line total uses the top bet, overriding the bracket
+        // search.
+        if (credit >= GLOBAL.bets[GLOBAL.bets.Length - 1] * GLOBAL.selectedLine)
         {
             tr = GLOBAL.bets[GLOBAL.bets.Length - 1];
             trr =  GLOBAL.bets.Length - 1;
@@ -822,8 +822,8 @@ public class SlotMachine2 : MonoBehaviour
 
         // scoreToDisplay is increased twice per tick, once per text, so the count finishes in
         // about 10 steps and the final branch then writes the exact values.
-        txtTotalWin.text = string.Format("{0:#,0}", (scoreToDisplay += GLOBAL.CurrentWin/20));
-        txttotalCredits.text = string.Format("{0:#,0}", (GLOBAL.coinsBefore + (scoreToDisplay += GLOBAL.CurrentWin / 20)));
+        txtTotalWin.text = string.Format("{0:#,0}", (scoreToDisplay += Mathf.Max(1, GLOBAL.CurrentWin / 20)));
+        txttotalCredits.text = string.Format("{0:#,0}", (GLOBAL.totalCredit - GLOBAL.CurrentWin + (scoreToDisplay += Mathf.Max(1, GLOBAL.CurrentWin / 20))));
 
         if (scoreToDisplay < GLOBAL.CurrentWin)
         {
@@ -866,7 +866,7 @@ public class SlotMachine2 : MonoBehaviour
 
         // Each step adds one twentieth of the level-up bonus on top of the balance from before the
         // spin.
-        txttotalCredits.text = string.Format("{0:#,0}", (GLOBAL.coinsBefore + (scoreToDisplay += GLOBAL.bonusCoins / 20)));
+        txttotalCredits.text = string.Format("{0:#,0}", (GLOBAL.coinsBefore + (scoreToDisplay += Mathf.Max(1, GLOBAL.bonusCoins / 20))));
 
         if (scoreToDisplay < GLOBAL.bonusCoins)
         {
@@ -877,7 +877,7 @@ public class SlotMachine2 : MonoBehaviour
 
             txttotalCredits.text = string.Format("{0:#,0}", GLOBAL.totalCredit);
 
-            SoundManager.instance.StopWinSound(2);
+            SoundManager.instance.StopWinSound(3);
         }
     }
 
@@ -1076,6 +1076,7 @@ public class SlotMachine2 : MonoBehaviour
             Debug.Log("WWW Error: " + www.error);
 		}
         first = false;
+		www.Dispose();
 	}
 
     IEnumerator WaitForSpin(string data)
@@ -1109,6 +1110,7 @@ public class SlotMachine2 : MonoBehaviour
             enableSpinBtn();
         }
         first = false;
+        www.Dispose();
     }
 
     IEnumerator WaitForLogin(string data)
@@ -1133,6 +1135,7 @@ public class SlotMachine2 : MonoBehaviour
                 Debug.Log("WWW Ok!: " + www.text);
 
                 req.ParseReq(www.text);
+                SetAverBet();
 
                 txttotalCredits.text = string.Format("{0:#,0}", GLOBAL.totalCredit);
                 txtLevelNumber.text = "" + GLOBAL.getLevelNumber();
@@ -1163,5 +1166,6 @@ public class SlotMachine2 : MonoBehaviour
             NoConnect.instance.Show("Server not \navailable");
             Debug.Log("WWW Error: " + www.error);
         }
+        www.Dispose();
     }
 }

@@ -163,16 +163,15 @@ public class SlotMachine3 : MonoBehaviour {
 		int result = GLOBAL.bets[0];
 		int index = 0;
 		for(int i = 1; i < GLOBAL.bets.Length; i++){
-			// Strict comparisons on both sides, so a total exactly equal to a bet times the lines
-			// matches no bracket and leaves the default of bets[0].
-			if(GLOBAL.bets[i-1]*GLOBAL.selectedLine < total && total < GLOBAL.bets[i] * GLOBAL.selectedLine){
+			// A total exactly equal to a bet times the lines picks that bet.
+			if(GLOBAL.bets[i-1]*GLOBAL.selectedLine <= total && total < GLOBAL.bets[i] * GLOBAL.selectedLine){
 				result = GLOBAL.bets[i-1];
 				index = i-1;
 			}
 		}
-		// Above the top bracket, clamp to the highest bet. Bets must be in ascending order for
+		// At or above the top bracket, clamp to the highest bet. Bets must be in ascending order for
 		// this and the loop above to hold.
-		if(total > GLOBAL.bets[GLOBAL.bets.Length-1] * GLOBAL.selectedLine){
+		if(total >= GLOBAL.bets[GLOBAL.bets.Length-1] * GLOBAL.selectedLine){
 			result = GLOBAL.bets[GLOBAL.bets.Length-1];
 			index = GLOBAL.bets.Length-1;
 		}
@@ -204,8 +203,8 @@ public class SlotMachine3 : MonoBehaviour {
 		GLOBAL.startedDoAfterNedge = false;
 		disableSpinBtn ();
 		GLOBAL.betAmount = GLOBAL.selectedbet;
-		// Snapshot of the balance before the spin. The credit roll-up animates from this value, so
-		// it has to be taken before the reply is parsed.
+		// Snapshot of the balance before the spin. The level-up roll-up animates from this value,
+		// so it has to be taken before the reply is parsed.
 		GLOBAL.coinsBefore = GLOBAL.totalCredit;
 		GLOBAL.xpBefore = GLOBAL.xpString;
 	}
@@ -638,6 +637,7 @@ public class SlotMachine3 : MonoBehaviour {
 	}
 
 	void StopParticle(){
+		coinParticles [0].Stop ();
 		coinParticles [0].Clear ();
 	}
 	void DisplayCoinParticle(){
@@ -666,13 +666,12 @@ public class SlotMachine3 : MonoBehaviour {
 	/// <summary>
 	/// Every 0.05 s, adds a twentieth of the win, but twice per step: once for the win text and
 	/// once for the balance. So it ends after about 10 steps, and the last step snaps both texts to
-	/// the final values. The division is integral if CurrentWin is, so a win under 20 adds nothing
-	/// per step.
+	/// the final values. A win under 20 adds 1 per step.
 	/// </summary>
 	IEnumerator IncreaseCredit(){
 		yield return new WaitForSeconds (0.05f);
-		txtTotalWin.text = "WIN:  " + (scoreToDisplay += GLOBAL.CurrentWin / 20);
-		txttotalCredits.text = string.Format ("{0:#,0}", GLOBAL.coinsBefore + (scoreToDisplay += GLOBAL.CurrentWin / 20));
+		txtTotalWin.text = "WIN:  " + (scoreToDisplay += Mathf.Max(1, GLOBAL.CurrentWin / 20));
+		txttotalCredits.text = string.Format ("{0:#,0}", GLOBAL.totalCredit - GLOBAL.CurrentWin + (scoreToDisplay += Mathf.Max(1, GLOBAL.CurrentWin / 20)));
 		if(scoreToDisplay < GLOBAL.CurrentWin){
 			StartCoroutine(IncreaseCredit());
 		}else{
@@ -699,16 +698,16 @@ public class SlotMachine3 : MonoBehaviour {
 
 	/// <summary>
 	/// Adds a twentieth of the level-up bonus once per 0.05 s step, so it takes about 20 steps. A
-	/// bonus under 20 would not advance if bonusCoins is integral.
+	/// bonus under 20 adds 1 per step.
 	/// </summary>
 	IEnumerator IncreaseCreditLvlUp(){
 		yield return new WaitForSeconds (0.05f);
-		txttotalCredits.text = string.Format ("{0:#,0}", GLOBAL.coinsBefore + (scoreToDisplay += GLOBAL.bonusCoins / 20));
+		txttotalCredits.text = string.Format ("{0:#,0}", GLOBAL.coinsBefore + (scoreToDisplay += Mathf.Max(1, GLOBAL.bonusCoins / 20)));
 		if(scoreToDisplay < GLOBAL.bonusCoins){
 			StartCoroutine(IncreaseCreditLvlUp());
 		}else{
 			txttotalCredits.text = string.Format ("{0:#,0}", GLOBAL.totalCredit);
-			SoundManager.instance.StopWinSound(2);
+			SoundManager.instance.StopWinSound(3);
 		}
 	}
 	
@@ -839,6 +838,7 @@ public class SlotMachine3 : MonoBehaviour {
 			Debug.Log ("WWW Error: " + www.error);
 		}
 		first = false;
+		www.Dispose();
 	}
 	IEnumerator WaitForSpin(string data){
 		DoBeforeSpin ();
@@ -862,6 +862,7 @@ public class SlotMachine3 : MonoBehaviour {
 			enableSpinBtn();
 		}
 		first = false;
+		www.Dispose();
 	}
 	IEnumerator WaitForLogin(string data){
 		using (WWW www = new WWW(GLOBAL.url_srv + data)) {
@@ -876,6 +877,7 @@ public class SlotMachine3 : MonoBehaviour {
 				}
 				Debug.Log ("WWW Ok!: " + www.text);
 				req.ParseReq(www.text);
+				SetAverBet();
 				txttotalCredits.text = string.Format ("{0:#,0}", GLOBAL.totalCredit);
 				txtLevelNumber.text = "" + GLOBAL.getLevelNumber ();
 			} else {
@@ -890,12 +892,13 @@ public class SlotMachine3 : MonoBehaviour {
 		if (www.error == null) {
 			Debug.Log ("WWW Ok!: " + www.text);	
 			req.ParseReq(www.text);
-			// Picks a default bet as soon as the allowed bets arrive. It depends on the balance
-			// already set by the login reply, which may not have arrived yet.
+			// Picks a default bet as soon as the allowed bets arrive; the login reply picks it again
+			// from its balance.
 			SetAverBet();
 		} else {
 			NoConnect.instance.Show("Server not \navailable");
 			Debug.Log ("WWW Error: " + www.error);
 		}
+		www.Dispose();
 	}
 }

@@ -156,19 +156,18 @@ public class SlotMachine4 : MonoBehaviour {
         int aver = (int)((GLOBAL.totalCredit / 100) * 7);
         int selectedbet = GLOBAL.bets[0];
         int selectedbetIndex = 0;
-        // This keeps the largest bet whose total over the selected lines is strictly below the
-        // target while the next bet's total is strictly above it. A target equal to a total leaves
-        // that step unmatched, so the earlier choice stays. GLOBAL.bets must be sorted ascending
-        // for this to work.
+        // This keeps the largest bet whose total over the selected lines is at most the target
+        // while the next bet's total is above it. GLOBAL.bets must be sorted ascending for this to
+        // work.
         for(int i = 1; i < GLOBAL.bets.Length; i++) {
-            if((GLOBAL.bets[i - 1] * GLOBAL.selectedLine) < aver && (aver < GLOBAL.bets[i] * GLOBAL.selectedLine)) {
+            if((GLOBAL.bets[i - 1] * GLOBAL.selectedLine) <= aver && (aver < GLOBAL.bets[i] * GLOBAL.selectedLine)) {
                 selectedbet = GLOBAL.bets[i - 1];
                 selectedbetIndex = i - 1;
             }
         }
-        // When the target is above the highest total, the top bet is chosen. An empty bets array
-        // would already have thrown at bets[0].
-        if(aver > GLOBAL.bets[GLOBAL.bets.Length - 1] * GLOBAL.selectedLine) {
+        // When the target is at or above the highest total, the top bet is chosen. An empty bets
+        // array would already have thrown at bets[0].
+        if(aver >= GLOBAL.bets[GLOBAL.bets.Length - 1] * GLOBAL.selectedLine) {
             selectedbet = GLOBAL.bets[GLOBAL.bets.Length - 1];
             selectedbetIndex = GLOBAL.bets.Length - 1;
         }
@@ -447,7 +446,7 @@ public class SlotMachine4 : MonoBehaviour {
         }
 
         if(GLOBAL.freeSpin > 0) {
-            if(GLOBAL.selectedTheme != 1 || GLOBAL.selectedTheme != 4) {
+            if(GLOBAL.selectedTheme != 1 && GLOBAL.selectedTheme != 4) {
                 enableSpinBtn();
             }
         }
@@ -471,6 +470,9 @@ public class SlotMachine4 : MonoBehaviour {
     }
 
     public void CheckForNextSpin() {
+        // While the free-spin popup is up, continueGameAfterFreeSpin goes on.
+        if(bgBlack.activeSelf)
+            return;
         // Free spins only auto-continue on themes 1 and 4. Other themes route a bonus to the wheel
         // or card games instead.
         if(GLOBAL.freeSpin > 0 && (GLOBAL.selectedTheme == 1 || GLOBAL.selectedTheme == 4)) {//if freespin is greater than 0, spin automatically
@@ -517,10 +519,8 @@ public class SlotMachine4 : MonoBehaviour {
             popups[6].localScale = Vector3.Lerp(fromScale, toScale, i);
             yield return 0;
         }
-        // StopAllCoroutines stops every coroutine on this component, including credit count-ups,
-        // object pulses and pending spin waits. The popup is then left scaled, waiting for
-        // continueGameAfterFreeSpin.
-        StopAllCoroutines();
+        // The popup is left scaled, and the next free spin waits for continueGameAfterFreeSpin.
+        StopCoroutine("WaitForFreeSpin");
     }
 
     public void continueGameAfterFreeSpin() {
@@ -621,6 +621,7 @@ public class SlotMachine4 : MonoBehaviour {
     }
     
     private void StopParticle() {
+        coinParticles[0].Stop();
         coinParticles[0].Clear();
     }
     
@@ -653,9 +654,9 @@ public class SlotMachine4 : MonoBehaviour {
         // scoreToDisplay is increased twice per tick, once for the win text and again for the
         // credit text, so each tick adds a tenth of CurrentWin and the count-up ends after about
         // ten ticks. For example, a win of 200 shows 10 and then 20 on the first tick.
-        txtTotalWin.text = "WIN:  " + (scoreToDisplay += GLOBAL.CurrentWin / 20);
+        txtTotalWin.text = "WIN:  " + (scoreToDisplay += Mathf.Max(1, GLOBAL.CurrentWin / 20));
 
-        txttotalCredits.text = string.Format("{0:#,0}", (GLOBAL.coinsBefore + (scoreToDisplay += GLOBAL.CurrentWin / 20)));
+        txttotalCredits.text = string.Format("{0:#,0}", (GLOBAL.totalCredit - GLOBAL.CurrentWin + (scoreToDisplay += Mathf.Max(1, GLOBAL.CurrentWin / 20))));
 
         // This recurses through a new coroutine every 0.05 s until the displayed amount reaches
         // CurrentWin. The final branch then writes the exact win and the stored totalCredit, so
@@ -694,14 +695,14 @@ public class SlotMachine4 : MonoBehaviour {
         // This adds bonusCoins / 20 once per tick, so it takes about twenty ticks. It counts up
         // from coinsBefore, so coinsBefore must already hold the credit from before the level-up
         // when this starts.
-        txttotalCredits.text = string.Format("{0:#,0}", (GLOBAL.coinsBefore + (scoreToDisplay += GLOBAL.bonusCoins / 20)));
+        txttotalCredits.text = string.Format("{0:#,0}", (GLOBAL.coinsBefore + (scoreToDisplay += Mathf.Max(1, GLOBAL.bonusCoins / 20))));
 
         if(scoreToDisplay < GLOBAL.bonusCoins) {
             StartCoroutine(IncreaseCreditLvlUp());
         }
         else {
             txttotalCredits.text = string.Format("{0:#,0}", GLOBAL.totalCredit);
-            SoundManager.instance.StopWinSound(2);
+            SoundManager.instance.StopWinSound(3);
         }
     }
     
@@ -860,6 +861,7 @@ public class SlotMachine4 : MonoBehaviour {
             UnityEngine.Debug.Log("WWW Error: " + www.error);
         }
         first = false;
+        www.Dispose();
     }
 
     /// <summary>
@@ -887,6 +889,7 @@ public class SlotMachine4 : MonoBehaviour {
             enableSpinBtn();
         }
         first = false;
+        www.Dispose();
     }
 
     IEnumerator WaitForLogin(string data) {
@@ -903,6 +906,7 @@ public class SlotMachine4 : MonoBehaviour {
                 }
                 UnityEngine.Debug.Log("WWW Ok!: " + www.text);
                 req.ParseReq(www.text);
+                SetAverBet();
                 txttotalCredits.text = string.Format("{0:#,0}", GLOBAL.totalCredit);
                 txtLevelNumber.text = "" + GLOBAL.getLevelNumber();
             }
@@ -925,5 +929,6 @@ public class SlotMachine4 : MonoBehaviour {
             NoConnect.instance.Show("Server not \navailable");
             UnityEngine.Debug.Log("WWW Error: " + www.error);
         }
+        www.Dispose();
     }
 }

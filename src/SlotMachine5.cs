@@ -185,21 +185,20 @@ public class SlotMachine5 : MonoBehaviour
         int def = GLOBAL.bets[0];
         int bi = 0;
         
-        // This picks the bet just below the target. Each bet is compared as bet times selected
-        // lines, and the last matching pair wins. With bets {1,5,10}, 20 lines and a target of
-        // 150, the pair 5 and 10 brackets 100..200, so bet 5 is chosen.
+        // This picks the bet at or just below the target. Each bet is compared as bet times
+        // selected lines, and the last matching pair wins. With bets {1,5,10}, 20 lines and a
+        // target of 150, the pair 5 and 10 brackets 100..200, so bet 5 is chosen.
         for (int i = 1; i < GLOBAL.bets.Length; i++)
         {
-            if ((GLOBAL.bets[i - 1] * GLOBAL.selectedLine < totalBalance) && (totalBalance < GLOBAL.bets[i] * GLOBAL.selectedLine))
+            if ((GLOBAL.bets[i - 1] * GLOBAL.selectedLine <= totalBalance) && (totalBalance < GLOBAL.bets[i] * GLOBAL.selectedLine))
             {
                 def = GLOBAL.bets[i - 1];
                 bi = i - 1;
             }
         }
 
-        // If the target is above every total stake, the top bet is used. If it equals a stake
-        // exactly, neither test matches and bets[0] stays.
-        if (totalBalance > GLOBAL.bets[GLOBAL.bets.Length - 1] * GLOBAL.selectedLine)
+        // If the target is at or above every total stake, the top bet is used.
+        if (totalBalance >= GLOBAL.bets[GLOBAL.bets.Length - 1] * GLOBAL.selectedLine)
         {
             def = GLOBAL.bets[GLOBAL.bets.Length - 1];
             bi = GLOBAL.bets.Length - 1;
@@ -803,6 +802,7 @@ public class SlotMachine5 : MonoBehaviour
     /// </summary>
     void StopParticle()
     {
+        coinParticles[0].Stop();
         coinParticles[0].Clear();
     }
 
@@ -847,9 +847,9 @@ public class SlotMachine5 : MonoBehaviour
 
         // Each 0.05 s tick adds CurrentWin/20 twice, once on each line. The count-up takes about
         // 10 ticks, and the label may show up to twice the win before the final exact values. A
-        // win under 20 is truncated to 0 per tick and never finishes.
-        txtTotalWin.text = string.Format("{0:#,0}", scoreToDisplay += GLOBAL.CurrentWin / 20);
-        txttotalCredits.text = string.Format("{0:#,0}", GLOBAL.coinsBefore + (scoreToDisplay += GLOBAL.CurrentWin / 20));
+        // win under 20 adds 1 per tick.
+        txtTotalWin.text = string.Format("{0:#,0}", scoreToDisplay += Mathf.Max(1, GLOBAL.CurrentWin / 20));
+        txttotalCredits.text = string.Format("{0:#,0}", GLOBAL.totalCredit - GLOBAL.CurrentWin + (scoreToDisplay += Mathf.Max(1, GLOBAL.CurrentWin / 20)));
 
         if (scoreToDisplay < GLOBAL.CurrentWin)
         {
@@ -887,9 +887,9 @@ public class SlotMachine5 : MonoBehaviour
     {
         yield return new WaitForSeconds(0.05f);
 
-        // A level-up count-up adds bonusCoins/20 every 0.05 s from the snapshot balance. A bonus
-        // under 20 never ends, and it finishes with the real totalCredit.
-        txttotalCredits.text = string.Format("{0:#,0}", GLOBAL.coinsBefore + (scoreToDisplay += GLOBAL.bonusCoins / 20));
+        // A level-up count-up adds bonusCoins/20 every 0.05 s from the snapshot balance, at least
+        // 1, and it finishes with the real totalCredit.
+        txttotalCredits.text = string.Format("{0:#,0}", GLOBAL.coinsBefore + (scoreToDisplay += Mathf.Max(1, GLOBAL.bonusCoins / 20)));
 
         if (scoreToDisplay < GLOBAL.bonusCoins)
         {
@@ -898,7 +898,7 @@ public class SlotMachine5 : MonoBehaviour
         else
         {
             txttotalCredits.text = string.Format("{0:#,0}", GLOBAL.totalCredit);
-            SoundManager.instance.StopWinSound(2);
+            SoundManager.instance.StopWinSound(3);
         }
     }
 
@@ -1097,6 +1097,7 @@ public class SlotMachine5 : MonoBehaviour
             Debug.Log("WWW Error: " + www.error);
         }
         first = false;
+        www.Dispose();
     }
 
     IEnumerator WaitForSpin(string data)
@@ -1125,6 +1126,7 @@ public class SlotMachine5 : MonoBehaviour
                 Debug.Log("WWW Error: " + www.error);
                 enableSpinBtn();
             }
+            www.Dispose();
         }
     }
 
@@ -1146,6 +1148,7 @@ public class SlotMachine5 : MonoBehaviour
                 
                 Debug.Log("WWW Ok!: " + www.text);
                 req.ParseReq(www.text);
+                SetAverBet();
                 txttotalCredits.text = string.Format("{0:#,0}", GLOBAL.totalCredit);
                 txtLevelNumber.text = string.Empty + GLOBAL.getLevelNumber();
             }
@@ -1173,5 +1176,6 @@ public class SlotMachine5 : MonoBehaviour
             NoConnect.instance.Show("Server not \navailable");
             Debug.Log("WWW Error: " + www.error);
         }
+        www.Dispose();
     }
 }

@@ -162,22 +162,21 @@ public class SlotMachine7 : MonoBehaviour
     public void SetAverBet()
     {
         // The target stake is 7% of credit; 10000 credits give 700. The loop picks the largest bet
-        // whose line total is still below that target.
+        // whose line total is still at or below that target.
         int TenPercent = (int)(GLOBAL.totalCredit / 100 * 7);
         int needDollar = GLOBAL.bets[0];
         int needIndex = 0;
         for (int i = 1; i < GLOBAL.bets.Length; i++)
         {
-            // Both comparisons are strict. A target exactly equal to a bet total, or below bets[0]
-            // times the lines, leaves the default bets[0].
-            if ((GLOBAL.bets[i - 1] * GLOBAL.selectedLine < TenPercent) && (TenPercent < GLOBAL.bets[i] * GLOBAL.selectedLine))
+            // A target below bets[0] times the lines leaves the default bets[0].
+            if ((GLOBAL.bets[i - 1] * GLOBAL.selectedLine <= TenPercent) && (TenPercent < GLOBAL.bets[i] * GLOBAL.selectedLine))
             {
                 needDollar = GLOBAL.bets[i - 1];
                 needIndex = i - 1;
             }
         }
-        // Above the largest line total, the top bet is used.
-        if (TenPercent > GLOBAL.bets[GLOBAL.bets.Length - 1] * GLOBAL.selectedLine)
+        // At or above the largest line total, the top bet is used.
+        if (TenPercent >= GLOBAL.bets[GLOBAL.bets.Length - 1] * GLOBAL.selectedLine)
         {
             needDollar = GLOBAL.bets[GLOBAL.bets.Length - 1];
             needIndex = GLOBAL.bets.Length - 1;
@@ -768,6 +767,7 @@ public class SlotMachine7 : MonoBehaviour
     /// </summary>
     void StopParticle()
     {
+        coinParticles[0].Stop();
         coinParticles[0].Clear();
     }
 
@@ -821,7 +821,7 @@ public class SlotMachine7 : MonoBehaviour
         yield return new WaitForSeconds(0.05f);
         // The level-up bonus counts up in twentieths from coinsBefore, about 20 ticks of 0.05 s.
         // For example, a 1000 bonus adds 50 per tick.
-        txttotalCredits.text = string.Format("{0:#,0}", (GLOBAL.coinsBefore + (scoreToDisplay += GLOBAL.bonusCoins / 20)));
+        txttotalCredits.text = string.Format("{0:#,0}", (GLOBAL.coinsBefore + (scoreToDisplay += Mathf.Max(1, GLOBAL.bonusCoins / 20))));
         if (scoreToDisplay < GLOBAL.bonusCoins)
         {
             StartCoroutine(IncreaseCreditLvlUp());
@@ -829,7 +829,7 @@ public class SlotMachine7 : MonoBehaviour
         else
         {
             txttotalCredits.text = string.Format("{0:#,0}", GLOBAL.totalCredit);
-            SoundManager.instance.StopWinSound(2);
+            SoundManager.instance.StopWinSound(3);
         }
     }
 
@@ -841,7 +841,7 @@ public class SlotMachine7 : MonoBehaviour
         if (GLOBAL.CurrentWin < 100)
         {
             txtTotalWin.text = string.Format("{0:#,0}", (scoreToDisplay += GLOBAL.CurrentWin));
-            txttotalCredits.text = string.Format("{0:#,0}", (GLOBAL.coinsBefore + (scoreToDisplay += GLOBAL.CurrentWin)));
+            txttotalCredits.text = string.Format("{0:#,0}", (GLOBAL.totalCredit - GLOBAL.CurrentWin + (scoreToDisplay += GLOBAL.CurrentWin)));
         }
         else
         {
@@ -849,7 +849,7 @@ public class SlotMachine7 : MonoBehaviour
             // count-up takes about ten ticks. For example, a 200 win moves 20 per 0.05 s tick, and
             // the win text shows every other step.
             txtTotalWin.text = string.Format("{0:#,0}", (scoreToDisplay += GLOBAL.CurrentWin / 20));
-            txttotalCredits.text = string.Format("{0:#,0}", (GLOBAL.coinsBefore + (scoreToDisplay += GLOBAL.CurrentWin / 20)));
+            txttotalCredits.text = string.Format("{0:#,0}", (GLOBAL.totalCredit - GLOBAL.CurrentWin + (scoreToDisplay += GLOBAL.CurrentWin / 20)));
         }
         if (scoreToDisplay < GLOBAL.CurrentWin)
         {
@@ -1055,12 +1055,13 @@ public class SlotMachine7 : MonoBehaviour
             Debug.Log("WWW Error: " + www.error);
         }
         first = false;
+        www.Dispose();
     }
 
     private IEnumerator WaitForSpin(string data)
     {
-        // coinsBefore is captured here, before the server reply changes totalCredit. The credit
-        // count-ups and the balance shown during the spin start from it.
+        // coinsBefore is captured here, before the server reply changes totalCredit. The level-up
+        // count-up and the balance shown during the spin start from it.
         DoBeforeSpin();
         WWW www = new WWW(GLOBAL.url_srv + data);
         yield return www;
@@ -1088,6 +1089,7 @@ public class SlotMachine7 : MonoBehaviour
             enableSpinBtn();
         }
         first = false;
+        www.Dispose();
     }
 
     private IEnumerator WaitForLogin(string data)
@@ -1108,6 +1110,7 @@ public class SlotMachine7 : MonoBehaviour
                 }
                 Debug.Log("WWW Ok!: " + www.text);
                 req.ParseReq(www.text);
+                SetAverBet();
                 txttotalCredits.text = string.Format("{0:#,0}", GLOBAL.totalCredit);
                 txtLevelNumber.text = "" + GLOBAL.getLevelNumber();
             }
@@ -1136,5 +1139,6 @@ public class SlotMachine7 : MonoBehaviour
             NoConnect.instance.Show("Server not \navailable");
             Debug.Log("WWW Error: " + www.error);
         }
+        www.Dispose();
     }
 }

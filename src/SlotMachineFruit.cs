@@ -201,20 +201,19 @@ public class SlotMachineFruit : MonoBehaviour
 		int num = (int)(GLOBAL.totalCredit / 100 * 7);
 		int num2 = GLOBAL.bets[0];
 		int selectedBetIndex = 0;
-		// Picks the bet whose total stake over all selected lines sits just below the 7% target. A
-		// target exactly equal to some bet times lines matches neither strict comparison, so the
-		// previous pick stands.
+		// Picks the bet whose total stake over all selected lines sits at or just below the 7%
+		// target.
 		for (int i = 1; i < GLOBAL.bets.Length; i++)
 		{
-			if (GLOBAL.bets[i - 1] * GLOBAL.selectedLine < num && num < GLOBAL.bets[i] * GLOBAL.selectedLine)
+			if (GLOBAL.bets[i - 1] * GLOBAL.selectedLine <= num && num < GLOBAL.bets[i] * GLOBAL.selectedLine)
 			{
 				num2 = GLOBAL.bets[i - 1];
 				selectedBetIndex = i - 1;
 			}
 		}
-		// A target above the largest stake clamps to the top bet. A target below the smallest
-		// stake keeps index 0 from above.
-		if (num > GLOBAL.bets[GLOBAL.bets.Length - 1] * GLOBAL.selectedLine)
+		// A target at or above the largest stake clamps to the top bet. A target below the
+		// smallest stake keeps index 0 from above.
+		if (num >= GLOBAL.bets[GLOBAL.bets.Length - 1] * GLOBAL.selectedLine)
 		{
 			num2 = GLOBAL.bets[GLOBAL.bets.Length - 1];
 			selectedBetIndex = GLOBAL.bets.Length - 1;
@@ -249,9 +248,9 @@ public class SlotMachineFruit : MonoBehaviour
 		GLOBAL.startedDoAfterNedge = false;
 		disableSpinBtn();
 		GLOBAL.betAmount = GLOBAL.selectedbet;
-		// These snapshots feed the count-up in IncreaseCredit and the before/after figures shown
-		// in enableSpinBtn. They must be taken before the spin request is parsed, because parsing
-		// rewrites the credit values.
+		// These snapshots feed the count-up in IncreaseCreditLvlUp and the before/after figures
+		// shown in enableSpinBtn. They must be taken before the spin request is parsed, because
+		// parsing rewrites the credit values.
 		GLOBAL.coinsBefore = GLOBAL.totalCredit;
 		GLOBAL.xpBefore = GLOBAL.xpString;
 	}
@@ -516,10 +515,8 @@ public class SlotMachineFruit : MonoBehaviour
 	{
 		if (GLOBAL.freeSpin > 0)
 		{
-			// Automatic free-spin chaining happens only for themes 1 and 4. OnEnable sets the
-			// theme to 8, so for this machine the flow falls through to the auto-spin and button
-			// logic below.
-			if ((GLOBAL.selectedTheme == 1 || GLOBAL.selectedTheme == 4))
+			// Free spins chain by themselves on themes 1 and 4, and on this machine's theme 8.
+			if ((GLOBAL.selectedTheme == 1 || GLOBAL.selectedTheme == 4 || GLOBAL.selectedTheme == 8))
 			{
 				StartCoroutine("WaitForFreeSpin");
 				return;
@@ -527,10 +524,10 @@ public class SlotMachineFruit : MonoBehaviour
 		}
 		if (GLOBAL.isFreeSpinRunning)
 		{
-			if ((GLOBAL.selectedTheme == 1 || GLOBAL.selectedTheme == 4))
+			if ((GLOBAL.selectedTheme == 1 || GLOBAL.selectedTheme == 4 || GLOBAL.selectedTheme == 8))
 			{
 				GLOBAL.isFreeSpinRunning = false;
-				if (GLOBAL.chipsInFreeSpin != 0 && GLOBAL.autoSpin == 1)
+				if (GLOBAL.autoSpin == 1)
 				{
 					StartCoroutine(WaitForAutoSpin());
 				}
@@ -560,10 +557,10 @@ public class SlotMachineFruit : MonoBehaviour
 
 	public IEnumerator WaitForBigWinRunning()
 	{
-		// This restarts itself at once, with no yield, for as long as the big-win popup is
-		// running. Each restart is a new coroutine started within the same frame.
+		// This polls once per frame by starting a new coroutine until the big-win popup closes.
 		if (GLOBAL.isBigWinPopupRunning)
 		{
+			yield return null;
 			StartCoroutine(WaitForBigWinRunning());
 		}
 		else
@@ -717,6 +714,7 @@ public class SlotMachineFruit : MonoBehaviour
 
 	private void StopParticle()
 	{
+		coinParticles[0].Stop();
 		coinParticles[0].Clear();
 	}
 
@@ -768,9 +766,9 @@ public class SlotMachineFruit : MonoBehaviour
 	{
 		yield return new WaitForSeconds(0.05f);
 		// bonusCoins / 20 is integer division, so each 0.05 s tick adds one twentieth of the
-		// bonus, rounded down: 1,000 bonus coins gives 50 per tick. A bonus below 20 adds 0 per
-		// tick, and the count never reaches its target.
-		txttotalCredits.text = string.Format("{0:#,0}", (float)GLOBAL.coinsBefore + (scoreToDisplay = scoreToDisplay + (float)(GLOBAL.bonusCoins / 20)));
+		// bonus, rounded down: 1,000 bonus coins gives 50 per tick. A bonus below 20 adds 1 per
+		// tick.
+		txttotalCredits.text = string.Format("{0:#,0}", (float)GLOBAL.coinsBefore + (scoreToDisplay = scoreToDisplay + (float)Mathf.Max(1, GLOBAL.bonusCoins / 20)));
 		if (scoreToDisplay < (float)GLOBAL.bonusCoins)
 		{
 			StartCoroutine(IncreaseCreditLvlUp());
@@ -778,7 +776,7 @@ public class SlotMachineFruit : MonoBehaviour
 		else
 		{
 			txttotalCredits.text = string.Format("{0:#,0}", GLOBAL.totalCredit);
-			SoundManager.instance.StopWinSound(2);
+			SoundManager.instance.StopWinSound(3);
 		}
 	}
 
@@ -787,10 +785,9 @@ public class SlotMachineFruit : MonoBehaviour
 		yield return new WaitForSeconds(0.05f);
 		// scoreToDisplay goes up twice per tick, once for each label, so the two labels show
 		// different values. The count-up finishes in about 10 ticks rather than 20. A win below 20
-		// adds 0 per step and never ends, for the same integer-division reason as the level-up
-		// count.
-		txtTotalWin.text = string.Format("{0:#,0}", scoreToDisplay = scoreToDisplay + (float)(GLOBAL.CurrentWin / 20));
-		txttotalCredits.text = string.Format("{0:#,0}", (float)GLOBAL.coinsBefore + (scoreToDisplay = scoreToDisplay + (float)(GLOBAL.CurrentWin / 20)));
+		// adds 1 per step.
+		txtTotalWin.text = string.Format("{0:#,0}", scoreToDisplay = scoreToDisplay + (float)Mathf.Max(1, GLOBAL.CurrentWin / 20));
+		txttotalCredits.text = string.Format("{0:#,0}", (float)(GLOBAL.totalCredit - GLOBAL.CurrentWin) + (scoreToDisplay = scoreToDisplay + (float)Mathf.Max(1, GLOBAL.CurrentWin / 20)));
 		if (scoreToDisplay < (float)GLOBAL.CurrentWin)
 		{
 			StartCoroutine(IncreaseCredit());
@@ -922,6 +919,7 @@ public class SlotMachineFruit : MonoBehaviour
 			Debug.Log("WWW Error: " + www.error);
 		}
 		first = false;
+		www.Dispose();
 	}
 
 	private IEnumerator WaitForSpin(string data)
@@ -956,6 +954,7 @@ public class SlotMachineFruit : MonoBehaviour
 			enableSpinBtn();
 		}
 		first = false;
+		www.Dispose();
 	}
 
 	private IEnumerator WaitForLogin(string data)
@@ -978,6 +977,7 @@ public class SlotMachineFruit : MonoBehaviour
 				}
 				Debug.Log("WWW Ok!: " + www.text);
 				req.ParseReq(www.text);
+				SetAverBet();
 				txttotalCredits.text = string.Format("{0:#,0}", GLOBAL.totalCredit);
 				txtLevelNumber.text = string.Empty + GLOBAL.getLevelNumber();
 			}
@@ -1006,5 +1006,6 @@ public class SlotMachineFruit : MonoBehaviour
 			NoConnect.instance.Show("Server not \navailable");
 			Debug.Log("WWW Error: " + www.error);
 		}
+		www.Dispose();
 	}
 }

@@ -778,7 +778,7 @@ public void OnTheme7()
         {
             yield return www;
 
-            if (!string.IsNullOrEmpty(www.error)) { }
+            if (!string.IsNullOrEmpty(www.error)) { yield break; }
 
             AssetBundle assetBundle = www.assetBundle;
             GameObject go = assetBundle.mainAsset as GameObject;
@@ -794,6 +794,10 @@ public void OnTheme7()
         {
             Debug.Log("Bets loaded: " + www.text);
             req.ParseReq(www.text);
+        }
+        else
+        {
+            NoConnect.instance.Show("Server not \navailable");
         }
     }
     IEnumerator WaitForBonusCollider(){

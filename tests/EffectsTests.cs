@@ -7,7 +7,7 @@ namespace Tests
 	public class EffectsTests
 	{
 		[Fact]
-		public void AMachineSceneDownloadsItsBundleAndWinAnimationsOrStaysAsItIs()
+		public void AMachineSceneDownloadsItsBundleAndWinAnimationsOrDropsItsLoadingOverlay()
 		{
 			using (var w = new World(level: 5))
 			{
@@ -25,7 +25,7 @@ namespace Tests
 				w.Run("wait 3");
 				Assert.False(World.Showing("machine2(Clone)"));
 				Assert.False(World.Showing("GroupWinAnimations(Clone)"));
-				Assert.True(World.Showing("LoadScene"));
+				Assert.False(World.Showing("LoadScene"));
 			}
 		}
 

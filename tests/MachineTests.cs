@@ -47,9 +47,9 @@ namespace Tests
 
 		static string Coins(double n) { return string.Format("{0:#,0}", n); }
 
-		static World Open(Machine m, int coins = 100000, int level = 0)
+		static World Open(Machine m, int coins = 100000, int level = 0, int seed = 7)
 		{
-			var w = new World(coins: coins, level: level > 0 ? level : m.Level);
+			var w = new World(coins: coins, level: level > 0 ? level : m.Level, seed: seed);
 			w.Run("wait 1");
 			w.Run("press ThemeManager.OnTheme" + m.Theme);
 			w.Run("wait 3");
@@ -229,8 +229,8 @@ namespace Tests
 		}
 
 		// The world's seed grants free spins on the 17th spin, and they pay nothing; WoF's run once
-		// its free-spin popup is closed, the others' by themselves.
-		[Theory, InlineData("WoF"), InlineData("Diamond"), InlineData("7")]
+		// its free-spin popup is closed, with the spin button off, the others' by themselves.
+		[Theory, InlineData("WoF"), InlineData("Diamond"), InlineData("7"), InlineData("Fruit")]
 		public void AutoSpinGoesOnAfterFreeSpinsThatPayNothingUntilPressedAgain(string machine)
 		{
 			Machine m = Machines[machine];
@@ -245,6 +245,7 @@ namespace Tests
 					for (int i = 0; i < 10 && !World.Showing("popup6"); i++) w.Run("wait 1");
 					w.Run("wait 1");
 					Assert.Equal("5 Free Spins", World.Text("txtFreeSpin"));
+					Assert.False(GameObject.Find("spinButton").GetComponent<Collider>().enabled);
 					w.Run("press SlotMachine4.continueGameAfterFreeSpin");
 				}
 				for (int i = 0; i < 60 && (GLOBAL.freeSpin > 0 || GLOBAL.isFreeSpinRunning); i++) w.Run("wait 1");
@@ -257,6 +258,35 @@ namespace Tests
 				double stopped = GLOBAL.totalCredit;
 				w.Run("wait 6");
 				Assert.Equal(stopped, GLOBAL.totalCredit);
+				Assert.Empty(Engine.Errors);
+			}
+		}
+
+		// With the level bar empty the free-spin popup opens late; the free spins wait for it to
+		// close and run with the spin button off.
+		[Fact]
+		public void WoFFreeSpinsWaitForTheirLatePopupToClose()
+		{
+			Machine m = Machines["WoF"];
+			using (var w = Open(m, seed: 45))
+			{
+				for (int i = 0; i < 8; i++) m.Press(w, "MenuController.OnLineIncrease");
+				m.Press(w, "MenuController.OnBetIncrease");
+				m.Press(w, "SlotMachine.SpinSlotMachine");
+				Collider spin = GameObject.Find("spinButton").GetComponent<Collider>();
+				for (int i = 0; i < 20 && !World.Showing("popup6"); i++) w.Run("wait 0.5");
+				w.Run("wait 3");
+				Assert.Equal(5, GLOBAL.freeSpin);
+				Assert.False(spin.enabled);
+				w.Run("press SlotMachine4.continueGameAfterFreeSpin");
+				for (int i = 0; i < 60 && GLOBAL.freeSpin > 0; i++)
+				{
+					w.Run("wait 0.5");
+					Assert.False(spin.enabled);
+				}
+				w.Run("wait 8");
+				Assert.True(spin.enabled);
+				Assert.Equal(Coins(GLOBAL.totalCredit), World.Text("txttotalCredits"));
 				Assert.Empty(Engine.Errors);
 			}
 		}

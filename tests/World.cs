@@ -25,17 +25,17 @@ namespace Tests
 
 		static object Copy(object v) { return v is Array ? ((Array)v).Clone() : v is Dictionary<string, int[]> ? new Dictionary<string, int[]>((Dictionary<string, int[]>)v) : v; }
 
-		public World(int coins = 100000, int level = 1, int ads = 3, int machineAds = 0, int shop = 1, bool serverUp = true, string scene = "MainMenu")
+		public World(int coins = 100000, int level = 1, int ads = 3, int machineAds = 0, int shop = 1, bool serverUp = true, string scene = "MainMenu", int seed = 7)
 		{
 			var probe = new TcpListener(IPAddress.Loopback, 0);
 			probe.Start();
 			int port = ((IPEndPoint)probe.LocalEndpoint).Port;
 			probe.Stop();
 			if (serverUp)
-				server = GameServer.Program.Listen(new GameServer.Game(coins, level, new System.Random(7), ads, machineAds, shop), port);
+				server = GameServer.Program.Listen(new GameServer.Game(coins, level, new System.Random(seed), ads, machineAds, shop), port);
 			this.port = port;
 			string bundles = "=http://127.0.0.1:" + port + "/AssetBundles/";
-			Environment.SetEnvironmentVariable("SLOTS_WWW_MAP", "*/AssetBundles/" + bundles + ";ftp://127.0.0.1/" + bundles);
+			Environment.SetEnvironmentVariable("SLOTS_WWW_MAP", "*/AssetBundles/" + bundles);
 			Environment.SetEnvironmentVariable("SLOTS_PREFS", Prefs);
 			Billing.Store.AnswerPaid = false;
 			Restart(scene);

@@ -188,8 +188,7 @@ namespace GameServer
         /// Each reel stops at a random place on its strip and shows three entries in a row, the
         /// first at win_combo[3 * reel] (objectList[0]). A line pays when its three symbols are
         /// the same real symbol (not 0, the bonus, nor 1, the blank): bet x 50 x symbol. The bonus
-        /// symbol on reel 3's middle row gives five free spins, except on the fruit machine (8),
-        /// whose client never plays them.
+        /// symbol on reel 3's middle row gives five free spins.
         /// </summary>
         string Spin(User u, int machine, int lines, int bet)
         {
@@ -220,7 +219,7 @@ namespace GameServer
                     win += bet * 50 * symbol;
                 }
             }
-            bool bonus = combo[7] == 0 && machine != 8;
+            bool bonus = combo[7] == 0;
             if (bonus)
             {
                 u.freeSpins += 5;

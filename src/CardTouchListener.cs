@@ -51,8 +51,8 @@ public class CardTouchListener : MonoBehaviour
     int RandCard(string name)
     {
         int rnd = 0;
-        int a = Convert.ToInt32(name.Replace("back", string.Empty));
-        rnd = GLOBAL.win_cards[a-1];
+        int cardNumber = Convert.ToInt32(name.Replace("back", string.Empty));
+        rnd = GLOBAL.win_cards[cardNumber-1];
         return rnd;
     }
     void detechTouch()
@@ -189,10 +189,10 @@ public class CardTouchListener : MonoBehaviour
         }
         gameObject.SetActive(false);
     }
-    float CheckWin(int num)
+    float CheckWin(int card)
     {
         float win = 0.0f;
-        win = num;
+        win = card;
         return win;
     }
 

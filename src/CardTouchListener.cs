@@ -50,10 +50,8 @@ public class CardTouchListener : MonoBehaviour
     }
     int RandCard(string name)
     {
-        int rnd = 0;
         int cardNumber = Convert.ToInt32(name.Replace("back", string.Empty));
-        rnd = GLOBAL.win_cards[cardNumber-1];
-        return rnd;
+        return GLOBAL.win_cards[cardNumber-1];
     }
     void detechTouch()
     {
@@ -191,9 +189,7 @@ public class CardTouchListener : MonoBehaviour
     }
     float CheckWin(int card)
     {
-        float win = 0.0f;
-        win = card;
-        return win;
+        return card;
     }
 
     public void NewCards()

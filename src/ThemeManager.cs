@@ -179,7 +179,7 @@ public class ThemeManager : MonoBehaviour
             {
                 string eventName = "Login";
                 Dictionary<string, object> eventTraces = new Dictionary<string, object>();
-                eventTraces.Add("UserID", (object)SystemInfo.deviceUniqueIdentifier);
+                eventTraces.Add("UserID", SystemInfo.deviceUniqueIdentifier);
                 eventTraces.Add("coins", Convert.ToString(GLOBAL.totalCredit));
                 eventTraces.Add("level", Convert.ToString(GLOBAL.getLevelNumber()));
                 Analytics.CustomEvent(eventName, eventTraces);
@@ -279,7 +279,7 @@ public class ThemeManager : MonoBehaviour
         yield return new WaitForSeconds(0.1f);
         // exp is read as a percentage. For example, exp 40 gives 0.4, about 40 steps of 0.01, so
         // the bar's x scale ends near 0.4. The loop finishes within one frame.
-        float progress = (float)GLOBAL.exp * 0.01f;
+        float progress = GLOBAL.exp * 0.01f;
         ProgressBg.transform.localScale = new Vector3(0.0f, 1, 0);
         for (float i = 0; i < progress; i += 0.01f)
         {
@@ -385,7 +385,7 @@ public class ThemeManager : MonoBehaviour
     {
         string eventName = "Loading machine";
         Dictionary<string, object> eventTraces = new Dictionary<string, object>();
-        eventTraces.Add("UserID", (object)SystemInfo.deviceUniqueIdentifier);
+        eventTraces.Add("UserID", SystemInfo.deviceUniqueIdentifier);
         eventTraces.Add("Machine", "machineHot7");
         Analytics.CustomEvent(eventName, eventTraces);
         txtUnLockThememsg.gameObject.SetActive (false);
@@ -411,7 +411,7 @@ public class ThemeManager : MonoBehaviour
             StartCoroutine(WaitForBet(req.SerGetReq(req.UserBets())));
             string eventName = "Loading machine";
             Dictionary<string, object> eventTraces = new Dictionary<string, object>();
-            eventTraces.Add("UserID", (object)SystemInfo.deviceUniqueIdentifier);
+            eventTraces.Add("UserID", SystemInfo.deviceUniqueIdentifier);
             eventTraces.Add("Machine", "machineAmerican");
             Analytics.CustomEvent(eventName, eventTraces);
             DisplayGameScene("machineAmerican");
@@ -433,7 +433,7 @@ public class ThemeManager : MonoBehaviour
             StartCoroutine(WaitForBet(req.SerGetReq(req.UserBets())));
             string eventName = "Loading machine";
             Dictionary<string, object> eventTraces = new Dictionary<string, object>();
-            eventTraces.Add("UserID", (object)SystemInfo.deviceUniqueIdentifier);
+            eventTraces.Add("UserID", SystemInfo.deviceUniqueIdentifier);
             eventTraces.Add("Machine", "machineDiamond");
             Analytics.CustomEvent(eventName, eventTraces);
             DisplayGameScene("machineDiamond");
@@ -454,7 +454,7 @@ public void OnTheme4()
             StartCoroutine(WaitForBet(req.SerGetReq(req.UserBets())));
             string eventName = "Loading machine";
             Dictionary<string, object> eventTraces = new Dictionary<string, object>();
-            eventTraces.Add("UserID", (object)SystemInfo.deviceUniqueIdentifier);
+            eventTraces.Add("UserID", SystemInfo.deviceUniqueIdentifier);
             eventTraces.Add("Machine", "machineWoF");
             Analytics.CustomEvent(eventName, eventTraces);
             DisplayGameScene("machineWoF");
@@ -475,7 +475,7 @@ public void OnTheme4()
             StartCoroutine(WaitForBet(req.SerGetReq(req.UserBets())));
             string eventName = "Loading machine";
             Dictionary<string, object> eventTraces = new Dictionary<string, object>();
-            eventTraces.Add("UserID", (object)SystemInfo.deviceUniqueIdentifier);
+            eventTraces.Add("UserID", SystemInfo.deviceUniqueIdentifier);
             eventTraces.Add("Machine", "machine2x3x4x");
             Analytics.CustomEvent(eventName, eventTraces);
             DisplayGameScene("machine2x3x4x");
@@ -496,7 +496,7 @@ public void OnTheme6()
             StartCoroutine(WaitForBet(req.SerGetReq(req.UserBets())));
             string eventName = "Loading machine";
             Dictionary<string, object> eventTraces = new Dictionary<string, object>();
-            eventTraces.Add("UserID", (object)SystemInfo.deviceUniqueIdentifier);
+            eventTraces.Add("UserID", SystemInfo.deviceUniqueIdentifier);
             eventTraces.Add("Machine", "MachineFruit");
             Analytics.CustomEvent(eventName, eventTraces);
             DisplayGameScene("MachineFruit");
@@ -650,7 +650,7 @@ public void OnTheme7()
         GLOBAL.coinsBefore = GLOBAL.totalCredit;
         string eventName = "BonusButtonClicked";
         Dictionary<string, object> eventTraces = new Dictionary<string, object>();
-        eventTraces.Add("UserID", (object)SystemInfo.deviceUniqueIdentifier);
+        eventTraces.Add("UserID", SystemInfo.deviceUniqueIdentifier);
         Analytics.CustomEvent(eventName, eventTraces);
         // This local shadows the req field.
         POSTReqest req = new POSTReqest();

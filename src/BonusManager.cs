@@ -26,8 +26,7 @@ public class BonusManager : MonoBehaviour
         // here is not used afterwards.
         if (PlayerPrefs.GetString("sysString").Length > 0)
         {
-            long temp = Convert.ToInt64(PlayerPrefs.GetString("sysString"));
-            DateTime oldDate = DateTime.FromBinary(temp);
+            DateTime oldDate = DateTime.FromBinary(Convert.ToInt64(PlayerPrefs.GetString("sysString")));
             TimeSpan difference = currentDate.Subtract(oldDate);
         }
         else

@@ -27,8 +27,7 @@ public class SettingsPopup : MonoBehaviour
     }
     IEnumerator WaitForGet(string data)
     { //Pobranie danych od serwera
-        string url = GLOBAL.url_srv;
-        WWW www = new WWW(url + data);
+        WWW www = new WWW(GLOBAL.url_srv + data);
         yield return www;
 
         if (www.error == null)

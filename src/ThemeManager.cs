@@ -569,8 +569,7 @@ public void OnTheme7()
     {
         // sysString holds a ToBinary value as a decimal string. Start copies it from sysString1
         // before this runs. Convert.ToInt64 throws on text that is not a number.
-        long temp = Convert.ToInt64(PlayerPrefs.GetString("sysString"));
-        oldDate = DateTime.FromBinary(temp);
+        oldDate = DateTime.FromBinary(Convert.ToInt64(PlayerPrefs.GetString("sysString")));
         // The bonus comes four hours after the saved time. For example, collected at 10:00 it is
         // ready at 14:00, and at 12:30 the button shows "BONUS\n1:30:00".
         DateTime newTime = oldDate.AddHours(4);

@@ -77,13 +77,13 @@ public class LoadAssetBundle : MonoBehaviour
 		yield return www;
 		LoadScene.SetActive(false);
 		if (string.IsNullOrEmpty(www.error)) {
-			AssetBundle hugeSlot = www.assetBundle;
-			AssetBundleRequest request = hugeSlot.LoadAssetAsync(assetName, typeof(GameObject));
-			GameObject go = request.asset as GameObject;
-			Instantiate (go);
+			AssetBundle assetBundle = www.assetBundle;
+			AssetBundleRequest request = assetBundle.LoadAssetAsync(assetName, typeof(GameObject));
+			GameObject prefab = request.asset as GameObject;
+			Instantiate (prefab);
 			// Unloading with false frees the bundle file but keeps the instantiated prefab and its
 			// assets alive.
-			hugeSlot.Unload (false);
+			assetBundle.Unload (false);
 		}
 		www.Dispose ();	
 	}

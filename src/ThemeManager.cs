@@ -611,7 +611,7 @@ public void OnTheme7()
     {
         isThemesAnim = true;
         float myTime = 1.0f;
-        float i = 0.0f;
+        float t = 0.0f;
         // t goes up by 0.1 per frame, so the move takes about ten frames whatever the frame rate.
         // The loop stops within 0.05 units of the target.
         float rate = (0.1f) / myTime;
@@ -619,9 +619,9 @@ public void OnTheme7()
         Vector3 toPosition = fromPosition + Vector3.left*28.72f;
         while (Vector3.Distance(targetTransform.position,toPosition) > 0.05f) 
         {
-            i += rate;
+            t += rate;
            
-            targetTransform.position= Vector3.Lerp(fromPosition, toPosition, i);
+            targetTransform.position= Vector3.Lerp(fromPosition, toPosition, t);
             yield return null;
         }
         print("Themes Left reached");
@@ -631,15 +631,15 @@ public void OnTheme7()
     {
         isThemesAnim = true;
         float myTime = 1.0f;
-        float i = 0.0f;
+        float t = 0.0f;
         float rate = (0.1f) / myTime;
         Vector3 fromPosition = targetTransform.position;
         Vector3 toPosition = fromPosition + Vector3.right*28.72f;
         while (Vector3.Distance(targetTransform.position,toPosition) > 0.05f) 
         {
-            i += rate;
+            t += rate;
            
-            targetTransform.position= Vector3.Lerp (fromPosition, toPosition, i);
+            targetTransform.position= Vector3.Lerp (fromPosition, toPosition, t);
             yield return null;
         }
         isThemesAnim = false;
@@ -780,8 +780,8 @@ public void OnTheme7()
             if (!string.IsNullOrEmpty(www.error)) { yield break; }
 
             AssetBundle assetBundle = www.assetBundle;
-            GameObject go = assetBundle.mainAsset as GameObject;
-            Instantiate(go);
+            GameObject prefab = assetBundle.mainAsset as GameObject;
+            Instantiate(prefab);
             assetBundle.Unload(false);
         }
     }

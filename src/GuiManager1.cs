@@ -43,9 +43,9 @@ public class GuiManager1 : MonoBehaviour {
 
 		Debug.Log("** bonus win..***");
 		winPopUp.SetActive (true);
-		string text="Congratulations!!!\n You Win "+win+" Extra Credits";
+		string message="Congratulations!!!\n You Win "+win+" Extra Credits";
 		GLOBAL.stringToShare ="I Won "+ win +" in bonus!!";
-		winPopUp.transform.FindChild("txtMessage").GetComponent<tk2dTextMesh>().text = text;
+		winPopUp.transform.FindChild("txtMessage").GetComponent<tk2dTextMesh>().text = message;
 		StartCoroutine(PlayPopUpAnimation(winPopUp.transform));
 		Debug.Log("its here creidts");
 	}

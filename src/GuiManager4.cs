@@ -32,9 +32,9 @@ public class GuiManager4 : MonoBehaviour
 	{
 		Debug.Log("** bonus win..***");
 		this.winPopUp.SetActive(true);
-		string text = "Congratulations!!!\n You Win " + win + " Extra Credits";
+		string message = "Congratulations!!!\n You Win " + win + " Extra Credits";
 		GLOBAL.stringToShare = "I Won " + win + " in bonus!!";
-		this.winPopUp.transform.FindChild("txtMessage").GetComponent<tk2dTextMesh>().text = text;
+		this.winPopUp.transform.FindChild("txtMessage").GetComponent<tk2dTextMesh>().text = message;
 		base.StartCoroutine(this.PlayPopUpAnimation(this.winPopUp.transform));
 		Debug.Log("its here creidts");
 	}

@@ -41,13 +41,13 @@ public class GuiManager5 : MonoBehaviour
     {
         Debug.Log("** bonus win..***");
         winPopUp.SetActive(true);
-        string mm = "Congratulations!!!\n You Win " + win + " Extra Credits";
+        string message = "Congratulations!!!\n You Win " + win + " Extra Credits";
 
         GLOBAL.stringToShare = "I Won " + win + " in bonus!!";
 
         // FindChild searches only direct children, so the text object must sit directly under
         // winPopUp with exactly this name.
-        winPopUp.transform.FindChild("txtMessage").GetComponent<tk2dTextMesh>().text = mm;
+        winPopUp.transform.FindChild("txtMessage").GetComponent<tk2dTextMesh>().text = message;
         StartCoroutine(PlayPopUpAnimation(winPopUp.transform));
         Debug.Log("its here creidts");
     }

@@ -50,12 +50,12 @@ public class InstructionManager4 : MonoBehaviour
 	public void ChangeInstructionAccordingToTheme()
 	{
 		this.imgPath = "Theme" + GLOBAL.selectedTheme + "/Instructions/";
-		foreach (SpriteRenderer current in this.InstructionSpriteList)
+		foreach (SpriteRenderer sr in this.InstructionSpriteList)
 		{
 			// The current sprite's own name is the lookup key, so each theme's Instructions folder
 			// under Resources needs a sprite of that name.
-			Sprite sprite = Resources.Load(this.imgPath + string.Empty + current.sprite.name, typeof(Sprite)) as Sprite;
-			current.sprite = sprite;
+			Sprite sprite = Resources.Load(this.imgPath + string.Empty + sr.sprite.name, typeof(Sprite)) as Sprite;
+			sr.sprite = sprite;
 		}
 	}
 

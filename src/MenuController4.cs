@@ -141,16 +141,16 @@ public class MenuController4 : MonoBehaviour
 
 	private int getMaxBetValue()
 	{
-		int result = (int)GLOBAL.bets[GLOBAL.bets.Length - 1];
+		int maxBet = (int)GLOBAL.bets[GLOBAL.bets.Length - 1];
 		int levelNumber = GLOBAL.getLevelNumber();
-		return result;
+		return maxBet;
 	}
 
 	private int getMinBetValue()
 	{
-		int result = (int)GLOBAL.bets[0];
+		int minBet = (int)GLOBAL.bets[0];
 		int levelNumber = GLOBAL.getLevelNumber();
-		return result;
+		return minBet;
 	}
 
 	public int getFirstIndex()

@@ -115,7 +115,7 @@ public class GuiManager1 : MonoBehaviour {
 		Vector3 startPos=highScoreListAnchor.position;
 		startPos.y-=listClone.Count;
 		for(int i=0;i<10;i++ ){
-			listClone.Add((GameObject)Instantiate(lineButton, startPos,Quaternion.identity));
+			listClone.Add(Instantiate(lineButton, startPos,Quaternion.identity));
 			listClone[listClone.Count-1].transform.parent=highScoreListAnchor;
 			scrollArea.ContentLength +=0.232f;
 			startPos.y-=1;

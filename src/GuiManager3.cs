@@ -116,7 +116,7 @@ public class GuiManager3 : MonoBehaviour
 		// Ten clones, each one unit lower, and each adds 0.232 to the scroll length.
 		for (int iCount=0; iCount < 10; iCount++)
 		{
-			listClone.Add((GameObject)Instantiate(lineButton, pos, Quaternion.identity));
+			listClone.Add(Instantiate(lineButton, pos, Quaternion.identity));
 			listClone[listClone.Count-1].transform.parent = highScoreListAnchor;
 			scrollArea.ContentLength += 0.232f;
 			pos.y--;
@@ -125,7 +125,7 @@ public class GuiManager3 : MonoBehaviour
 	
 	private void getScoreFromPlayerPrefs(){
 		// First run seeds the balance with 5000 credits.
-		if (!PlayerPrefs.HasKey((string)("GameMoneyForSlot")))
+		if (!PlayerPrefs.HasKey("GameMoneyForSlot"))
 		{
 			PlayerPrefs.SetInt(("GameMoneyForSlot"), 5000);
 		}

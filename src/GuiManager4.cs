@@ -100,7 +100,7 @@ public class GuiManager4 : MonoBehaviour
 		position.y -= this.listClone.Count;
 		for (int i = 0; i < 10; i++)
 		{
-			this.listClone.Add((GameObject)UnityEngine.Object.Instantiate(this.lineButton, position, Quaternion.identity));
+			this.listClone.Add(UnityEngine.Object.Instantiate(this.lineButton, position, Quaternion.identity));
 			List<GameObject> list = this.listClone;
 			int index = this.listClone.Count - 1;
 			list[index].transform.parent = this.highScoreListAnchor;
@@ -118,7 +118,7 @@ public class GuiManager4 : MonoBehaviour
 		{
 			PlayerPrefs.SetInt("GameMoneyForSlot", 5000);
 		}
-		GLOBAL.totalCredit = (double)PlayerPrefs.GetInt("GameMoneyForSlot");
+		GLOBAL.totalCredit = PlayerPrefs.GetInt("GameMoneyForSlot");
 	}
 
 	public void StoreGameMoney()

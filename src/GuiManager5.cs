@@ -121,7 +121,7 @@ public class GuiManager5 : MonoBehaviour
         // per call) to the scroll length, so repeated calls keep growing both.
         for (int i = 0; i < 10; i++)
         {		
-            listClone.Add((GameObject)Instantiate(lineButton, origPosition, Quaternion.identity));			
+            listClone.Add(Instantiate(lineButton, origPosition, Quaternion.identity));			
             listClone[listClone.Count - 1].transform.parent = highScoreListAnchor;
             scrollArea.ContentLength += 0.232f;
             origPosition.y -= 1.0f;
@@ -137,7 +137,7 @@ public class GuiManager5 : MonoBehaviour
         {
             PlayerPrefs.SetInt("GameMoneyForSlot", 5000);
         }
-        GLOBAL.totalCredit = (int)PlayerPrefs.GetInt("GameMoneyForSlot");
+        GLOBAL.totalCredit = PlayerPrefs.GetInt("GameMoneyForSlot");
     }
 
     public void StoreGameMoney()

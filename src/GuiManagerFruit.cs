@@ -102,7 +102,7 @@ public class GuiManagerFruit : MonoBehaviour
         pos.y -= listClone.Count;
         for (int i = 0; i < 10; i++)
         {
-            listClone.Add((GameObject)Instantiate(lineButton, pos, Quaternion.identity));
+            listClone.Add(Instantiate(lineButton, pos, Quaternion.identity));
             listClone[listClone.Count - 1].transform.parent = highScoreListAnchor;
             scrollArea.ContentLength += 0.232f;
             pos.y--;

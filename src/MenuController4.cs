@@ -141,14 +141,14 @@ public class MenuController4 : MonoBehaviour
 
 	private int getMaxBetValue()
 	{
-		int maxBet = (int)GLOBAL.bets[GLOBAL.bets.Length - 1];
+		int maxBet = GLOBAL.bets[GLOBAL.bets.Length - 1];
 		int levelNumber = GLOBAL.getLevelNumber();
 		return maxBet;
 	}
 
 	private int getMinBetValue()
 	{
-		int minBet = (int)GLOBAL.bets[0];
+		int minBet = GLOBAL.bets[0];
 		int levelNumber = GLOBAL.getLevelNumber();
 		return minBet;
 	}

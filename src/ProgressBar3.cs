@@ -41,11 +41,11 @@ public class ProgressBar3 : MonoBehaviour
 	{
 		// Themes are numbered from 1, hence selectedTheme-1. First use stores 1, and the returned
 		// value is zero based.
-		if (!PlayerPrefs.HasKey((string)(CONSTANT.CURRENT_DIAMOND_STRING[GLOBAL.selectedTheme-1])))
+		if (!PlayerPrefs.HasKey(CONSTANT.CURRENT_DIAMOND_STRING[GLOBAL.selectedTheme-1]))
 		{
 			PlayerPrefs.SetInt((CONSTANT.CURRENT_DIAMOND_STRING[GLOBAL.selectedTheme-1]), 1);
 		}
-		return ((int)PlayerPrefs.GetInt(CONSTANT.CURRENT_DIAMOND_STRING[GLOBAL.selectedTheme-1]))-1;
+		return PlayerPrefs.GetInt(CONSTANT.CURRENT_DIAMOND_STRING[GLOBAL.selectedTheme-1])-1;
 	}
 	
 	private void setDiamondsAndProgressBar()

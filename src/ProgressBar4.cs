@@ -74,10 +74,10 @@ public class ProgressBar4 : MonoBehaviour
 	private IEnumerator IncreseProgress()
 	{
 		yield return new WaitForSeconds(0.3f);
-		float finalBet = (float)GLOBAL.bets[GLOBAL.bets.Length - 1];
+		float finalBet = GLOBAL.bets[GLOBAL.bets.Length - 1];
 		// exp maps to the bar width at 0.01 per point, so exp 45 gives about 0.45. The loop does
 		// not yield, so the bar jumps there in one frame after the 0.3 s wait.
-		this.progress = (float)GLOBAL.exp * 0.01f;
+		this.progress = GLOBAL.exp * 0.01f;
 		this.ProgressBg.transform.localScale = new Vector3(0f, 1f, 0f);
 		float i = 0f;
 		while (i < this.progress)
@@ -95,7 +95,7 @@ public class ProgressBar4 : MonoBehaviour
 		this.ProgressText.SetActive(false);
 		// coinsBefore holds the credit from before the bonus is added.
 		GLOBAL.coinsBefore = GLOBAL.totalCredit;
-		GLOBAL.totalCredit += (double)GLOBAL.bonusCoins;
+		GLOBAL.totalCredit += GLOBAL.bonusCoins;
 		GLOBAL.CurrentWin = GLOBAL.bonusCoins;
 		SlotMachine4.instance.DisplayCreditLvlUp();
 		GLOBAL.isLvlUp = false;

@@ -101,9 +101,7 @@ public class GuiManager4 : MonoBehaviour
 		for (int i = 0; i < 10; i++)
 		{
 			this.listClone.Add(UnityEngine.Object.Instantiate(this.lineButton, position, Quaternion.identity));
-			List<GameObject> list = this.listClone;
-			int index = this.listClone.Count - 1;
-			list[index].transform.parent = this.highScoreListAnchor;
+			this.listClone[this.listClone.Count - 1].transform.parent = this.highScoreListAnchor;
 			// Each of the 10 buttons sits 1 unit below the last and adds 0.232 to the scroll
 			// length, 2.32 in all.
 			this.scrollArea.ContentLength += 0.232f;

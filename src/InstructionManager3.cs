@@ -52,8 +52,7 @@ public class InstructionManager3 : MonoBehaviour
 		{
 			// The lookup uses the current sprite's name, so every theme folder must hold sprites
 			// under the same names.
-			Sprite newSprite = Resources.Load(imgPath+""+sr.sprite.name, typeof(Sprite)) as Sprite;
-			sr.sprite = newSprite;
+			sr.sprite = Resources.Load(imgPath+""+sr.sprite.name, typeof(Sprite)) as Sprite;
 		}
 	}
 	

@@ -54,8 +54,7 @@ public class InstructionManager4 : MonoBehaviour
 		{
 			// The current sprite's own name is the lookup key, so each theme's Instructions folder
 			// under Resources needs a sprite of that name.
-			Sprite sprite = Resources.Load(this.imgPath + string.Empty + sr.sprite.name, typeof(Sprite)) as Sprite;
-			sr.sprite = sprite;
+			sr.sprite = Resources.Load(this.imgPath + string.Empty + sr.sprite.name, typeof(Sprite)) as Sprite;
 		}
 	}
 

@@ -126,8 +126,7 @@ public class MenuController1 : MonoBehaviour {
 		return currentMinBetValue;
 	}
 	public int getFirstIndex(){
-		int index = 0;
-		return index;
+		return 0;
 	}
 
 	/// <summary>

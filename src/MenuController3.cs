@@ -146,8 +146,7 @@ public class MenuController3 : MonoBehaviour
 		return minBet;
 	}
 	public int getFirstIndex() {
-		int firstIndex = 0;
-		return firstIndex;
+		return 0;
 	}
 	/// <summary>
 	/// Re-reads the bet from the stored index and refreshes the labels; ProgressBar3 calls this on

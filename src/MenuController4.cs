@@ -155,8 +155,7 @@ public class MenuController4 : MonoBehaviour
 
 	public int getFirstIndex()
 	{
-		int result = 0;
-		return result;
+		return 0;
 	}
 
 	public void setProperBetIndex()

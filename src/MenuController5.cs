@@ -143,8 +143,7 @@ public class MenuController5 : MonoBehaviour
 
     public int getFirstIndex()
     {
-        int minIndex = 0;
-        return minIndex;
+        return 0;
     }
 
     /// <summary>

@@ -150,8 +150,7 @@ public class MenuControllerFruit : MonoBehaviour
 
     public int getFirstIndex()
     {
-        int firstIndex =0 ;
-        return firstIndex;
+        return 0;
     }
 
     /// <summary>

@@ -18,8 +18,8 @@ public class GuiManager4 : MonoBehaviour
 
 	private void Awake()
 	{
-		// -1 is Unity's never-sleep value, so the screen stays on while this scene is open.
-		Screen.sleepTimeout = -1;
+		// The screen stays on while this scene is open.
+		Screen.sleepTimeout = SleepTimeout.NeverSleep;
 	}
 	
 	private void Start()

@@ -68,7 +68,6 @@ public class GuiManager4 : MonoBehaviour
 			targetTransform.localScale = Vector3.Lerp(fromScale, toScale, i);
 			yield return 0;
 		}
-		yield break;
 	}
 
 	public void OnShowDoubleUpGamePlay()

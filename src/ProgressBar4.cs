@@ -85,7 +85,6 @@ public class ProgressBar4 : MonoBehaviour
 			this.ProgressBg.transform.localScale += new Vector3(0.01f, 0f, 0f);
 			i += 0.01f;
 		}
-		yield break;
 	}
 
 	public void HideText()
@@ -148,7 +147,6 @@ public class ProgressBar4 : MonoBehaviour
 			yield return new WaitForSeconds(0.2f);
 			base.StartCoroutine(this.WaitLvlUpPopup());
 		}
-		yield break;
 	}
 
 	private void setTransperentBgActive()

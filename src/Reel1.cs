@@ -110,13 +110,13 @@ public class Reel1 : MonoBehaviour {
 		objectNo = getNextReelNum();
 		GameObject move_obj = null;
 		if (isMoving) {
-			move_obj = (GameObject)Instantiate(reelObjects_withBlur[objectNo].gameObject, objPosition, Quaternion.identity);
+			move_obj = Instantiate(reelObjects_withBlur[objectNo].gameObject, objPosition, Quaternion.identity);
 			move_obj.transform.parent = transform;
 			
 			tempSprite = move_obj.GetComponent<SpriteRenderer>().sprite;
 			
 		} else {
-			move_obj = (GameObject)Instantiate(reelObjects[objectNo].gameObject, objPosition, Quaternion.identity);
+			move_obj = Instantiate(reelObjects[objectNo].gameObject, objPosition, Quaternion.identity);
 			
 			move_obj.transform.parent = transform;
 			move_obj.GetComponent<_2dxFX_Blur>().enabled = false;

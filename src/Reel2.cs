@@ -71,7 +71,7 @@ public class Reel2 : MonoBehaviour
     void CreateObject(Vector3 objPosition, bool isMoving)
     {
         int objectNo = getNextReelNum();
-        GameObject gameObj = (GameObject)Instantiate(reelObjects[objectNo].gameObject, objPosition, Quaternion.identity);
+        GameObject gameObj = Instantiate(reelObjects[objectNo].gameObject, objPosition, Quaternion.identity);
         gameObj.transform.parent = transform;
         ReelObject2 reelObject = gameObj.GetComponent<ReelObject2>();
         reelObject.isSpin = isMoving;

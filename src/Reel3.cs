@@ -100,7 +100,7 @@ public class Reel3 : MonoBehaviour
 		objectNo = getNextReelNum();
 		GameObject reelObj;
 		
-		reelObj = (GameObject)Instantiate(reelObjects[objectNo].gameObject, objPosition, Quaternion.identity);
+		reelObj = Instantiate(reelObjects[objectNo].gameObject, objPosition, Quaternion.identity);
 		
 		reelObj.transform.parent = transform;
 		if (isMoving)

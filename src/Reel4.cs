@@ -211,7 +211,7 @@ public class Reel4 : MonoBehaviour
 		this.objectNo = this.getNextReelNum();
 		// reelObjects is indexed by symbol value, so it needs an entry for every value in the
 		// strips and in win_combo.
-		GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(this.reelObjects[this.objectNo].gameObject, objPosition, Quaternion.identity);
+		GameObject gameObject = UnityEngine.Object.Instantiate(this.reelObjects[this.objectNo].gameObject, objPosition, Quaternion.identity);
 		gameObject.transform.parent = base.transform;
 		if (isMoving)
 		{

@@ -124,14 +124,14 @@ public class Reel5 : MonoBehaviour
 
         if (isMoving)
         {
-            gameObj = (GameObject)GameObject.Instantiate(reelObjects_withBlur[objectNo].gameObject, objPosition, Quaternion.identity);
+            gameObj = GameObject.Instantiate(reelObjects_withBlur[objectNo].gameObject, objPosition, Quaternion.identity);
             gameObj.transform.parent = this.transform;
 
             tempSprite = gameObj.GetComponent<SpriteRenderer>().sprite;
 		}
         else
         {
-			gameObj = (GameObject)Instantiate(reelObjects[objectNo].gameObject, objPosition, Quaternion.identity);
+			gameObj = Instantiate(reelObjects[objectNo].gameObject, objPosition, Quaternion.identity);
             gameObj.transform.parent = this.transform;
             tempSprite = gameObj.GetComponent<SpriteRenderer>().sprite;
         }

@@ -73,7 +73,7 @@ public class Reel7 : MonoBehaviour
     void CreateObject(Vector3 objPosition, bool isMoving)
     {
         int objectNo = getNextReelNum();
-        GameObject gameObj = (GameObject)Instantiate(reelObjects[objectNo].gameObject, objPosition, Quaternion.identity);
+        GameObject gameObj = Instantiate(reelObjects[objectNo].gameObject, objPosition, Quaternion.identity);
         gameObj.transform.parent = transform;
         ReelObject7 reelObject = gameObj.GetComponent<ReelObject7>();
         reelObject.isSpin = isMoving;

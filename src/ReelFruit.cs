@@ -116,13 +116,13 @@ public class ReelFruit : MonoBehaviour
         GameObject tempObj = null;
 		if(isMoving)
 		{
-            tempObj = (GameObject)Instantiate(reelObjects_withBlur[objectNo].gameObject, objPosition, Quaternion.identity);
+            tempObj = Instantiate(reelObjects_withBlur[objectNo].gameObject, objPosition, Quaternion.identity);
             tempObj.transform.parent = transform;
             tempSprite = tempObj.GetComponent<SpriteRenderer>().sprite;
 		}
 		else
 		{
-            tempObj = (GameObject)Instantiate(reelObjects[objectNo].gameObject, objPosition, Quaternion.identity);
+            tempObj = Instantiate(reelObjects[objectNo].gameObject, objPosition, Quaternion.identity);
             tempObj.transform.parent = transform;
             tempObj.GetComponent<_2dxFX_Blur>().enabled = false;
             tempSprite = tempObj.GetComponent<SpriteRenderer>().sprite;

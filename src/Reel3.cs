@@ -119,10 +119,10 @@ public class Reel3 : MonoBehaviour
 
 
 		reelObj.GetComponent<SpriteRenderer>().sprite = tempSprite;
-		((Transform)reelObj.transform).GetComponent<ReelObject3>().isSpin = isMoving;
-		((Transform)reelObj.transform).GetComponent<ReelObject3>().objectSpeed = reelSpeed;
-		((Transform)reelObj.transform).GetComponent<ReelObject3>().objectType = objectNo;
-		((Transform)reelObj.transform).GetComponent<ReelObject3>().objDestroyPosition = destroyPosition;
+		reelObj.transform.GetComponent<ReelObject3>().isSpin = isMoving;
+		reelObj.transform.GetComponent<ReelObject3>().objectSpeed = reelSpeed;
+		reelObj.transform.GetComponent<ReelObject3>().objectType = objectNo;
+		reelObj.transform.GetComponent<ReelObject3>().objDestroyPosition = destroyPosition;
 		
 		objectList.Add(reelObj);
 	}
@@ -148,8 +148,8 @@ public class Reel3 : MonoBehaviour
 	{
 		for (int i = 0; i < transform.childCount; i++)
 		{
-			((Transform)((Transform)transform.GetChild(i)).transform).GetComponent<ReelObject3>().objectSpeed = reelSpeed;
-			((Transform)((Transform)transform.GetChild(i)).transform).GetComponent<ReelObject3>().isSpin = true;
+			transform.GetChild(i).transform.GetComponent<ReelObject3>().objectSpeed = reelSpeed;
+			transform.GetChild(i).transform.GetComponent<ReelObject3>().isSpin = true;
 		}
 	}
 	
@@ -162,7 +162,7 @@ public class Reel3 : MonoBehaviour
 	{
 		for (int i = 0; i < transform.childCount; i++)
 		{
-			((Transform)((Transform)transform.GetChild(i)).transform).GetComponent<ReelObject3>().objectSpeed = reelSpeed;
+			transform.GetChild(i).transform.GetComponent<ReelObject3>().objectSpeed = reelSpeed;
 		}
 	}
 	
@@ -181,7 +181,7 @@ public class Reel3 : MonoBehaviour
 			tempSprite = sp.sprite;
 			obj.GetComponent<SpriteRenderer>().sprite = tempSprite;
 			obj.transform.position = pos;
-			((Transform)obj.transform).GetComponent<ReelObject3>().isSpin = false;
+			obj.transform.GetComponent<ReelObject3>().isSpin = false;
 			pos.y += objectSpace;
 		}
 	}
@@ -294,7 +294,7 @@ public class Reel3 : MonoBehaviour
 		switch (currentReelNumber)
 		{
 		case 1:
-			reelNum = (int) new_reel1[reelPoz_1];
+			reelNum = new_reel1[reelPoz_1];
 			
 			reelPoz_1 += 1;
 			if (reelPoz_1 >= new_reel1.Length)
@@ -304,7 +304,7 @@ public class Reel3 : MonoBehaviour
 			}
 			break;
 		case 2:
-			reelNum = (int) new_reel2[reelPoz_2];
+			reelNum = new_reel2[reelPoz_2];
 			reelPoz_2 += 1;
 			if (reelPoz_2 >= new_reel2.Length)
 			{
@@ -313,7 +313,7 @@ public class Reel3 : MonoBehaviour
 			}
 			break;
 		case 3:
-			reelNum = (int) new_reel3[reelPoz_3];
+			reelNum = new_reel3[reelPoz_3];
 			{				
 				reelPoz_3 += 1;
 				{

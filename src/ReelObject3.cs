@@ -36,8 +36,8 @@ public class ReelObject3 : MonoBehaviour
 		
 		if (transform.position.y < objDestroyPosition.y)
 		{
-			((Transform)transform.parent).GetComponent<Reel3>().GenerateObjectWhenDestroyObject(gameObject);
-			Destroy(((Transform)transform).gameObject);
+			transform.parent.GetComponent<Reel3>().GenerateObjectWhenDestroyObject(gameObject);
+			Destroy(transform.gameObject);
 		}
 	}
 

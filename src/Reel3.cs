@@ -105,13 +105,11 @@ public class Reel3 : MonoBehaviour
 		reelObj.transform.parent = transform;
 		if (isMoving)
 		{
-			SpriteRenderer sp = reelObj.GetComponent<SpriteRenderer>();
-			tempSprite = sp.sprite;
+			tempSprite = reelObj.GetComponent<SpriteRenderer>().sprite;
 		}
 		else
 		{
-			SpriteRenderer sp = reelObj.GetComponent<SpriteRenderer>();
-			tempSprite = sp.sprite;
+			tempSprite = reelObj.GetComponent<SpriteRenderer>().sprite;
 		}
 		
 		
@@ -177,8 +175,7 @@ public class Reel3 : MonoBehaviour
 		
 		foreach (GameObject obj in objectList)
 		{
-			SpriteRenderer sp = obj.GetComponent<SpriteRenderer>();
-			tempSprite = sp.sprite;
+			tempSprite = obj.GetComponent<SpriteRenderer>().sprite;
 			obj.GetComponent<SpriteRenderer>().sprite = tempSprite;
 			obj.transform.position = pos;
 			obj.transform.GetComponent<ReelObject3>().isSpin = false;

@@ -257,10 +257,10 @@ public class Reel1 : MonoBehaviour {
 	}
 	
 	public int getNextReelNum(){
-		int num = 0;
+		int reelNum = 0;
 		switch(currentReelNumber){
 			case 1:
-				num=new_reel1[reelPoz_1];
+				reelNum=new_reel1[reelPoz_1];
 				reelPoz_1++;
 				if(reelPoz_1>=new_reel1.Length){
 					isStop=true;
@@ -269,7 +269,7 @@ public class Reel1 : MonoBehaviour {
 			break;
 
 			case 2:
-				num=new_reel2[reelPoz_2];
+				reelNum=new_reel2[reelPoz_2];
 				reelPoz_2++;
 				if(reelPoz_2>=new_reel2.Length){
 					// Reaching the end of reel 2 with the near-win condition speeds up reel 3 and
@@ -292,7 +292,7 @@ public class Reel1 : MonoBehaviour {
 			break;
 
 			case 3:
-				num=new_reel3[reelPoz_3];
+				reelNum=new_reel3[reelPoz_3];
 				reelPoz_3++;
 				// The end of reel 3 finishes the whole spin. It resets the blur prefabs and hands
 				// control back to the machine.
@@ -313,7 +313,7 @@ public class Reel1 : MonoBehaviour {
 				}
 			break;
 		}
-		return num;
+		return reelNum;
 	}
 	
 	

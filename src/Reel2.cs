@@ -135,7 +135,7 @@ public class Reel2 : MonoBehaviour
 
     int getNextReelNum()
     {
-        int num = new_reel[reelPoz];
+        int reelNum = new_reel[reelPoz];
         reelPoz++;
         if (reelPoz >= new_reel.Length)
         {
@@ -149,7 +149,7 @@ public class Reel2 : MonoBehaviour
                 SlotMachine2.instance.StartAfterStop();
             }
         }
-        return num;
+        return reelNum;
     }
 
     void AddWinCombo()

@@ -354,11 +354,11 @@ public class Reel4 : MonoBehaviour
 
 	public int getNextReelNum()
 	{
-		int result = 0;
+		int reelNum = 0;
 		switch (this.currentReelNumber)
 		{
 		case 1:
-			result = this.new_reel1[this.reelPoz_1];
+			reelNum = this.new_reel1[this.reelPoz_1];
 			this.reelPoz_1++;
 			if (this.reelPoz_1 >= this.new_reel1.Length)
 			{
@@ -369,7 +369,7 @@ public class Reel4 : MonoBehaviour
 			}
 			break;
 		case 2:
-			result = this.new_reel2[this.reelPoz_2];
+			reelNum = this.new_reel2[this.reelPoz_2];
 			this.reelPoz_2++;
 			if (this.reelPoz_2 >= this.new_reel2.Length)
 			{
@@ -378,7 +378,7 @@ public class Reel4 : MonoBehaviour
 			}
 			break;
 		case 3:
-			result = this.new_reel3[this.reelPoz_3];
+			reelNum = this.new_reel3[this.reelPoz_3];
 			this.reelPoz_3++;
 			if (this.reelPoz_3 >= this.new_reel3.Length)
 			{
@@ -391,7 +391,7 @@ public class Reel4 : MonoBehaviour
 			}
 			break;
 		}
-		return result;
+		return reelNum;
 	}
 
 	/// <summary>

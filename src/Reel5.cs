@@ -291,12 +291,12 @@ public class Reel5 : MonoBehaviour
     /// </summary>
     public int getNextReelNum()
     {
-        int num = 0;
+        int reelNum = 0;
         switch (currentReelNumber)
         {
             case 1:
                 {
-                    num = new_reel1[reelPoz_1];
+                    reelNum = new_reel1[reelPoz_1];
                     reelPoz_1++;
                     if (reelPoz_1 >= new_reel1.Length)
                     {
@@ -307,7 +307,7 @@ public class Reel5 : MonoBehaviour
                 }
             case 2:
                 {
-                    num = new_reel2[reelPoz_2];
+                    reelNum = new_reel2[reelPoz_2];
                     reelPoz_2++;
                     if (reelPoz_2 >= new_reel2.Length)
                     {
@@ -338,7 +338,7 @@ public class Reel5 : MonoBehaviour
                 }
             case 3:
                 {
-                    num = new_reel3[reelPoz_3];
+                    reelNum = new_reel3[reelPoz_3];
                     reelPoz_3++;
                     if (reelPoz_3 >= new_reel3.Length)
                     {
@@ -360,7 +360,7 @@ public class Reel5 : MonoBehaviour
                     break;
                 }
         }
-        return num;
+        return reelNum;
     }
 
     public void AddWinCombo()

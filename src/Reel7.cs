@@ -150,7 +150,7 @@ public class Reel7 : MonoBehaviour
 
     int getNextReelNum()
     {
-        int num = new_reel[reelPoz];
+        int reelNum = new_reel[reelPoz];
         reelPoz++;
         if (reelPoz >= new_reel.Length)
         {
@@ -164,7 +164,7 @@ public class Reel7 : MonoBehaviour
                 SlotMachine7.instance.StartAfterStop();
             }
         }
-        return num;
+        return reelNum;
     }
 
     void AddWinCombo()

@@ -281,14 +281,14 @@ public class ReelFruit : MonoBehaviour
   }
 
 	public int getNextReelNum(){
-		int num = 0 ;
+		int reelNum = 0 ;
 
 		switch(currentReelNumber){
 
 		// When the end of the strip is reached, the reel is marked to stop and the position goes
 		// back to 0 for the next spin.
 		case 1 : 
-			num = new_ReelFruit[reelPoz_1];
+			reelNum = new_ReelFruit[reelPoz_1];
 
 			      
                 reelPoz_1++;
@@ -300,7 +300,7 @@ public class ReelFruit : MonoBehaviour
 			break;
 
 		case 2:
-			num = new_reel2[reelPoz_2];
+			reelNum = new_reel2[reelPoz_2];
 
 			        reelPoz_2++;
                 	if (reelPoz_2 >= new_reel2.Length){
@@ -328,7 +328,7 @@ public class ReelFruit : MonoBehaviour
 			break;
 
 		case 3: 
-			num = new_reel3[reelPoz_3];
+			reelNum = new_reel3[reelPoz_3];
 
             reelPoz_3++;
                 if (reelPoz_3 >= new_reel3.Length){
@@ -354,7 +354,7 @@ public class ReelFruit : MonoBehaviour
                 
 
 		}
-        return num;
+        return reelNum;
 
 	}
 

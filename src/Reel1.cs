@@ -185,50 +185,50 @@ public class Reel1 : MonoBehaviour {
 	
 	
 	/// <summary>
-	/// Returns a random wrapped window of countPozition entries followed by num copies of
-	/// ph_reel3_for_win. With countPozition 16, num 2 and a 44-entry table, the result has 104
+	/// Returns a random wrapped window of countPozition entries followed by repeats copies of
+	/// ph_reel3_for_win. With countPozition 16, repeats 2 and a 44-entry table, the result has 104
 	/// entries.
 	/// </summary>
-	public int[] InitArr(int[] reel, int countPozition, int num){
-		int[] arr = new int[countPozition];
-		int n = Random.Range(0,reel.Length);
+	public int[] InitArr(int[] reel, int countPozition, int repeats){
+		int[] strip = new int[countPozition];
+		int start = Random.Range(0,reel.Length);
 		for(int i=0; i<countPozition; i++){
-			arr[i] = reel[n];
-			n++;
-			if(n==reel.Length){
-				n=0;
+			strip[i] = reel[start];
+			start++;
+			if(start==reel.Length){
+				start=0;
 			}
 		}
-		int[] arr2 = new int[ph_reel3_for_win.Length*num];
-		for(int i=0; i<arr2.Length; i++){
-			arr2[i]=ph_reel3_for_win[i%ph_reel3_for_win.Length];
+		int[] new_part = new int[ph_reel3_for_win.Length*repeats];
+		for(int i=0; i<new_part.Length; i++){
+			new_part[i]=ph_reel3_for_win[i%ph_reel3_for_win.Length];
 		}
-		int[] newArr = new int[arr.Length+arr2.Length];
-		// On the second pass arr already has newArr's length, so the copy finds the same data and
+		int[] newArr = new int[strip.Length+new_part.Length];
+		// On the second pass strip already has newArr's length, so the copy finds the same data and
 		// the result stays the same size.
-		for(int j=0; j<num; j++){
-			for(int i=0; i<arr.Length; i++){
-				newArr[i]=arr[i];
+		for(int j=0; j<repeats; j++){
+			for(int i=0; i<strip.Length; i++){
+				newArr[i]=strip[i];
 			}
-			for(int i=arr.Length; i<newArr.Length; i++){
-				newArr[i]=arr2[i-arr.Length];
+			for(int i=strip.Length; i<newArr.Length; i++){
+				newArr[i]=new_part[i-strip.Length];
 			}
-			arr = newArr;
+			strip = newArr;
 		}
-		return arr;
+		return strip;
 	}
 	
 	public int[] InitArr(int[] reel, int countPozition){
-		int[] arr = new int[countPozition];
-		int n = Random.Range(0,reel.Length);
+		int[] strip = new int[countPozition];
+		int start = Random.Range(0,reel.Length);
 		for(int i=0; i<countPozition; i++){
-			arr[i] = reel[n];
-			n++;
-			if(n==reel.Length){
-				n=0;
+			strip[i] = reel[start];
+			start++;
+			if(start==reel.Length){
+				start=0;
 			}
 		}
-		return arr;
+		return strip;
 	}
 	
 	//create new reel

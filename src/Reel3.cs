@@ -195,61 +195,61 @@ public class Reel3 : MonoBehaviour
 	int[] ph_reel2_5 =  {6, 1, 15, 1, 7, 1, 8, 1, 5, 1, 9, 1, 2, 1, 7, 1, 11, 1, 5, 1, 4, 1};	
 	int[] ph_reel3_5 =  {8, 1, 3, 1, 5, 1, 10, 1, 7, 1, 2, 1, 7, 1, 13, 1, 14, 1, 6, 1, 4, 1};
 	/// <summary>
-	/// Result length is countPozition + 22 × num, e.g. 20 + 110 = 130 for num 5, so this reel runs
-	/// longer before it stops. With num 0 only the random part is returned.
+	/// Result length is countPozition + 22 × repeats, e.g. 20 + 110 = 130 for repeats 5, so this reel runs
+	/// longer before it stops. With repeats 0 only the random part is returned.
 	/// </summary>
-	public	int[]	InitArr(	int[]	reel, int countPozition, int num )
+	public	int[]	InitArr(	int[]	reel, int countPozition, int repeats )
 	{
-		int[]	arr	= new int	[countPozition]	;
+		int[]	strip	= new int	[countPozition]	;
 		// The random start wraps at the table end, e.g. start 20 of 22 reads 20, 21, 0, 1 and
 		// onward.
-		int i	= UnityEngine.Random.Range(0, reel. Length	)	;
+		int start	= UnityEngine.Random.Range(0, reel. Length	)	;
 		for ( int n = 0; n < countPozition; n++ )
 		{
-			arr[n]	= reel[i]	;
-			i++;
-			if ( i == reel. Length )
+			strip[n]	= reel[start]	;
+			start++;
+			if ( start == reel. Length )
 			{
-				i	= 0;
+				start	= 0;
 			}
 		}
 		
-		int[]	new_part	= new	int	[ph_reel3_for_win. Length * num ]	;
+		int[]	new_part	= new	int	[ph_reel3_for_win. Length * repeats ]	;
 		for ( int n =	0	; n < new_part. Length; n++	)
 		{
 			new_part[n]	= ph_reel3_for_win[n%(ph_reel3_for_win. Length)]	;
 		}
 		
-		int[]	newArr	= new	int	[	arr.Length	+	new_part.Length	]	;
-		for ( int n =	0	; n < num; n++	)
+		int[]	newArr	= new	int	[	strip.Length	+	new_part.Length	]	;
+		for ( int n =	0	; n < repeats; n++	)
 		{
-			for ( int j	= 0; j < arr. Length; j++	)
+			for ( int j	= 0; j < strip. Length; j++	)
 			{
-				newArr[j]	= arr[j]	;
+				newArr[j]	= strip[j]	;
 			}	
 			
-			for ( int j = arr. Length; j < newArr. Length; j++	)
+			for ( int j = strip. Length; j < newArr. Length; j++	)
 			{
-				newArr	[ j ]	= new_part[j-arr.Length]	;
+				newArr	[ j ]	= new_part[j-strip.Length]	;
 			}
-			arr = newArr;
+			strip = newArr;
 		}
-		return arr;
+		return strip;
 	}
 	public	int[]	InitArr(	int[]	reel, int countPozition )
 	{
-		int[]	arr	= new int	[countPozition]	;
-		int i	= UnityEngine.Random.Range(0, reel. Length	)	;
+		int[]	strip	= new int	[countPozition]	;
+		int start	= UnityEngine.Random.Range(0, reel. Length	)	;
 		for ( int n = 0; n < countPozition; n++ )
 		{
-			arr[n]	= reel[i]	;
-			i++;
-			if ( i == reel. Length )
+			strip[n]	= reel[start]	;
+			start++;
+			if ( start == reel. Length )
 			{
-				i	= 0;
+				start	= 0;
 			}
 		}
-		return arr;
+		return strip;
 	}
 	public void NewReel()
 	{

@@ -278,58 +278,58 @@ public class Reel4 : MonoBehaviour
 		}
 	}
 
-	public int[] InitArr(int[] reel, int countPozition, int num)
+	public int[] InitArr(int[] reel, int countPozition, int repeats)
 	{
-		int[] array = new int[countPozition];
+		int[] strip = new int[countPozition];
 		// Takes countPozition entries in a row from a random start and wraps at the end. For
 		// length 22, start 20 and count 4, it reads indices 20, 21, 0, 1.
-		int num2 = UnityEngine.Random.Range(0, reel.Length);
+		int start = UnityEngine.Random.Range(0, reel.Length);
 		for (int i = 0; i < countPozition; i++)
 		{
-			array[i] = reel[num2];
-			num2++;
-			if (num2 == reel.Length)
+			strip[i] = reel[start];
+			start++;
+			if (start == reel.Length)
 			{
-				num2 = 0;
+				start = 0;
 			}
 		}
-		// The result is followed by ph_reel3_for_win repeated num times, giving countPozition + 22
-		// × num entries.
-		int[] array2 = new int[this.ph_reel3_for_win.Length * num];
-		for (int j = 0; j < array2.Length; j++)
+		// The result is followed by repeats copies of ph_reel3_for_win, giving countPozition + 22
+		// × repeats entries.
+		int[] new_part = new int[this.ph_reel3_for_win.Length * repeats];
+		for (int j = 0; j < new_part.Length; j++)
 		{
-			array2[j] = this.ph_reel3_for_win[j % this.ph_reel3_for_win.Length];
+			new_part[j] = this.ph_reel3_for_win[j % this.ph_reel3_for_win.Length];
 		}
-		int[] array3 = new int[array.Length + array2.Length];
-		for (int k = 0; k < num; k++)
+		int[] newArr = new int[strip.Length + new_part.Length];
+		for (int j = 0; j < repeats; j++)
 		{
-			for (int l = 0; l < array.Length; l++)
+			for (int i = 0; i < strip.Length; i++)
 			{
-				array3[l] = array[l];
+				newArr[i] = strip[i];
 			}
-			for (int m = array.Length; m < array3.Length; m++)
+			for (int i = strip.Length; i < newArr.Length; i++)
 			{
-				array3[m] = array2[m - array.Length];
+				newArr[i] = new_part[i - strip.Length];
 			}
-			array = array3;
+			strip = newArr;
 		}
-		return array;
+		return strip;
 	}
 
 	public int[] InitArr(int[] reel, int countPozition)
 	{
-		int[] array = new int[countPozition];
-		int num = UnityEngine.Random.Range(0, reel.Length);
+		int[] strip = new int[countPozition];
+		int start = UnityEngine.Random.Range(0, reel.Length);
 		for (int i = 0; i < countPozition; i++)
 		{
-			array[i] = reel[num];
-			num++;
-			if (num == reel.Length)
+			strip[i] = reel[start];
+			start++;
+			if (start == reel.Length)
 			{
-				num = 0;
+				start = 0;
 			}
 		}
-		return array;
+		return strip;
 	}
 
 	public void NewReel()

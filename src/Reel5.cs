@@ -203,9 +203,9 @@ public class Reel5 : MonoBehaviour
 
     /// <summary>
     /// Takes countPozition consecutive strip entries from a random start, wrapping at the end, then
-    /// appends ph_reel3_for_win num times. With 16 and 2, the result has 16 + 22 × 2 = 60 entries.
+    /// appends repeats copies of ph_reel3_for_win. With 16 and 2, the result has 16 + 22 × 2 = 60 entries.
     /// </summary>
-    public int[] InitArr(int[] reel, int countPozition, int num)
+    public int[] InitArr(int[] reel, int countPozition, int repeats)
     {
         int[] reelTemp = new int[countPozition];
         int rnd = Random.Range(0, reel.Length);
@@ -219,7 +219,7 @@ public class Reel5 : MonoBehaviour
             }
         }
 
-        int[] tempArrXX = new int[ph_reel3_for_win.Length * num];//Create mass for win animation
+        int[] tempArrXX = new int[ph_reel3_for_win.Length * repeats];//Create mass for win animation
 
         for (int i2 = 0; i2 < tempArrXX.Length; i2++)
         {
@@ -228,7 +228,7 @@ public class Reel5 : MonoBehaviour
 
         int[] reelTemp_ph3 = new int[reelTemp.Length + tempArrXX.Length];//Summury mass
         // Only the first pass changes anything. Later passes copy the array onto itself.
-        for (int i3 = 0; i3 < num; i3++)
+        for (int i3 = 0; i3 < repeats; i3++)
         {
             for (int i1 = 0; i1 < reelTemp.Length; i1++)
             {

@@ -123,18 +123,18 @@ public class Reel7 : MonoBehaviour
 
     int[] InitArr(int[] reel, int countPozition)
     {
-        int[] arr = new int[countPozition];
-        int n = Random.Range(0, reel.Length);
+        int[] strip = new int[countPozition];
+        int start = Random.Range(0, reel.Length);
         for (int i = 0; i < countPozition; i++)
         {
-            arr[i] = reel[n];
-            n++;
-            if (n == reel.Length)
+            strip[i] = reel[start];
+            start++;
+            if (start == reel.Length)
             {
-                n = 0;
+                start = 0;
             }
         }
-        return arr;
+        return strip;
     }
 
     public void NewReel()

@@ -195,10 +195,10 @@ public class ReelFruit : MonoBehaviour
 
 
 	/// <summary>
-	/// Takes countPozition symbols going round from a random start, then adds num copies of the win
+	/// Takes countPozition symbols going round from a random start, then adds repeats copies of the win
 	/// strip.
 	/// </summary>
-	public int[] InitArr( int [] reel,int countPozition, int num)
+	public int[] InitArr( int [] reel,int countPozition, int repeats)
 	{
 		int[] dest = new int[countPozition];
 		
@@ -214,7 +214,7 @@ public class ReelFruit : MonoBehaviour
 				startPosition = 0;
 		}
 
-        int[] dest2 = new int[ph_reel3_for_win.Length * num];
+        int[] dest2 = new int[ph_reel3_for_win.Length * repeats];
         for (int i = 0; i < dest2.Length; i++)
         {
             dest2[i] = ph_reel3_for_win[i % ph_reel3_for_win.Length];
@@ -222,8 +222,8 @@ public class ReelFruit : MonoBehaviour
 
         int[] merged = new int[dest.Length + dest2.Length];
         // Each pass of this loop fills the same merged array, so the result holds dest plus one
-        // block of num strips, for example 16 + 44×2 = 104 symbols.
-        for (int j = 0; j < num; j++)
+        // block of repeats strips, for example 16 + 44×2 = 104 symbols.
+        for (int j = 0; j < repeats; j++)
         {
             for (int i = 0; i < dest.Length; i++)
                 merged[i] = dest[i];

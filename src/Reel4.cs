@@ -191,12 +191,12 @@ public class Reel4 : MonoBehaviour
 	public void InitializeObjects()
 	{
 		this.InitVariables();
-		Vector3 vector = this.initPosition;
+		Vector3 objectPosition = this.initPosition;
 		// Four objects go at y+4, y, y-4 and y-8 relative to the reel.
 		for (int i = 0; i < 4; i++)
 		{
-			this.CreateObject(vector, false);
-			vector.y -= this.objectSpace;
+			this.CreateObject(objectPosition, false);
+			objectPosition.y -= this.objectSpace;
 		}
 	}
 
@@ -211,30 +211,30 @@ public class Reel4 : MonoBehaviour
 		this.objectNo = this.getNextReelNum();
 		// reelObjects is indexed by symbol value, so it needs an entry for every value in the
 		// strips and in win_combo.
-		GameObject gameObject = UnityEngine.Object.Instantiate(this.reelObjects[this.objectNo].gameObject, objPosition, Quaternion.identity);
-		gameObject.transform.parent = base.transform;
+		GameObject reelObj = UnityEngine.Object.Instantiate(this.reelObjects[this.objectNo].gameObject, objPosition, Quaternion.identity);
+		reelObj.transform.parent = base.transform;
 		if (isMoving)
 		{
-			this.tempSprite = gameObject.GetComponent<SpriteRenderer>().sprite;
+			this.tempSprite = reelObj.GetComponent<SpriteRenderer>().sprite;
 		}
 		else
 		{
-			this.tempSprite = gameObject.GetComponent<SpriteRenderer>().sprite;
+			this.tempSprite = reelObj.GetComponent<SpriteRenderer>().sprite;
 		}
-		gameObject.GetComponent<SpriteRenderer>().sprite = this.tempSprite;
-		gameObject.transform.GetComponent<ReelObject4>().isSpin = isMoving;
-		gameObject.transform.GetComponent<ReelObject4>().objectSpeed = this.reelSpeed;
-		gameObject.transform.GetComponent<ReelObject4>().objectType = this.objectNo;
-		gameObject.transform.GetComponent<ReelObject4>().objDestroyPosition = this.destroyPosition;
-		this.objectList.Add(gameObject);
+		reelObj.GetComponent<SpriteRenderer>().sprite = this.tempSprite;
+		reelObj.transform.GetComponent<ReelObject4>().isSpin = isMoving;
+		reelObj.transform.GetComponent<ReelObject4>().objectSpeed = this.reelSpeed;
+		reelObj.transform.GetComponent<ReelObject4>().objectType = this.objectNo;
+		reelObj.transform.GetComponent<ReelObject4>().objDestroyPosition = this.destroyPosition;
+		this.objectList.Add(reelObj);
 	}
 
 	private bool IsReelContainsPower(int objectNo)
 	{
 		// True if any object now on the reel has this symbol type.
-		foreach (GameObject current in this.objectList)
+		foreach (GameObject obj in this.objectList)
 		{
-			if (current.GetComponent<ReelObject4>().objectType == objectNo)
+			if (obj.GetComponent<ReelObject4>().objectType == objectNo)
 			{
 				return true;
 			}
@@ -263,18 +263,18 @@ public class Reel4 : MonoBehaviour
 
 	private void AdjustReelObjectPosition()
 	{
-		Vector3 vector = this.initPosition;
-		vector.z = base.transform.position.z;
+		Vector3 pos = this.initPosition;
+		pos.z = base.transform.position.z;
 		// objectList is oldest first, and the oldest object is the lowest. Objects are laid from
 		// three spacings below the spawn point upward, one spacing apart.
-		vector.y = vector.y - this.objectSpace * 3f;
-		foreach (GameObject current in this.objectList)
+		pos.y = pos.y - this.objectSpace * 3f;
+		foreach (GameObject obj in this.objectList)
 		{
-			this.tempSprite = current.GetComponent<SpriteRenderer>().sprite;
-			current.GetComponent<SpriteRenderer>().sprite = this.tempSprite;
-			current.transform.position = vector;
-			current.transform.GetComponent<ReelObject4>().isSpin = false;
-			vector.y += this.objectSpace;
+			this.tempSprite = obj.GetComponent<SpriteRenderer>().sprite;
+			obj.GetComponent<SpriteRenderer>().sprite = this.tempSprite;
+			obj.transform.position = pos;
+			obj.transform.GetComponent<ReelObject4>().isSpin = false;
+			pos.y += this.objectSpace;
 		}
 	}
 

@@ -18,13 +18,13 @@ public class ReelFruit : MonoBehaviour
     private string imgPath;
     private string blurImgPath;
 
-	private int[] ph_ReelFruit = {1, 4,1, 2, 1, 6, 1, 3, 1,2,1,5, 1, 2, 1 , 6, 1, 4, 1, 3, 1,5};
+	private int[] ph_reel1 = {1, 4,1, 2, 1, 6, 1, 3, 1,2,1,5, 1, 2, 1 , 6, 1, 4, 1, 3, 1,5};
 	private int[] ph_reel2     = {1, 2, 1, 4, 1, 3, 1, 2, 1, 6, 1, 3, 1, 4, 1, 2, 1, 5, 1, 3, 1, 5};
 	private int[] ph_reel3     = {1, 2, 1, 4, 1, 0, 1, 2, 1, 6, 1, 3, 1, 4, 1, 2, 1, 5, 1, 3, 1, 5};
 
 	private int[] ph_reel3_for_win     = {2,4,0,2,6,3,4,2,5,3,5,2,4,0,2,6,3,4,2,5,3,5,2,4,0,2,6,3,4,2,5,3,5,2,4,0,2,6,3,4,2,5,3,5};
 
-    private int[] new_ReelFruit;
+    private int[] new_reel1;
     private int[] new_reel2;
     private int[] new_reel3;
 
@@ -260,7 +260,7 @@ public class ReelFruit : MonoBehaviour
         win_comb = GLOBAL.win_combo;
 
         // Strip lengths 12, 16 and 20 make the reels stop one after another from left to right.
-        new_ReelFruit = InitArr(ph_ReelFruit, 12);
+        new_reel1 = InitArr(ph_reel1, 12);
         new_reel2 = InitArr(ph_reel2, 16);
 
         // When win_combo[1] and win_combo[4] are both above 1 on theme 1, reel three gets a longer
@@ -288,11 +288,11 @@ public class ReelFruit : MonoBehaviour
 		// When the end of the strip is reached, the reel is marked to stop and the position goes
 		// back to 0 for the next spin.
 		case 1 : 
-			reelNum = new_ReelFruit[reelPoz_1];
+			reelNum = new_reel1[reelPoz_1];
 
 			      
                 reelPoz_1++;
-                if (reelPoz_1 >= new_ReelFruit.Length){
+                if (reelPoz_1 >= new_reel1.Length){
                     isStop = true;
                     reelPoz_1 = 0;
                 }
@@ -368,7 +368,7 @@ public class ReelFruit : MonoBehaviour
 		// three spawned before the stop. Values 3i..3i+2 belong to reel i.
 		for(int i =0; i < 3; i++)
 		{
-			new_ReelFruit[new_ReelFruit.Length - 4 + i   ]   =   win_comb[i];
+			new_reel1[new_reel1.Length - 4 + i   ]   =   win_comb[i];
 		}
 		for(int i =0; i < 3; i++)
 		{
@@ -379,7 +379,7 @@ public class ReelFruit : MonoBehaviour
             new_reel3[new_reel3.Length - 4 + i] = win_comb[i + 6];
         }
         // The final spawned symbol is type 1, which ends up above the view after the snap.
-        new_ReelFruit[new_ReelFruit.Length - 1] = 1;
+        new_reel1[new_reel1.Length - 1] = 1;
         new_reel2[new_reel2.Length - 1] = 1;
         new_reel3[new_reel3.Length - 1] = 1;
 

@@ -219,14 +219,14 @@ public class Reel5 : MonoBehaviour
             }
         }
 
-        int[] tempArrXX = new int[ph_reel3_for_win.Length * repeats];//Create mass for win animation
+        int[] new_part = new int[ph_reel3_for_win.Length * repeats];//Create mass for win animation
 
-        for (int i2 = 0; i2 < tempArrXX.Length; i2++)
+        for (int i2 = 0; i2 < new_part.Length; i2++)
         {
-            tempArrXX[i2] = ph_reel3_for_win[i2 % ph_reel3_for_win.Length];
+            new_part[i2] = ph_reel3_for_win[i2 % ph_reel3_for_win.Length];
         }
 
-        int[] reelTemp_ph3 = new int[reelTemp.Length + tempArrXX.Length];//Summury mass
+        int[] reelTemp_ph3 = new int[reelTemp.Length + new_part.Length];//Summury mass
         // Only the first pass changes anything. Later passes copy the array onto itself.
         for (int i3 = 0; i3 < repeats; i3++)
         {
@@ -236,7 +236,7 @@ public class Reel5 : MonoBehaviour
             }
             for (int i1 = reelTemp.Length; i1 < reelTemp_ph3.Length; i1++)
             {
-                reelTemp_ph3[i1] = tempArrXX[i1 - reelTemp.Length];
+                reelTemp_ph3[i1] = new_part[i1 - reelTemp.Length];
             }
             reelTemp = reelTemp_ph3;
         }

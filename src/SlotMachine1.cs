@@ -187,30 +187,30 @@ public class SlotMachine1 : MonoBehaviour
     {
         // Seven percent of the balance is the target total stake (bet times lines). With integer
         // division, a balance of 10,000 gives 100 * 7 = 700, and a balance under 100 gives 0.
-        int a = (int)((GLOBAL.totalCredit / 100) * 7);
-        int i = GLOBAL.bets[0];
-        int j = 0;
+        int target = (int)((GLOBAL.totalCredit / 100) * 7);
+        int bet = GLOBAL.bets[0];
+        int betIndex = 0;
         // This keeps the lower bet of the last adjacent pair whose line totals bracket the target,
         // the lower one included. If the target falls below the first one, the first bet at index
         // 0 stays selected.
         for (int n = 1; n < GLOBAL.bets.Length; n++)
         {
-            if (GLOBAL.bets[n - 1] * GLOBAL.selectedLine <= a && a < GLOBAL.bets[n] * GLOBAL.selectedLine)
+            if (GLOBAL.bets[n - 1] * GLOBAL.selectedLine <= target && target < GLOBAL.bets[n] * GLOBAL.selectedLine)
             {
-                i = GLOBAL.bets[n - 1];
-                j = n - 1;
+                bet = GLOBAL.bets[n - 1];
+                betIndex = n - 1;
             }
         }
         // A target at or above the largest total picks the highest bet, so bets[] has to be sorted
         // ascending for this scan to mean anything.
-        if (a >= GLOBAL.bets[GLOBAL.bets.Length - 1] * GLOBAL.selectedLine)
+        if (target >= GLOBAL.bets[GLOBAL.bets.Length - 1] * GLOBAL.selectedLine)
         {
-            i = GLOBAL.bets[GLOBAL.bets.Length - 1];
-            j = GLOBAL.bets.Length - 1;
+            bet = GLOBAL.bets[GLOBAL.bets.Length - 1];
+            betIndex = GLOBAL.bets.Length - 1;
         }
-        GLOBAL.selectedbet = i;
-        GLOBAL.selectedbetIndex = j;
-        MenuController1.Instance.bottomBetText.text = string.Format("{0:#,0}", (i * GLOBAL.selectedLine));
+        GLOBAL.selectedbet = bet;
+        GLOBAL.selectedbetIndex = betIndex;
+        MenuController1.Instance.bottomBetText.text = string.Format("{0:#,0}", (bet * GLOBAL.selectedLine));
     }
 
     public void SpinSlotMachine()

@@ -201,36 +201,36 @@ public class SlotMachine2 : MonoBehaviour
         
         // Credit target is about 7% of the balance; integer division by 100 happens first, so
         // 1,250 credits gives 12 * 7 = 84, and balances under 100 give 0.
-        int credit = (int)((GLOBAL.totalCredit / 100) * 7);
+        int target = (int)((GLOBAL.totalCredit / 100) * 7);
 
         // Falls back to the lowest bet at index 0 when no bracket matches.
-        int tr = GLOBAL.bets[0];
-        int trr = 0;
+        int bet = GLOBAL.bets[0];
+        int betIndex = 0;
         for (int i = 1; i < GLOBAL.bets.Length; i++)
         {
             // Picks the lower bet of the pair whose line totals bracket the target. With bets
             // {1,5,10}, 20 lines and target 84, 5*20=100 is above 84, so bet 1 is chosen.
-            if ((GLOBAL.bets[i - 1] * GLOBAL.selectedLine) <= credit && credit < (GLOBAL.bets[i]*GLOBAL.selectedLine) )
+            if ((GLOBAL.bets[i - 1] * GLOBAL.selectedLine) <= target && target < (GLOBAL.bets[i]*GLOBAL.selectedLine) )
             {
-                tr = GLOBAL.bets[i - 1];
-                trr = i - 1;
+                bet = GLOBAL.bets[i - 1];
+                betIndex = i - 1;
             }
         }
 
         // A target at or above the largest line total uses the top bet, overriding the bracket
         // search.
-        if (credit >= GLOBAL.bets[GLOBAL.bets.Length - 1] * GLOBAL.selectedLine)
+        if (target >= GLOBAL.bets[GLOBAL.bets.Length - 1] * GLOBAL.selectedLine)
         {
-            tr = GLOBAL.bets[GLOBAL.bets.Length - 1];
-            trr =  GLOBAL.bets.Length - 1;
+            bet = GLOBAL.bets[GLOBAL.bets.Length - 1];
+            betIndex =  GLOBAL.bets.Length - 1;
         }
 
-        GLOBAL.selectedbet = tr;
-        GLOBAL.selectedbetIndex = trr;
+        GLOBAL.selectedbet = bet;
+        GLOBAL.selectedbetIndex = betIndex;
 
-        // Shows the bet by index trr, which always points at the same entry as tr.
-        MenuController2.Instance.betText.text = ""+GLOBAL.bets[trr];
-        MenuController2.Instance.totalBetText.text = "Total BET:  " + tr * GLOBAL.selectedLine;
+        // Shows the bet by index betIndex, which always points at the same entry as bet.
+        MenuController2.Instance.betText.text = ""+GLOBAL.bets[betIndex];
+        MenuController2.Instance.totalBetText.text = "Total BET:  " + bet * GLOBAL.selectedLine;
     }
     public void SpinSlotMachine()
     {

@@ -159,26 +159,26 @@ public class SlotMachine3 : MonoBehaviour {
 	/// totalCredit is integral the result truncates first.
 	/// </summary>
 	public void SetAverBet(){
-		int total = (int)(GLOBAL.totalCredit / 100 * 7);
-		int result = GLOBAL.bets[0];
-		int index = 0;
+		int target = (int)(GLOBAL.totalCredit / 100 * 7);
+		int bet = GLOBAL.bets[0];
+		int betIndex = 0;
 		for(int i = 1; i < GLOBAL.bets.Length; i++){
 			// A total exactly equal to a bet times the lines picks that bet.
-			if(GLOBAL.bets[i-1]*GLOBAL.selectedLine <= total && total < GLOBAL.bets[i] * GLOBAL.selectedLine){
-				result = GLOBAL.bets[i-1];
-				index = i-1;
+			if(GLOBAL.bets[i-1]*GLOBAL.selectedLine <= target && target < GLOBAL.bets[i] * GLOBAL.selectedLine){
+				bet = GLOBAL.bets[i-1];
+				betIndex = i-1;
 			}
 		}
 		// At or above the top bracket, clamp to the highest bet. Bets must be in ascending order for
 		// this and the loop above to hold.
-		if(total >= GLOBAL.bets[GLOBAL.bets.Length-1] * GLOBAL.selectedLine){
-			result = GLOBAL.bets[GLOBAL.bets.Length-1];
-			index = GLOBAL.bets.Length-1;
+		if(target >= GLOBAL.bets[GLOBAL.bets.Length-1] * GLOBAL.selectedLine){
+			bet = GLOBAL.bets[GLOBAL.bets.Length-1];
+			betIndex = GLOBAL.bets.Length-1;
 		}
-		GLOBAL.selectedbet = result;
-		GLOBAL.selectedbetIndex = index;
-		MenuController3.Instance.betText.text = ""+ GLOBAL.bets[index];
-		MenuController3.Instance.totalBetText.text = "Total BET:  " + result * GLOBAL.selectedLine;
+		GLOBAL.selectedbet = bet;
+		GLOBAL.selectedbetIndex = betIndex;
+		MenuController3.Instance.betText.text = ""+ GLOBAL.bets[betIndex];
+		MenuController3.Instance.totalBetText.text = "Total BET:  " + bet * GLOBAL.selectedLine;
 	}
 
 	/// <summary>

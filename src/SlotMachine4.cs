@@ -153,28 +153,28 @@ public class SlotMachine4 : MonoBehaviour {
         // The target total bet is 7% of credit, with integer division first. For example, 1,250
         // credits gives (1250/100)*7 = 84. Below 100 credits the target is 0, and the first bet is
         // kept.
-        int aver = (int)((GLOBAL.totalCredit / 100) * 7);
-        int selectedbet = GLOBAL.bets[0];
-        int selectedbetIndex = 0;
+        int target = (int)((GLOBAL.totalCredit / 100) * 7);
+        int bet = GLOBAL.bets[0];
+        int betIndex = 0;
         // This keeps the largest bet whose total over the selected lines is at most the target
         // while the next bet's total is above it. GLOBAL.bets must be sorted ascending for this to
         // work.
         for(int i = 1; i < GLOBAL.bets.Length; i++) {
-            if((GLOBAL.bets[i - 1] * GLOBAL.selectedLine) <= aver && (aver < GLOBAL.bets[i] * GLOBAL.selectedLine)) {
-                selectedbet = GLOBAL.bets[i - 1];
-                selectedbetIndex = i - 1;
+            if((GLOBAL.bets[i - 1] * GLOBAL.selectedLine) <= target && (target < GLOBAL.bets[i] * GLOBAL.selectedLine)) {
+                bet = GLOBAL.bets[i - 1];
+                betIndex = i - 1;
             }
         }
         // When the target is at or above the highest total, the top bet is chosen. An empty bets
         // array would already have thrown at bets[0].
-        if(aver >= GLOBAL.bets[GLOBAL.bets.Length - 1] * GLOBAL.selectedLine) {
-            selectedbet = GLOBAL.bets[GLOBAL.bets.Length - 1];
-            selectedbetIndex = GLOBAL.bets.Length - 1;
+        if(target >= GLOBAL.bets[GLOBAL.bets.Length - 1] * GLOBAL.selectedLine) {
+            bet = GLOBAL.bets[GLOBAL.bets.Length - 1];
+            betIndex = GLOBAL.bets.Length - 1;
         }
-        GLOBAL.selectedbet = selectedbet;
-        GLOBAL.selectedbetIndex = selectedbetIndex;
-        MenuController4.Instance.betText.text = "" + GLOBAL.bets[selectedbetIndex];
-        MenuController4.Instance.totalBetText.text = "Total BET:  " + selectedbet * GLOBAL.selectedLine;
+        GLOBAL.selectedbet = bet;
+        GLOBAL.selectedbetIndex = betIndex;
+        MenuController4.Instance.betText.text = "" + GLOBAL.bets[betIndex];
+        MenuController4.Instance.totalBetText.text = "Total BET:  " + bet * GLOBAL.selectedLine;
     }
 
     public void SpinSlotMachine() {

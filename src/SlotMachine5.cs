@@ -181,34 +181,34 @@ public class SlotMachine5 : MonoBehaviour
     {
         // Seven percent of the balance sets the target stake. Integer division comes first, so a
         // balance of 1,050 gives 10 * 7 = 70, and anything under 100 gives 0.
-        int totalBalance = (int)(GLOBAL.totalCredit / 100 * 7);
-        int def = GLOBAL.bets[0];
-        int bi = 0;
+        int target = (int)(GLOBAL.totalCredit / 100 * 7);
+        int bet = GLOBAL.bets[0];
+        int betIndex = 0;
         
         // This picks the bet at or just below the target. Each bet is compared as bet times
         // selected lines, and the last matching pair wins. With bets {1,5,10}, 20 lines and a
         // target of 150, the pair 5 and 10 brackets 100..200, so bet 5 is chosen.
         for (int i = 1; i < GLOBAL.bets.Length; i++)
         {
-            if ((GLOBAL.bets[i - 1] * GLOBAL.selectedLine <= totalBalance) && (totalBalance < GLOBAL.bets[i] * GLOBAL.selectedLine))
+            if ((GLOBAL.bets[i - 1] * GLOBAL.selectedLine <= target) && (target < GLOBAL.bets[i] * GLOBAL.selectedLine))
             {
-                def = GLOBAL.bets[i - 1];
-                bi = i - 1;
+                bet = GLOBAL.bets[i - 1];
+                betIndex = i - 1;
             }
         }
 
         // If the target is at or above every total stake, the top bet is used.
-        if (totalBalance >= GLOBAL.bets[GLOBAL.bets.Length - 1] * GLOBAL.selectedLine)
+        if (target >= GLOBAL.bets[GLOBAL.bets.Length - 1] * GLOBAL.selectedLine)
         {
-            def = GLOBAL.bets[GLOBAL.bets.Length - 1];
-            bi = GLOBAL.bets.Length - 1;
+            bet = GLOBAL.bets[GLOBAL.bets.Length - 1];
+            betIndex = GLOBAL.bets.Length - 1;
         }
         
-        GLOBAL.selectedbet = def;
-        GLOBAL.selectedbetIndex = bi;
+        GLOBAL.selectedbet = bet;
+        GLOBAL.selectedbetIndex = betIndex;
 
         // The shown figure is the total stake (bet times lines), not the per-line bet.
-        MenuController5.Instance.bottomBetText.text = string.Format("{0:#,0}", (def * GLOBAL.selectedLine));
+        MenuController5.Instance.bottomBetText.text = string.Format("{0:#,0}", (bet * GLOBAL.selectedLine));
     }
 
     /// <summary>

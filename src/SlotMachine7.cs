@@ -163,27 +163,27 @@ public class SlotMachine7 : MonoBehaviour
     {
         // The target stake is 7% of credit; 10000 credits give 700. The loop picks the largest bet
         // whose line total is still at or below that target.
-        int TenPercent = (int)(GLOBAL.totalCredit / 100 * 7);
-        int needDollar = GLOBAL.bets[0];
-        int needIndex = 0;
+        int target = (int)(GLOBAL.totalCredit / 100 * 7);
+        int bet = GLOBAL.bets[0];
+        int betIndex = 0;
         for (int i = 1; i < GLOBAL.bets.Length; i++)
         {
             // A target below bets[0] times the lines leaves the default bets[0].
-            if ((GLOBAL.bets[i - 1] * GLOBAL.selectedLine <= TenPercent) && (TenPercent < GLOBAL.bets[i] * GLOBAL.selectedLine))
+            if ((GLOBAL.bets[i - 1] * GLOBAL.selectedLine <= target) && (target < GLOBAL.bets[i] * GLOBAL.selectedLine))
             {
-                needDollar = GLOBAL.bets[i - 1];
-                needIndex = i - 1;
+                bet = GLOBAL.bets[i - 1];
+                betIndex = i - 1;
             }
         }
         // At or above the largest line total, the top bet is used.
-        if (TenPercent >= GLOBAL.bets[GLOBAL.bets.Length - 1] * GLOBAL.selectedLine)
+        if (target >= GLOBAL.bets[GLOBAL.bets.Length - 1] * GLOBAL.selectedLine)
         {
-            needDollar = GLOBAL.bets[GLOBAL.bets.Length - 1];
-            needIndex = GLOBAL.bets.Length - 1;
+            bet = GLOBAL.bets[GLOBAL.bets.Length - 1];
+            betIndex = GLOBAL.bets.Length - 1;
         }
-        GLOBAL.selectedbet = needDollar;
-        GLOBAL.selectedbetIndex = needIndex;
-        MenuController7.Instance.bottomBetText.text = string.Format("{0:#,0}", (needDollar * GLOBAL.selectedLine));
+        GLOBAL.selectedbet = bet;
+        GLOBAL.selectedbetIndex = betIndex;
+        MenuController7.Instance.bottomBetText.text = string.Format("{0:#,0}", (bet * GLOBAL.selectedLine));
     }
 
     public void SpinSlotMachine()

@@ -198,29 +198,29 @@ public class SlotMachineFruit : MonoBehaviour
 		// Integer division runs first, so this is 7% of credit rounded down to whole hundreds:
 		// 12,345 credits gives 123 * 7 = 861. Under 100 credits it is 0, which leaves the lowest
 		// bet in place.
-		int num = (int)(GLOBAL.totalCredit / 100 * 7);
-		int num2 = GLOBAL.bets[0];
-		int selectedBetIndex = 0;
+		int target = (int)(GLOBAL.totalCredit / 100 * 7);
+		int bet = GLOBAL.bets[0];
+		int betIndex = 0;
 		// Picks the bet whose total stake over all selected lines sits at or just below the 7%
 		// target.
 		for (int i = 1; i < GLOBAL.bets.Length; i++)
 		{
-			if (GLOBAL.bets[i - 1] * GLOBAL.selectedLine <= num && num < GLOBAL.bets[i] * GLOBAL.selectedLine)
+			if (GLOBAL.bets[i - 1] * GLOBAL.selectedLine <= target && target < GLOBAL.bets[i] * GLOBAL.selectedLine)
 			{
-				num2 = GLOBAL.bets[i - 1];
-				selectedBetIndex = i - 1;
+				bet = GLOBAL.bets[i - 1];
+				betIndex = i - 1;
 			}
 		}
 		// A target at or above the largest stake clamps to the top bet. A target below the
 		// smallest stake keeps index 0 from above.
-		if (num >= GLOBAL.bets[GLOBAL.bets.Length - 1] * GLOBAL.selectedLine)
+		if (target >= GLOBAL.bets[GLOBAL.bets.Length - 1] * GLOBAL.selectedLine)
 		{
-			num2 = GLOBAL.bets[GLOBAL.bets.Length - 1];
-			selectedBetIndex = GLOBAL.bets.Length - 1;
+			bet = GLOBAL.bets[GLOBAL.bets.Length - 1];
+			betIndex = GLOBAL.bets.Length - 1;
 		}
-		GLOBAL.selectedbet = num2;
-		GLOBAL.selectedbetIndex = selectedBetIndex;
-		MenuControllerFruit.Instance.bottomBetText.text = string.Format("{0:#,0}", num2 * GLOBAL.selectedLine);
+		GLOBAL.selectedbet = bet;
+		GLOBAL.selectedbetIndex = betIndex;
+		MenuControllerFruit.Instance.bottomBetText.text = string.Format("{0:#,0}", bet * GLOBAL.selectedLine);
 	}
 
 	public void SpinSlotMachine()

@@ -917,7 +917,7 @@ public class SlotMachine1 : MonoBehaviour
     {
         // The middle entry of each reel's triple is taken as that reel's symbol. This assumes
         // win_combo has at least 8 entries.
-        int[] final = {GLOBAL.win_combo[1], GLOBAL.win_combo[4], GLOBAL.win_combo[7]};
+        int[] middleSymbols = {GLOBAL.win_combo[1], GLOBAL.win_combo[4], GLOBAL.win_combo[7]};
 
         // This clears the previous spin's highlighted objects before new ones are collected.
         sameObjects.RemoveRange(0, sameObjects.Count);
@@ -925,8 +925,8 @@ public class SlotMachine1 : MonoBehaviour
         bool isWild = false;
         // If any middle symbol has type 1, only reels whose middle symbol is type 6 are
         // highlighted on the winning lines.
-        foreach (int combo4 in final)
-            if (combo4 == 1)
+        foreach (int symbol in middleSymbols)
+            if (symbol == 1)
                 isWild = true;
 
 
@@ -939,14 +939,14 @@ public class SlotMachine1 : MonoBehaviour
                     sameObjects.Add(allReel[j].GetComponent<Reel1>().objectList[LinePattern.allLinePattern[line_no][j]]);
                 }
                 else
-                    if (final[j] == 6)
+                    if (middleSymbols[j] == 6)
                         sameObjects.Add(allReel[j].GetComponent<Reel1>().objectList[LinePattern.allLinePattern[line_no][j]]);
             }
         }
 
-        foreach (GameObject dings in sameObjects)
+        foreach (GameObject sameObject in sameObjects)
         {
-            StartCoroutine(PlayObjectAnimation(dings.transform));
+            StartCoroutine(PlayObjectAnimation(sameObject.transform));
         }
     }
 

@@ -974,26 +974,26 @@ public class SlotMachine2 : MonoBehaviour
 
         // Takes the middle entry for each reel from win_combo; if any of them is 1, only reels
         // whose entry is 6 are animated.
-        int[] buff = new int[] {
+        int[] middleSymbols = new int[] {
     GLOBAL.win_combo[1],
     GLOBAL.win_combo[4],
     GLOBAL.win_combo[7] };
 
         // The same list is reused; it is cleared so symbols from the last spin stop pulsing.
         sameObjects.RemoveRange(0, sameObjects.Count);
-        bool flagw = false;
-        foreach (int i in buff)
+        bool isWild = false;
+        foreach (int symbol in middleSymbols)
         {
-            if (i == 1)
+            if (symbol == 1)
             {
-                flagw = true;
+                isWild = true;
             }
         }
         foreach (int linenumber in GLOBAL.win_l)
         {
             for (int reelNo = 0; reelNo < 3; reelNo++)
             {
-                if (!flagw)
+                if (!isWild)
                 {
                     // LinePattern gives the row of each reel for the winning line, used as an
                     // index into that reel's objects.
@@ -1001,7 +1001,7 @@ public class SlotMachine2 : MonoBehaviour
                 }
                 else
                 {
-                    if (buff[reelNo] == 6)
+                    if (middleSymbols[reelNo] == 6)
                     {
                         sameObjects.Add(allReel[reelNo].GetComponent<Reel2>().objectList[LinePattern.allLinePattern[linenumber][reelNo]]);
                     }
@@ -1009,9 +1009,9 @@ public class SlotMachine2 : MonoBehaviour
             }
         }
 
-        foreach (GameObject obj in sameObjects)
+        foreach (GameObject sameObject in sameObjects)
         {
-            StartCoroutine(PlayObjectAnimation(obj.transform));
+            StartCoroutine(PlayObjectAnimation(sameObject.transform));
         }
 
     }

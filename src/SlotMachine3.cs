@@ -779,25 +779,25 @@ public class SlotMachine3 : MonoBehaviour {
 	public void AnimatedLine(){
 		// Reads the middle entry of each reel's three-entry block in win_combo. If any of them is
 		// 1, only symbols on reels whose middle entry is 6 get highlighted on the winning lines.
-		int[] pattern = {GLOBAL.win_combo [1],GLOBAL.win_combo [4],GLOBAL.win_combo [7]};
+		int[] middleSymbols = {GLOBAL.win_combo [1],GLOBAL.win_combo [4],GLOBAL.win_combo [7]};
 		sameObjects.RemoveRange(0, sameObjects.Count);
-		bool man = false;
-		foreach (int i in pattern) {
-			if(i == 1){
-				man = true;
+		bool isWild = false;
+		foreach (int symbol in middleSymbols) {
+			if(symbol == 1){
+				isWild = true;
 			}
 		}
-		foreach (int i in GLOBAL.win_l) {
+		foreach (int line in GLOBAL.win_l) {
 			for (int j = 0; j < 3; j++) {
-				if(!man){
-					sameObjects.Add (allReel [j].GetComponent<Reel3> ().objectList [LinePattern.allLinePattern [i] [j]]);
-				}else if(pattern[j] == 6){
-					sameObjects.Add (allReel [j].GetComponent<Reel3> ().objectList [LinePattern.allLinePattern [i] [j]]);
+				if(!isWild){
+					sameObjects.Add (allReel [j].GetComponent<Reel3> ().objectList [LinePattern.allLinePattern [line] [j]]);
+				}else if(middleSymbols[j] == 6){
+					sameObjects.Add (allReel [j].GetComponent<Reel3> ().objectList [LinePattern.allLinePattern [line] [j]]);
 				}
 			}
 		}
-		foreach (GameObject go in sameObjects) {
-			StartCoroutine(PlayObjectAnimation(go.transform));
+		foreach (GameObject sameObject in sameObjects) {
+			StartCoroutine(PlayObjectAnimation(sameObject.transform));
 		}
 	}
 	

@@ -787,35 +787,35 @@ public class SlotMachine4 : MonoBehaviour {
     //play animation to the lined object
     public void AnimatedLine() {
         sameObjects.RemoveRange(0, sameObjects.Count);
-        int[] kt = new int[3] { 0, 0, 0 };
+        int[] shifts = new int[3] { 0, 0, 0 };
         if(GLOBAL.nedge.Length > 0) {
             print("L = " + GLOBAL.nedge.Length);
             for(int i = 0; i < GLOBAL.nedge.Length / 2; i++) {
                 // nedge is read as pairs of (reel index, shift), where 1 and 2 are the two shift
-                // directions. The reel index must be 0..2 or kt overflows. A trailing unpaired
+                // directions. The reel index must be 0..2 or shifts overflows. A trailing unpaired
                 // value is ignored here by the /2.
-                kt[GLOBAL.nedge[i * 2]] = GLOBAL.nedge[i * 2 + 1];
+                shifts[GLOBAL.nedge[i * 2]] = GLOBAL.nedge[i * 2 + 1];
                 print("Nedge shift = " + GLOBAL.nedge[i * 2] + " " + GLOBAL.nedge[i * 2 + 1]);
             }
         }
-        foreach(int k in GLOBAL.win_l) {
+        foreach(int line in GLOBAL.win_l) {
             for(int i = 0; i < 3; i++) {
-                if(kt[i] == 1) {
+                if(shifts[i] == 1) {
                     // A nudged reel has moved its symbols, so the highlighted object is offset by
                     // one row from the line pattern. The pattern row plus or minus one must stay
                     // inside objectList.
-                    sameObjects.Add(allReel[i].GetComponent<Reel4>().objectList[LinePattern.allLinePattern[k][i] + 1]);
+                    sameObjects.Add(allReel[i].GetComponent<Reel4>().objectList[LinePattern.allLinePattern[line][i] + 1]);
                     continue;
                 }
-                if(kt[i] == 2) {
-                    sameObjects.Add(allReel[i].GetComponent<Reel4>().objectList[LinePattern.allLinePattern[k][i] - 1]);
+                if(shifts[i] == 2) {
+                    sameObjects.Add(allReel[i].GetComponent<Reel4>().objectList[LinePattern.allLinePattern[line][i] - 1]);
                     continue;
                 }
-                sameObjects.Add(allReel[i].GetComponent<Reel4>().objectList[LinePattern.allLinePattern[k][i]]);
+                sameObjects.Add(allReel[i].GetComponent<Reel4>().objectList[LinePattern.allLinePattern[line][i]]);
             }
         }
-        foreach(GameObject g in sameObjects) {
-            StartCoroutine(PlayObjectAnimation(g.transform));
+        foreach(GameObject sameObject in sameObjects) {
+            StartCoroutine(PlayObjectAnimation(sameObject.transform));
         }
     }
 

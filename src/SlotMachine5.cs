@@ -1020,29 +1020,29 @@ public class SlotMachine5 : MonoBehaviour
 
         // For each winning line, one symbol per reel is collected and pulsed. Symbols shared by
         // several lines get more than one pulse coroutine.
-        foreach (int i in GLOBAL.win_l)
+        foreach (int line in GLOBAL.win_l)
         {
             for (int j = 0; j < 3; j++)
             {
                 if (shifts[j] == 1)
                 {
-                    sameObjects.Add(allReel[j].GetComponent<Reel5>().objectList[LinePattern.allLinePattern[i][j] + 1]);
+                    sameObjects.Add(allReel[j].GetComponent<Reel5>().objectList[LinePattern.allLinePattern[line][j] + 1]);
                 }
                 else
                     if (shifts[j] == 2)
                     {
-                        sameObjects.Add(allReel[j].GetComponent<Reel5>().objectList[LinePattern.allLinePattern[i][j] - 1]);
+                        sameObjects.Add(allReel[j].GetComponent<Reel5>().objectList[LinePattern.allLinePattern[line][j] - 1]);
                     }
                     else
                     {
-                        sameObjects.Add(allReel[j].GetComponent<Reel5>().objectList[LinePattern.allLinePattern[i][j]]);
+                        sameObjects.Add(allReel[j].GetComponent<Reel5>().objectList[LinePattern.allLinePattern[line][j]]);
                     }
             }
         }
 
-        foreach (GameObject gObj in sameObjects)
+        foreach (GameObject sameObject in sameObjects)
         {
-            StartCoroutine(PlayObjectAnimation(gObj.transform));
+            StartCoroutine(PlayObjectAnimation(sameObject.transform));
         }
     }
 

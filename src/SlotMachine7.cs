@@ -962,15 +962,15 @@ public class SlotMachine7 : MonoBehaviour
         // The list is cleared before each win so that old symbols stop being collected for
         // blinking.
         sameObjects.RemoveRange(0, sameObjects.Count);
-        int[] el = new int[3];
+        int[] shifts = new int[3];
         if (GLOBAL.nedge.Length > 0)
         {
             Debug.Log("L = " + GLOBAL.nedge.Length);
             for (int i = 0; i < GLOBAL.nedge.Length / 2; i++)
             {
-                // el[reel] stores the nudge direction per reel, 0 meaning none. Each index comes
+                // shifts[reel] stores the nudge direction per reel, 0 meaning none. Each index comes
                 // from a pair, so nedge must hold whole pairs with reel indices 0 to 2.
-                el[GLOBAL.nedge[i * 2]] = GLOBAL.nedge[i * 2 + 1];
+                shifts[GLOBAL.nedge[i * 2]] = GLOBAL.nedge[i * 2 + 1];
                 Debug.Log("Nedge shift = " + GLOBAL.nedge[i * 2] + " " + GLOBAL.nedge[i * 2 + 1]);
             }
         }
@@ -979,14 +979,14 @@ public class SlotMachine7 : MonoBehaviour
         {
             for (int i = 0; i < 3; i++)
             {
-                if (el[i] == 1) //Вверху нэдж
+                if (shifts[i] == 1) //Вверху нэдж
                 {
                     // objectList is offset by one against line rows. An unnudged symbol sits at
                     // row+1, an up-nudged one at row, and a down-nudged one at row+2. For example,
                     // row 1 nudged down reads objectList[3].
                     sameObjects.Add(allReel[i].GetComponent<Reel7>().objectList[LinePattern.allLinePattern[linepat][i] - 1 + 1]);
                 }
-                else if(el[i] == 2)//Внизу нэдж
+                else if(shifts[i] == 2)//Внизу нэдж
                 {
                     sameObjects.Add(allReel[i].GetComponent<Reel7>().objectList[LinePattern.allLinePattern[linepat][i] + 1 + 1]);
                 }
@@ -997,9 +997,9 @@ public class SlotMachine7 : MonoBehaviour
             }
         }
 
-        foreach (GameObject go in sameObjects)
+        foreach (GameObject sameObject in sameObjects)
         {
-            StartCoroutine(PlayObjectAnimation(go.transform));
+            StartCoroutine(PlayObjectAnimation(sameObject.transform));
         }
     }
 

@@ -880,7 +880,7 @@ public class SlotMachineFruit : MonoBehaviour
 
     public void AnimatedLine()
 	{
-		int[] array = new int[3]
+		int[] middleSymbols = new int[3]
 		{
 			GLOBAL.win_combo[1],
 			GLOBAL.win_combo[4],
@@ -890,11 +890,11 @@ public class SlotMachineFruit : MonoBehaviour
 		// LinePatternFruit gives the row to use on each of the three reels.
 		sameObjects.RemoveRange(0, sameObjects.Count);
 		int[] win_l = GLOBAL.win_l;
-		foreach (int num in win_l)
+		foreach (int line in win_l)
 		{
 			for (int j = 0; j < 3; j++)
 			{
-				sameObjects.Add(allReel[j].GetComponent<ReelFruit>().objectList[LinePattern.LinePatternFruit[num][j]]);
+				sameObjects.Add(allReel[j].GetComponent<ReelFruit>().objectList[LinePattern.LinePatternFruit[line][j]]);
 			}
 		}
 		foreach (GameObject sameObject in sameObjects)

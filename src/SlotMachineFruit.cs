@@ -435,23 +435,11 @@ public class SlotMachineFruit : MonoBehaviour
 			{
 				if (up)
 				{
-					Transform transform = t;
-					Vector3 position = t.position;
-					float x = position.x;
-					Vector3 position2 = t.position;
-					float y = position2.y + 0.2f;
-					Vector3 position3 = t.position;
-					transform.position = new Vector3(x, y, position3.z);
+					t.position = new Vector3(t.position.x, t.position.y + 0.2f, t.position.z);
 				}
 				else
 				{
-					Transform transform2 = t;
-					Vector3 position4 = t.position;
-					float x2 = position4.x;
-					Vector3 position5 = t.position;
-					float y2 = position5.y - 0.2f;
-					Vector3 position6 = t.position;
-					transform2.position = new Vector3(x2, y2, position6.z);
+					t.position = new Vector3(t.position.x, t.position.y - 0.2f, t.position.z);
 				}
 			}
 			yield return new WaitForSeconds(0.01f);
@@ -804,8 +792,7 @@ public class SlotMachineFruit : MonoBehaviour
 	{
 		IsGameSceneactive = false;
 		GLOBAL.machineSpinsStopped = false;
-		List<GameObject> mainDoubleButtonsWithCollider = MenuControllerFruit.Instance.mainDoubleButtonsWithCollider;
-		foreach (GameObject gameObject in mainDoubleButtonsWithCollider)
+		foreach (GameObject gameObject in MenuControllerFruit.Instance.mainDoubleButtonsWithCollider)
 		{
 			gameObject.GetComponent<Collider>().enabled = false;
 		}
@@ -831,8 +818,7 @@ public class SlotMachineFruit : MonoBehaviour
 			txtFreeSpin.text = string.Empty;
 		}
 		IsGameSceneactive = true;
-		List<GameObject> mainDoubleButtonsWithCollider = MenuControllerFruit.Instance.mainDoubleButtonsWithCollider;
-		foreach (GameObject gameObject in mainDoubleButtonsWithCollider)
+		foreach (GameObject gameObject in MenuControllerFruit.Instance.mainDoubleButtonsWithCollider)
 		{
 			gameObject.GetComponent<Collider>().enabled = true;
 		}
@@ -889,8 +875,7 @@ public class SlotMachineFruit : MonoBehaviour
 		// Rebuilds the list of highlighted symbols from the current winning lines. For each line,
 		// LinePatternFruit gives the row to use on each of the three reels.
 		sameObjects.RemoveRange(0, sameObjects.Count);
-		int[] win_l = GLOBAL.win_l;
-		foreach (int line in win_l)
+		foreach (int line in GLOBAL.win_l)
 		{
 			for (int j = 0; j < 3; j++)
 			{

@@ -441,12 +441,12 @@ public class SlotMachine1 : MonoBehaviour
         // Twenty steps of 0.2 units move every object of the reel by 4 units in total.
         for (float f = 0; f < 1; f += 0.05f)
         {
-            foreach (Transform obj in allReel[reelN])
+            foreach (Transform reelObject in allReel[reelN])
             {
                 if (up)
-                    obj.position = new Vector3(obj.position.x, obj.position.y + 0.2f, obj.position.z);
+                    reelObject.position = new Vector3(reelObject.position.x, reelObject.position.y + 0.2f, reelObject.position.z);
                 else
-                    obj.position = new Vector3(obj.position.x, obj.position.y - 0.2f, obj.position.z);
+                    reelObject.position = new Vector3(reelObject.position.x, reelObject.position.y - 0.2f, reelObject.position.z);
             }
             yield return new WaitForSeconds(0.01f);
         }

@@ -476,18 +476,18 @@ public class SlotMachine2 : MonoBehaviour
         {
             if (up)
             {
-                foreach (Transform reel in allReel[reelN])
+                foreach (Transform reelObject in allReel[reelN])
                 {
                 
-                    reel.position = new Vector3(reel.position.x, reel.position.y + 0.2f, reel.position.z);
+                    reelObject.position = new Vector3(reelObject.position.x, reelObject.position.y + 0.2f, reelObject.position.z);
                 }
             }
             else
             {
-                foreach (Transform reel in allReel[reelN])
+                foreach (Transform reelObject in allReel[reelN])
                 {
 
-                    reel.position = new Vector3(reel.position.x, reel.position.y - 0.2f, reel.position.z);
+                    reelObject.position = new Vector3(reelObject.position.x, reelObject.position.y - 0.2f, reelObject.position.z);
                 }
             }
             yield return new WaitForSeconds(0.01f);

@@ -399,17 +399,17 @@ public class SlotMachine3 : MonoBehaviour {
 	/// so 4 units in total.
 	/// </summary>
 	IEnumerator FreeSWild(int reelN, bool up){
-		float d = 0f;
-		while (d < 1.0f) {
-			foreach(Transform t in allReel[reelN]) {
+		float progress = 0f;
+		while (progress < 1.0f) {
+			foreach(Transform reelObject in allReel[reelN]) {
 				if(up) {
-					t.position = new Vector3(t.position.x, t.position.y+0.2f, t.position.z);
+					reelObject.position = new Vector3(reelObject.position.x, reelObject.position.y+0.2f, reelObject.position.z);
 				} else {
-					t.position = new Vector3(t.position.x, t.position.y-0.2f, t.position.z);
+					reelObject.position = new Vector3(reelObject.position.x, reelObject.position.y-0.2f, reelObject.position.z);
 				}
 			}
 			yield return new WaitForSeconds(0.01f);
-			d+=0.05f;
+			progress+=0.05f;
 		}
 		if (!GLOBAL.startedDoAfterNedge) {
 			GLOBAL.startedDoAfterNedge = true;

@@ -390,17 +390,17 @@ public class SlotMachine4 : MonoBehaviour {
     /// units up or down. Each step waits at least 0.01 s, so the slide is tied to frame timing.
     /// </summary>
     IEnumerator FreeSWild(int reelN, bool up) {
-        float needTime = 0;
-        while(needTime < 1) {
-            foreach(Transform g in allReel[reelN]) {
+        float progress = 0;
+        while(progress < 1) {
+            foreach(Transform reelObject in allReel[reelN]) {
                 if(up) {
-                    g.position = new Vector3(g.position.x, g.position.y + 0.2f, g.position.z);
+                    reelObject.position = new Vector3(reelObject.position.x, reelObject.position.y + 0.2f, reelObject.position.z);
                 }else {
-                    g.position = new Vector3(g.position.x, g.position.y - 0.2f, g.position.z);
+                    reelObject.position = new Vector3(reelObject.position.x, reelObject.position.y - 0.2f, reelObject.position.z);
                 }
             }
             yield return new WaitForSeconds(0.01f);
-            needTime += 0.05f;
+            progress += 0.05f;
         }
         if(!GLOBAL.startedDoAfterNedge) {
             GLOBAL.startedDoAfterNedge = true;

@@ -282,9 +282,9 @@ public class SlotMachine7 : MonoBehaviour
     /// </summary>
     void ChangeSprite()
     {
-        foreach (Transform obj in allReel)
+        foreach (Transform reel in allReel)
         {
-            obj.GetComponent<Reel7>().ChangeSprite();
+            reel.GetComponent<Reel7>().ChangeSprite();
         }
     }
 
@@ -449,34 +449,34 @@ public class SlotMachine7 : MonoBehaviour
         Debug.Log("Freeeeeeeeee wild");
         // This makes 20 steps of 0.2, so the symbols move about 4 units in total. The 0.007 s wait
         // is shorter than a frame at 25 fps, so each step usually lands on its own frame.
-        for (float timer = 0; timer < 1; timer += 0.05f)
+        for (float progress = 0; progress < 1; progress += 0.05f)
         {
-            foreach (Transform t in allReel[reelN])
+            foreach (Transform reelObject in allReel[reelN])
             {
                 if (up)
                 {
-                    t.position = new Vector3(t.position.x, t.position.y + 0.2f, t.position.z);
+                    reelObject.position = new Vector3(reelObject.position.x, reelObject.position.y + 0.2f, reelObject.position.z);
                 }
                 else
                 {
-                    t.position = new Vector3(t.position.x, t.position.y - 0.2f, t.position.z);
+                    reelObject.position = new Vector3(reelObject.position.x, reelObject.position.y - 0.2f, reelObject.position.z);
                 }
             }
             yield return new WaitForSeconds(0.007f);
             // Reel 2 gets one extra 0.2 step in the final pass, so its total shift is larger than
             // that of the other reels.
-            if ((timer > 0.95f) && (reelN == 2))
+            if ((progress > 0.95f) && (reelN == 2))
             {
                 Debug.Log("!!!!!!!!!!!!!   Doezd");
-                foreach (Transform t in allReel[reelN])
+                foreach (Transform reelObject in allReel[reelN])
                 {
                     if (up)
                     {
-                        t.position = new Vector3(t.position.x, t.position.y + 0.2f, t.position.z);
+                        reelObject.position = new Vector3(reelObject.position.x, reelObject.position.y + 0.2f, reelObject.position.z);
                     }
                     else
                     {
-                        t.position = new Vector3(t.position.x, t.position.y - 0.2f, t.position.z);
+                        reelObject.position = new Vector3(reelObject.position.x, reelObject.position.y - 0.2f, reelObject.position.z);
                     }
                 }
             }

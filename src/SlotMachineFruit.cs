@@ -421,8 +421,8 @@ public class SlotMachineFruit : MonoBehaviour
 		{
 			if (GLOBAL.win_combo[j] == 6)
 			{
-				int reelN2 = j / 3;
-				StartCoroutine(FreeSWild(reelN2, false));
+				int reelN = j / 3;
+				StartCoroutine(FreeSWild(reelN, false));
 			}
 		}
 	}
@@ -431,15 +431,15 @@ public class SlotMachineFruit : MonoBehaviour
 	{
 		for (float i = 0f; i < 1f; i += 0.05f)
 		{
-			foreach (Transform t in allReel[reelN])
+			foreach (Transform reelObject in allReel[reelN])
 			{
 				if (up)
 				{
-					t.position = new Vector3(t.position.x, t.position.y + 0.2f, t.position.z);
+					reelObject.position = new Vector3(reelObject.position.x, reelObject.position.y + 0.2f, reelObject.position.z);
 				}
 				else
 				{
-					t.position = new Vector3(t.position.x, t.position.y - 0.2f, t.position.z);
+					reelObject.position = new Vector3(reelObject.position.x, reelObject.position.y - 0.2f, reelObject.position.z);
 				}
 			}
 			yield return new WaitForSeconds(0.01f);

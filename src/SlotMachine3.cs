@@ -714,8 +714,8 @@ public class SlotMachine3 : MonoBehaviour {
 	void disableSpinBtn(){
 		IsGameSceneactive = false;
 		GLOBAL.machineSpinsStopped = false;
-		foreach (GameObject b in MenuController3.Instance.mainDoubleButtonsWithCollider) {
-			b.GetComponent<Collider>().enabled = false;
+		foreach (GameObject btn in MenuController3.Instance.mainDoubleButtonsWithCollider) {
+			btn.GetComponent<Collider>().enabled = false;
 		}
 		if (GLOBAL.autoSpin == 1) {
 			// During auto-spin, the second button (the stop control) stays clickable while the
@@ -736,8 +736,8 @@ public class SlotMachine3 : MonoBehaviour {
 		}
 		
 		IsGameSceneactive = true;
-		foreach (GameObject b in MenuController3.Instance.mainDoubleButtonsWithCollider) {
-			b.GetComponent<Collider>().enabled = true;
+		foreach (GameObject btn in MenuController3.Instance.mainDoubleButtonsWithCollider) {
+			btn.GetComponent<Collider>().enabled = true;
 		}
 		if (GLOBAL.autoSpin != 1) {
 			MenuController3.Instance.mainDoubleButtonsWithCollider [0].GetComponent<tk2dUIUpDownButton>().upStateGO.SetActive (true);
@@ -762,10 +762,10 @@ public class SlotMachine3 : MonoBehaviour {
 	}
 	
 	private void displayInappPanel(){
-		string events1 = "Buy Button Clicked on Machine";
-		Dictionary<string, object> eventValues1 = new Dictionary<string, object>();
-		eventValues1.Add("UserID",SystemInfo.deviceUniqueIdentifier);
-		Analytics.CustomEvent(events1, eventValues1);
+		string eventName = "Buy Button Clicked on Machine";
+		Dictionary<string, object> eventValues = new Dictionary<string, object>();
+		eventValues.Add("UserID",SystemInfo.deviceUniqueIdentifier);
+		Analytics.CustomEvent(eventName, eventValues);
 		InAppManager.Instance.gameObject.SetActive(true);
 	}
 	

@@ -909,9 +909,9 @@ public class SlotMachine5 : MonoBehaviour
 
         // Every main button collider is turned off during a spin. In auto spin, the second button
         // is turned back on so the player can stop.
-        foreach (GameObject obj in MenuController5.Instance.mainDoubleButtonsWithCollider)
+        foreach (GameObject btn in MenuController5.Instance.mainDoubleButtonsWithCollider)
         {
-            obj.GetComponent<Collider>().enabled = false;
+            btn.GetComponent<Collider>().enabled = false;
         }
 
         if (GLOBAL.autoSpin == 1)
@@ -939,9 +939,9 @@ public class SlotMachine5 : MonoBehaviour
  
         IsGameSceneactive = true;
         
-        foreach (GameObject obj in MenuController5.Instance.mainDoubleButtonsWithCollider)
+        foreach (GameObject btn in MenuController5.Instance.mainDoubleButtonsWithCollider)
         {
-            obj.GetComponent<Collider>().enabled = true;
+            btn.GetComponent<Collider>().enabled = true;
         }
 
         if (GLOBAL.autoSpin != 1)
@@ -976,11 +976,11 @@ public class SlotMachine5 : MonoBehaviour
 
     private void displayInappPanel()
     {
-        string eventBuy = "Buy Button Clicked on Machine";
-        Dictionary<string, object> dictionary = new Dictionary<string, object>();
+        string eventName = "Buy Button Clicked on Machine";
+        Dictionary<string, object> eventValues = new Dictionary<string, object>();
         // The shop analytics event is sent with the device identifier.
-        dictionary.Add("UserID", SystemInfo.deviceUniqueIdentifier);
-        UnityEngine.Analytics.Analytics.CustomEvent(eventBuy, dictionary);
+        eventValues.Add("UserID", SystemInfo.deviceUniqueIdentifier);
+        UnityEngine.Analytics.Analytics.CustomEvent(eventName, eventValues);
 
         InAppManager.Instance.gameObject.SetActive(true);
     }

@@ -872,9 +872,9 @@ public class SlotMachine7 : MonoBehaviour
     {
         IsGameSceneactive = false;
         GLOBAL.machineSpinsStopped = false;
-        foreach (GameObject go in MenuController7.Instance.mainDoubleButtonsWithCollider)
+        foreach (GameObject btn in MenuController7.Instance.mainDoubleButtonsWithCollider)
         {
-            go.GetComponent<Collider>().enabled = false;
+            btn.GetComponent<Collider>().enabled = false;
         }
         // During auto-spin the second button keeps its collider enabled while all the others are
         // disabled.
@@ -903,9 +903,9 @@ public class SlotMachine7 : MonoBehaviour
             txtFreeSpin.text = string.Empty;
         }
         IsGameSceneactive = true;
-        foreach (GameObject go in MenuController7.Instance.mainDoubleButtonsWithCollider)
+        foreach (GameObject btn in MenuController7.Instance.mainDoubleButtonsWithCollider)
         {
-            go.GetComponent<Collider>().enabled = true;
+            btn.GetComponent<Collider>().enabled = true;
         }
         if (GLOBAL.autoSpin != 1)
         {
@@ -940,12 +940,12 @@ public class SlotMachine7 : MonoBehaviour
     private void displayInappPanel()
     {
         // Create Event
-        var name = "Buy Button Clicked on Machine";
-        var data0 = new Dictionary<string, object>()
+        var eventName = "Buy Button Clicked on Machine";
+        var eventValues = new Dictionary<string, object>()
                     {
                         { "UserID", SystemInfo.deviceUniqueIdentifier}
                     };
-        Analytics.CustomEvent(name, data0);
+        Analytics.CustomEvent(eventName, eventValues);
 
         InAppManager.Instance.gameObject.SetActive(true);
     }

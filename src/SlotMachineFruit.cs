@@ -792,9 +792,9 @@ public class SlotMachineFruit : MonoBehaviour
 	{
 		IsGameSceneactive = false;
 		GLOBAL.machineSpinsStopped = false;
-		foreach (GameObject gameObject in MenuControllerFruit.Instance.mainDoubleButtonsWithCollider)
+		foreach (GameObject btn in MenuControllerFruit.Instance.mainDoubleButtonsWithCollider)
 		{
-			gameObject.GetComponent<Collider>().enabled = false;
+			btn.GetComponent<Collider>().enabled = false;
 		}
 		if (GLOBAL.autoSpin == 1)
 		{
@@ -818,9 +818,9 @@ public class SlotMachineFruit : MonoBehaviour
 			txtFreeSpin.text = string.Empty;
 		}
 		IsGameSceneactive = true;
-		foreach (GameObject gameObject in MenuControllerFruit.Instance.mainDoubleButtonsWithCollider)
+		foreach (GameObject btn in MenuControllerFruit.Instance.mainDoubleButtonsWithCollider)
 		{
-			gameObject.GetComponent<Collider>().enabled = true;
+			btn.GetComponent<Collider>().enabled = true;
 		}
 		if (GLOBAL.autoSpin != 1)
 		{
@@ -848,11 +848,11 @@ public class SlotMachineFruit : MonoBehaviour
 	private void displayInappPanel()
 	{
 		string eventName = "Buy Button Clicked on Machine";
-		Dictionary<string, object> dictionary = new Dictionary<string, object>();
+		Dictionary<string, object> eventValues = new Dictionary<string, object>();
 		// The event is keyed by the device identifier, because this flow has no account id in hand
 		// at this point.
-		dictionary.Add("UserID", SystemInfo.deviceUniqueIdentifier);
-		Analytics.CustomEvent(eventName, dictionary);
+		eventValues.Add("UserID", SystemInfo.deviceUniqueIdentifier);
+		Analytics.CustomEvent(eventName, eventValues);
 		InAppManager.Instance.gameObject.SetActive(true);
 	}
 

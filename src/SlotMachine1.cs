@@ -226,7 +226,7 @@ public class SlotMachine1 : MonoBehaviour
             enableSpinBtn();
             return;
         }
-        StartCoroutine(WaitForSpin(req.SerGetReq(req.UserSpeen((int)GLOBAL.selectedLine, GLOBAL.selectedbet))));
+        StartCoroutine(WaitForSpin(req.SerGetReq(req.UserSpeen(GLOBAL.selectedLine, GLOBAL.selectedbet))));
     }
 
     public void DoBeforeSpin()

@@ -199,7 +199,7 @@ public class SlotMachine7 : MonoBehaviour
             enableSpinBtn();
             return;
         }
-        StartCoroutine(WaitForSpin(req.SerGetReq(req.UserSpeen((int)GLOBAL.selectedLine, GLOBAL.selectedbet))));
+        StartCoroutine(WaitForSpin(req.SerGetReq(req.UserSpeen(GLOBAL.selectedLine, GLOBAL.selectedbet))));
     }
 
     /// <summary>

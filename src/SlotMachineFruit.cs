@@ -183,7 +183,7 @@ public class SlotMachineFruit : MonoBehaviour
 		speed = 2.5f;
 		for (int i = 0; i < allReel.Length; i++)
 		{
-			allReel[i].GetComponent<ReelFruit>().reelSpeed = speed + 0.05f * (float)i;
+			allReel[i].GetComponent<ReelFruit>().reelSpeed = speed + 0.05f * i;
 			allReel[i].GetComponent<ReelFruit>().currentReelNumber = i + 1;
 			allReel[i].GetComponent<ReelFruit>().InitializeObjects();
 		}
@@ -301,7 +301,7 @@ public class SlotMachineFruit : MonoBehaviour
 			// reels the speeds are 2.5, 2.55 and 2.6. This staggers how the reels look while they
 			// spin. It repeats the setup from InitVariables for every spin.
 			allReel[j].GetComponent<ReelFruit>().isStop = false;
-			allReel[j].GetComponent<ReelFruit>().reelSpeed = speed + 0.05f * (float)j;
+			allReel[j].GetComponent<ReelFruit>().reelSpeed = speed + 0.05f * j;
 			allReel[j].GetComponent<ReelFruit>().SpinReel();
 		}
 		SoundManager.instance.PlayRollingSound();
@@ -343,9 +343,7 @@ public class SlotMachineFruit : MonoBehaviour
 
 	private bool isEnoughCredit()
 	{
-		// The cast to long happens after the int multiplication, so a product too large for int
-		// would already have wrapped around before widening.
-		if (GLOBAL.totalCredit - (long)(GLOBAL.selectedLine * GLOBAL.selectedbet) < 0)
+		if (GLOBAL.totalCredit - (GLOBAL.selectedLine * GLOBAL.selectedbet) < 0)
 		{
 			return false;
 		}
@@ -667,7 +665,7 @@ public class SlotMachineFruit : MonoBehaviour
 			targetTransform.localScale = Vector3.Lerp(fromScale, toScale, i);
 			yield return 0;
 		}
-		if ((bool)targetTransform)
+		if (targetTransform)
 		{
 			// Restarts itself after each grow-and-shrink cycle, so the pulsing goes on until the
 			// object is destroyed or StopAllCoroutines runs.
@@ -756,8 +754,8 @@ public class SlotMachineFruit : MonoBehaviour
 		// bonusCoins / 20 is integer division, so each 0.05 s tick adds one twentieth of the
 		// bonus, rounded down: 1,000 bonus coins gives 50 per tick. A bonus below 20 adds 1 per
 		// tick.
-		txttotalCredits.text = string.Format("{0:#,0}", (float)GLOBAL.coinsBefore + (scoreToDisplay = scoreToDisplay + (float)Mathf.Max(1, GLOBAL.bonusCoins / 20)));
-		if (scoreToDisplay < (float)GLOBAL.bonusCoins)
+		txttotalCredits.text = string.Format("{0:#,0}", (float)GLOBAL.coinsBefore + (scoreToDisplay = scoreToDisplay + Mathf.Max(1, GLOBAL.bonusCoins / 20)));
+		if (scoreToDisplay < GLOBAL.bonusCoins)
 		{
 			StartCoroutine(IncreaseCreditLvlUp());
 		}
@@ -774,9 +772,9 @@ public class SlotMachineFruit : MonoBehaviour
 		// scoreToDisplay goes up twice per tick, once for each label, so the two labels show
 		// different values. The count-up finishes in about 10 ticks rather than 20. A win below 20
 		// adds 1 per step.
-		txtTotalWin.text = string.Format("{0:#,0}", scoreToDisplay = scoreToDisplay + (float)Mathf.Max(1, GLOBAL.CurrentWin / 20));
-		txttotalCredits.text = string.Format("{0:#,0}", (float)(GLOBAL.totalCredit - GLOBAL.CurrentWin) + (scoreToDisplay = scoreToDisplay + (float)Mathf.Max(1, GLOBAL.CurrentWin / 20)));
-		if (scoreToDisplay < (float)GLOBAL.CurrentWin)
+		txtTotalWin.text = string.Format("{0:#,0}", scoreToDisplay = scoreToDisplay + Mathf.Max(1, GLOBAL.CurrentWin / 20));
+		txttotalCredits.text = string.Format("{0:#,0}", (float)(GLOBAL.totalCredit - GLOBAL.CurrentWin) + (scoreToDisplay = scoreToDisplay + Mathf.Max(1, GLOBAL.CurrentWin / 20)));
+		if (scoreToDisplay < GLOBAL.CurrentWin)
 		{
 			StartCoroutine(IncreaseCredit());
 		}

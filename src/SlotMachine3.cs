@@ -421,7 +421,7 @@ public class SlotMachine3 : MonoBehaviour {
 			if(GLOBAL.selectedTheme == 1 || GLOBAL.selectedTheme == 4){
 				// The free-spin award popup fires only when the counter is exactly 5 right after
 				// the bonus, so other award sizes show no popup.
-				if(GLOBAL.freeSpin == 5){
+				if(GLOBAL.freeSpin == CONSTANT.TOTAL_FREE_SPIN){
 					freeSpinMoneyWon.text = "CONGRATULATIONS\n\n You Won \n5\n free spins!";
 					StartCoroutine(displayFreeSpinPopup());
 				}

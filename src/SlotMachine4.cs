@@ -411,7 +411,7 @@ public class SlotMachine4 : MonoBehaviour {
         //if bonus is won(for theme 1 & 4 for free spin)
         if(GLOBAL.bonus) {
             if(GLOBAL.selectedTheme == 1 || GLOBAL.selectedTheme == 4) {
-                if(GLOBAL.freeSpin == 5) {
+                if(GLOBAL.freeSpin == CONSTANT.TOTAL_FREE_SPIN) {
                     freeSpinMoneyWon.text = "CONGRATULATIONS\n\n You Won \n5\n free spins!";
                     StartCoroutine(displayFreeSpinPopup());
                 }

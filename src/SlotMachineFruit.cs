@@ -93,7 +93,7 @@ public class SlotMachineFruit : MonoBehaviour
 
 	public tk2dTextMesh freeSpinMoneyWon;
 
-	private bool stopReelFruit;
+	private bool stopReel1;
 
 	private bool stopReel2;
 
@@ -265,7 +265,7 @@ public class SlotMachineFruit : MonoBehaviour
 		_doSpotlightAnimation.DoSpotlightAnimation = false;
 		_doSpotlightAnimation.StartSpotlightAnimation();
 		GLOBAL.AllStopFlag = false;
-		stopReelFruit = false;
+		stopReel1 = false;
 		stopReel2 = false;
 		stopReel3 = false;
 		if (!GLOBAL.isFreeSpinRunning)

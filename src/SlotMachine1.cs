@@ -857,7 +857,7 @@ public class SlotMachine1 : MonoBehaviour
     void enableSpinBtn()
     {
         // The returned value is not used here.
-        int ch = GLOBAL.getChipsSlotEventNumber();
+        GLOBAL.getChipsSlotEventNumber();
         GLOBAL.machineSpinsStopped = true;
         if (GLOBAL.CurrentWin > 0 && !isDoubleUpActivated)
         {
@@ -885,8 +885,6 @@ public class SlotMachine1 : MonoBehaviour
 
     public void displayLevelNumber()
     {
-        int n = GLOBAL.getLevelNumber();
-
         txtLevelNumber.text = string.Empty + GLOBAL.getLevelNumber();
     }
 

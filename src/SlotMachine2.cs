@@ -907,7 +907,7 @@ public class SlotMachine2 : MonoBehaviour
 
     void enableSpinBtn()
     {
-        int b = GLOBAL.getChipsSlotEventNumber();
+        GLOBAL.getChipsSlotEventNumber();
         GLOBAL.machineSpinsStopped = true;
         IsGameSceneactive = true;        //enambling Esc
 
@@ -943,8 +943,6 @@ public class SlotMachine2 : MonoBehaviour
 
     public void displayLevelNumber()
     {
-        int levelNumber = GLOBAL.getLevelNumber();
-
         txtLevelNumber.text = "" + GLOBAL.getLevelNumber();
     }
 

@@ -729,7 +729,7 @@ public class SlotMachine3 : MonoBehaviour {
 	}
 	
 	void enableSpinBtn(){
-		int chipsSlotNo = GLOBAL.getChipsSlotEventNumber ();
+		GLOBAL.getChipsSlotEventNumber ();
 		GLOBAL.machineSpinsStopped = true;
 		if (GLOBAL.CurrentWin > 0 && !isDoubleUpActivated) {
 			txtFreeSpin.text = "";
@@ -757,7 +757,6 @@ public class SlotMachine3 : MonoBehaviour {
 	}
 
 	public void displayLevelNumber(){
-		int i = GLOBAL.getLevelNumber ();
 		txtLevelNumber.text = "" + GLOBAL.getLevelNumber();
 	}
 	

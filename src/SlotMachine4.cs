@@ -733,7 +733,7 @@ public class SlotMachine4 : MonoBehaviour {
         
     //enable SPIN button
     void enableSpinBtn() {
-        int i = GLOBAL.getChipsSlotEventNumber();
+        GLOBAL.getChipsSlotEventNumber();
         GLOBAL.machineSpinsStopped = true;
         if(GLOBAL.CurrentWin > 0 && !isDoubleUpActivated)
             txtFreeSpin.text = "";
@@ -763,7 +763,6 @@ public class SlotMachine4 : MonoBehaviour {
     }
     
     public void displayLevelNumber() {
-        var noOfLvl = GLOBAL.getLevelNumber();
         txtLevelNumber.text = "" + GLOBAL.getLevelNumber();
     }
 

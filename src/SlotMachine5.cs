@@ -930,7 +930,7 @@ public class SlotMachine5 : MonoBehaviour
 		
 		// Keyboard Escape is ignored while this flag is false, so no back navigation happens
 		// mid-spin.
-		int eventNumber = GLOBAL.getChipsSlotEventNumber();
+		GLOBAL.getChipsSlotEventNumber();
 
         GLOBAL.machineSpinsStopped = true;
         
@@ -970,7 +970,6 @@ public class SlotMachine5 : MonoBehaviour
 
     public void displayLevelNumber()
     {
-        int lvlNum = GLOBAL.getLevelNumber();
         txtLevelNumber.text = string.Empty + GLOBAL.getLevelNumber();
     }
 

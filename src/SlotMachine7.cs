@@ -897,7 +897,7 @@ public class SlotMachine7 : MonoBehaviour
         GLOBAL.machineSpinsStopped = true;
         // The returned value is not used here; the call is kept for whatever it does inside
         // GLOBAL.
-        int n = GLOBAL.getChipsSlotEventNumber();
+        GLOBAL.getChipsSlotEventNumber();
         if (GLOBAL.CurrentWin > 0 && !isDoubleUpActivated)
         { 
             txtFreeSpin.text = string.Empty;
@@ -933,7 +933,6 @@ public class SlotMachine7 : MonoBehaviour
     /// </summary>
     public void displayLevelNumber()
     {
-        int currentLevelNumber = GLOBAL.getLevelNumber();
         txtLevelNumber.text = "" + GLOBAL.getLevelNumber();
     }
 

@@ -809,7 +809,7 @@ public class SlotMachineFruit : MonoBehaviour
 
 	private void enableSpinBtn()
 	{
-		int chipsSlotEvent = GLOBAL.getChipsSlotEventNumber();
+		GLOBAL.getChipsSlotEventNumber();
 		GLOBAL.machineSpinsStopped = true;
 		if (GLOBAL.CurrentWin > 0 && !isDoubleUpActivated)
 		{
@@ -839,7 +839,6 @@ public class SlotMachineFruit : MonoBehaviour
 
 	public void displayLevelNumber()
 	{
-		int levelNumber = GLOBAL.getLevelNumber();
 		txtLevelNumber.text = string.Empty + GLOBAL.getLevelNumber();
 	}
 

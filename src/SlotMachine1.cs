@@ -422,16 +422,16 @@ public class SlotMachine1 : MonoBehaviour
                 // win_combo holds three values per reel, so i / 3 gives the reel index. The first
                 // loop checks the first entry of each triple, and the second loop checks the last
                 // one.
-                int no = i / 3;
-                StartCoroutine(FreeSWild(no, true));
+                int reelN = i / 3;
+                StartCoroutine(FreeSWild(reelN, true));
             }
         }
         for (int i = 2; i < GLOBAL.win_combo.Length; i += 3)
         {
             if (GLOBAL.win_combo[i] == 6)
             {
-                int no = i / 3;
-                StartCoroutine(FreeSWild(no, false));
+                int reelN = i / 3;
+                StartCoroutine(FreeSWild(reelN, false));
             }
         }
     }

@@ -116,13 +116,11 @@ public class MenuController1 : MonoBehaviour {
 
 	int getMaxBetValue(){
 		int currentMaxBetValue=GLOBAL.bets[GLOBAL.bets.Length-1];
-		int lvl = GLOBAL.getLevelNumber();
 		return currentMaxBetValue;
 	}
 
 	int getMinBetValue(){
 		int currentMinBetValue=GLOBAL.bets[0];
-		int lvl = GLOBAL.getLevelNumber();
 		return currentMinBetValue;
 	}
 	public int getFirstIndex(){

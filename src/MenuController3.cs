@@ -137,12 +137,10 @@ public class MenuController3 : MonoBehaviour
 	
 	private int getMaxBetValue() {
 		int maxBet= GLOBAL.bets[GLOBAL.bets.Length -1];
-		int lvlNo = GLOBAL.getLevelNumber();
 		return maxBet;
 	}
 	private int getMinBetValue() {
 		int minBet= GLOBAL.bets[0];
-		int lvlNo = GLOBAL.getLevelNumber();
 		return minBet;
 	}
 	public int getFirstIndex() {

@@ -142,14 +142,12 @@ public class MenuController4 : MonoBehaviour
 	private int getMaxBetValue()
 	{
 		int maxBet = GLOBAL.bets[GLOBAL.bets.Length - 1];
-		int levelNumber = GLOBAL.getLevelNumber();
 		return maxBet;
 	}
 
 	private int getMinBetValue()
 	{
 		int minBet = GLOBAL.bets[0];
-		int levelNumber = GLOBAL.getLevelNumber();
 		return minBet;
 	}
 

@@ -130,14 +130,12 @@ public class MenuController5 : MonoBehaviour
     int getMaxBetValue()
     {
         int maxValue = GLOBAL.bets[GLOBAL.bets.Length - 1];
-        int level = GLOBAL.getLevelNumber();
         return maxValue;
     }
 
     int getMinBetValue()
     {
         int minValue = GLOBAL.bets[0];
-        int level = GLOBAL.getLevelNumber();
         return minValue;
     }
 

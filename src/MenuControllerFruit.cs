@@ -137,14 +137,12 @@ public class MenuControllerFruit : MonoBehaviour
     private int getMaxBetValue()
     {
         int maxBet = GLOBAL.bets[GLOBAL.bets.Length - 1];
-        int curLvl = GLOBAL.getLevelNumber();
         return maxBet ;
     }
 
     private int getMinBetValue()
     {
         int minBet = GLOBAL.bets[0];
-        int curLvl = GLOBAL.getLevelNumber();
         return minBet;
     }
 

@@ -94,7 +94,6 @@ public class ProgressBar1 : MonoBehaviour
 	public bool CheckForFilledProgressBar(){
 		// A full bar means a level up; the caller then grants the reward.
 		if (ProgressBg.transform.localScale.x >= 1.0f) {
-				int lvl = GLOBAL.getLevelNumber ();
 				SlotMachine1.instance.displayLevelNumber();
 				return true;
         }																																																														

@@ -100,7 +100,6 @@ public class ProgressBar3 : MonoBehaviour
 		// An x scale of 1.0 or more counts as a full bar.
 		if(ProgressBg.transform.localScale.x >= 1.0f)
 		{
-			int currLvl = GLOBAL.getLevelNumber();
 			
 			SlotMachine3.instance.displayLevelNumber();
 			return true;

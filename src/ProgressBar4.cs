@@ -105,7 +105,6 @@ public class ProgressBar4 : MonoBehaviour
 		// The bar counts as full at width 1, which is exp 100 or more.
 		if (this.ProgressBg.transform.localScale.x >= 1f)
 		{
-			int levelNumber = GLOBAL.getLevelNumber();
 			SlotMachine4.instance.displayLevelNumber();
 			return true;
 		}

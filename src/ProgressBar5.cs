@@ -111,8 +111,6 @@ public class ProgressBar5 : MonoBehaviour
     {
         if (ProgressBg.transform.localScale.x >= 1)
         {
-            int level = GLOBAL.getLevelNumber();
-           
             SlotMachine5.instance.displayLevelNumber();
             return true;
         }

@@ -103,7 +103,6 @@ public class ProgressBarFruit : MonoBehaviour
         // A bar at full width or more counts as a level-up.
         if (ProgressBg.transform.localScale.x >= 1.0f)
         {
-            int inc_level = GLOBAL.getLevelNumber();
             SlotMachineFruit.instance.displayLevelNumber();
             return true;
         }
